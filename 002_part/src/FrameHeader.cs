@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+public class FrameHeader : IDisposable {
+    public byte[]	frameId = new byte[4];
+
+    public uint		size = 0u;
+
+    public byte[]	data = null;
+
+    public byte[]	lookaheadBytes = null;
+
+    public FrameHeader() {
+    }
+
+    protected virtual void Dispose4([MarshalAs(UnmanagedType.U1)] bool disposing) {
+    }
+    public void Dispose() {
+        this.Dispose4(true);
+        GC.SuppressFinalize(this);
+    }
+
+    public void WriteHeader(BinaryWriter writer) {
+        byte[] id = this.frameId;
+        if (id != null) {
+            writer.Write(id);
+            if (data != null) {
+                ByteOrder.a(this.size);
+            }
+            uint sizeToWrite;
+            if (data != null) {
+                sizeToWrite = this.size;
+            } else {
+                sizeToWrite = 0u;
+            }
+            writer.Write(sizeToWrite);
+            if (this.size != 0u && data != null) {
+                writer.Write(data);
+            }
+        }
+    }
+    public void ReadHeader(BinaryReader reader) {
+        if (reader != null) {
+            if (reader.BaseStream.Length - reader.BaseStream.Position >= 8L) {
+                frameId = reader.ReadBytes(4);
+                byte[] sz = reader.ReadBytes(4);
+                uint tmpS = (((uint)sz[0] << 8 | sz[1]) << 8 | sz[2]) << 8 | sz[3];
+                this.size = tmpS;
+                this.size = ByteOrder.a(tmpS);
+                if (4u <= this.size) {
+                    lookaheadBytes = reader.ReadBytes(4);
+                    reader.BaseStream.Position -= 4L;
+                }
+            }
+        }
+    }
+    public void ReadWithData(BinaryReader reader) {
+        if (reader != null) {
+            if (reader.BaseStream.Length - reader.BaseStream.Position >= 8L) {
+                this.ReadHeader(reader);
+                if (this.size != 0u) {
+                    uint sz = this.size;
+                    if (sz <= reader.BaseStream.Length - reader.BaseStream.Position) {
+                        data = reader.ReadBytes((int)sz);
+                    }
+                }
+            }
+        }
+    }
+}

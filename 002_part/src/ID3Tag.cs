@@ -1,0 +1,1074 @@
+using System;
+using System.IO;
+using System.Text;
+using DDJUtility;	
+using System.Runtime.InteropServices;
+
+public class Id3Tag : IDisposable
+{
+	private byte majorVersion;
+
+	private byte headerFlags;
+
+	private FrameList frames = null;
+
+	private bool modified = false;
+
+	private int writtenLength = 0;
+
+	private bool deleteFlag = false;
+
+	public TagValue Title
+	{
+		get
+		{
+			return this.GetFrameText(TagKind.Title);
+		}
+		set
+		{
+			this.SetFrameText(TagKind.Title, value);
+		}
+	}
+
+	public TagValue this[int index]
+	{
+		get
+		{
+			return this.GetFrameByIndex(TagKind.Copyright, index);
+		}
+		set
+		{
+			this.SetFrameTextByIndex(TagKind.Copyright, index, value);
+		}
+	}
+
+	public bool IsDeleted
+	{
+		[return: MarshalAs(UnmanagedType.U1)]
+		get
+		{
+			return this.deleteFlag;
+		}
+	}
+
+	public Id3Tag(string fileName)
+	{
+		if (!this.LoadV2Tag(fileName))
+		{
+			this.LoadV1Tag(fileName);
+		}
+	}
+
+	public Id3Tag()
+	{
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	public bool LoadFromStream(BinaryReader reader)
+	{
+		if (reader == null)
+		{
+			return false;
+		}
+		if (reader.BaseStream.Length - reader.BaseStream.Position < 4L)
+		{
+			return false;
+		}
+		byte[] marker = reader.ReadBytes(3);
+		byte first = marker[0];
+		if (first == 73 && marker[1] == 68 && marker[2] == 51)
+		{
+			this.ReadV2Header(reader);
+			return true;
+		}
+		if (first == 84 && marker[1] == 65 && marker[2] == 71)
+		{
+			this.ReadV1Body(reader);
+			return true;
+		}
+		if (reader.BaseStream.Length > 128L)
+		{
+			reader.BaseStream.Position = reader.BaseStream.Length - 128L;
+			marker = reader.ReadBytes(3);
+			if (marker[0] == 84 && marker[1] == 65 && marker[2] == 71)
+			{
+				this.ReadV1Body(reader);
+				return true;
+			}
+		}
+		return false;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	public bool LoadFile(string fileName)
+	{
+		bool result;
+		if (this.LoadV2Tag(fileName))
+		{
+			result = true;
+		}
+		else
+		{
+			result = this.LoadV1Tag(fileName);
+		}
+		return result;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	public bool WriteTagToStream(FileStream stream, byte[] bytes)
+	{
+		BufferedStream bufferedStream = new BufferedStream(stream);
+		if (bytes == null)
+		{
+			bytes = this.BuildTagBytes();
+		}
+		else
+		{
+			int offset = bytes.Length - 128;
+			if (bytes[offset] == 84 && bytes[offset + 1] == 65 && bytes[offset + 2] == 71)
+			{
+				TagValue title = this.GetFrameText(TagKind.Title);
+				TagValue artist = this.GetFrameText(TagKind.Artist);
+				TagValue album = this.GetFrameText(TagKind.Album);
+				TagValue year = this.GetFrameText(TagKind.TrackNumber);
+				TagValue genre = this.GetFrameText(TagKind.Genre);
+				Array.Copy(title.d(), 0, bytes, offset + 3, Math.Min(title.b(), 30));
+				Array.Copy(artist.d(), 0, bytes, offset + 33, Math.Min(artist.b(), 30));
+				Array.Copy(album.d(), 0, bytes, offset + 63, Math.Min(album.b(), 30));
+				Array.Copy(year.d(), 0, bytes, offset + 93, Math.Min(year.b(), 4));
+				if (genre.b() == 0)
+				{
+					bytes[offset + 127] = byte.MaxValue;
+				}
+				else
+				{
+					Array.Copy(genre.d(), 0, bytes, offset + 127, Math.Min(genre.b(), 1));
+				}
+				for (int n = title.b(); n < 30; n++)
+				{
+					bytes[offset + 3 + n] = 0;
+				}
+				for (int n = artist.b(); n < 30; n++)
+				{
+					bytes[offset + 33 + n] = 0;
+				}
+				for (int n = album.b(); n < 30; n++)
+				{
+					bytes[offset + 63 + n] = 0;
+				}
+				for (int n = year.b(); n < 4; n++)
+				{
+					bytes[offset + 93 + n] = 0;
+				}
+			}
+		}
+		bufferedStream.Write(bytes, 0, bytes.Length);
+		bufferedStream.Close();
+		return true;
+	}
+
+	public TagValue GetFrameText(TagKind kind, Encoding encoding)
+	{
+		TagValue value = new TagValue();
+		if (encoding != null)
+		{
+			value.a(encoding);
+		}
+		FrameList list = this.frames;
+		if (list == null || list.Count == 0)
+		{
+			return value;
+		}
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			EncodingLookup frame = this.frames[i];
+			if (frame.cq == kind)
+			{
+				value.d(frame.f);
+				return value;
+			}
+		}
+		return value;
+	}
+
+	public TagValue GetFrameByIndex(TagKind kind, int index)
+	{
+		TagValue value = new TagValue();
+		FrameList list = this.frames;
+		if (list == null || list.Count == 0)
+		{
+			return value;
+		}
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			EncodingLookup frame = this.frames[i];
+			if (frame.cq == kind && frame.m == index)
+			{
+				value.d(frame.f);
+				return value;
+			}
+		}
+		return value;
+	}
+
+	public TagValue GetFrameText(TagKind kind)
+	{
+		TagValue value = new TagValue();
+		FrameList list = this.frames;
+		if (list == null || list.Count == 0)
+		{
+			return value;
+		}
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			EncodingLookup frame = this.frames[i];
+			if (frame.cq == kind)
+			{
+				value.d(frame.f);
+				return value;
+			}
+		}
+		return value;
+	}
+
+	public void SetFrameText(TagKind kind, TagValue value)
+	{
+		FrameList list = this.frames;
+		if (list == null)
+		{
+			return;
+		}
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			if (this.frames[i].cq == kind)
+			{
+				this.frames[i].f = value.d();
+				return;
+			}
+		}
+		byte[] frameId = this.frames.a(kind);
+		if (frameId != null)
+		{
+			EncodingLookup frame = new EncodingLookup(kind, frameId, value.d());
+			frame.cr = (uint)this.frames.Count;
+			this.frames.Add(frame);
+		}
+		byte[] extra = this.frames.b(kind);
+		if (extra != null)
+		{
+			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.d());
+			frame.cr = (uint)this.frames.Count;
+			frame.e = extra;
+			this.frames.Add(frame);
+		}
+	}
+
+	public void SetFrameTextByIndex(TagKind kind, int index, TagValue value)
+	{
+		FrameList list = this.frames;
+		if (list == null)
+		{
+			return;
+		}
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			if (this.frames[i].cq == kind && this.frames[i].m == index)
+			{
+				this.frames[i].f = value.d();
+				return;
+			}
+		}
+		byte[] frameId = this.frames.a(kind);
+		if (frameId != null)
+		{
+			EncodingLookup frame = new EncodingLookup(kind, frameId, value.d());
+			frame.cr = (uint)this.frames.Count;
+			frame.m = index;
+			this.frames.Add(frame);
+		}
+		byte[] extra = this.frames.a(kind, index);
+		if (extra != null)
+		{
+			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.d());
+			frame.cr = (uint)this.frames.Count;
+			frame.m = index;
+			frame.e = extra;
+			this.frames.Add(frame);
+		}
+	}
+
+	public void SetFrameText(TagKind kind, string text)
+	{
+		FrameList list = this.frames;
+		if (list == null)
+		{
+			return;
+		}
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			EncodingLookup frame = this.frames[i];
+			if (frame.cq == kind)
+			{
+				Encoding encoding = EncodingLookup.b(frame);
+				if (text == "")
+				{
+					frame.f = null;
+					return;
+				}
+				frame.f = encoding.GetBytes(text);
+				return;
+			}
+		}
+		byte[] frameId = this.frames.a(kind);
+		if (frameId != null)
+		{
+			EncodingLookup frame = new EncodingLookup(kind, frameId, text);
+			frame.cr = (uint)this.frames.Count;
+			this.frames.Add(frame);
+		}
+		else
+		{
+			byte[] extra = this.frames.b(kind);
+			if (extra != null)
+			{
+				EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), text);
+				frame.cr = (uint)this.frames.Count;
+				frame.e = extra;
+				this.frames.Add(frame);
+			}
+		}
+	}
+
+	public void AddZeroedFrame(long[] values)
+	{
+		if (values == null)
+		{
+			return;
+		}
+		int count = values.Length;
+		if (count >= 0 && count <= 30 && this.frames != null && (uint)(this.frames.cu - 2) <= 2u)
+		{
+			int size = 870;
+			for (int i = 0; i < values.Length; i++)
+			{
+				long value = values[i];
+				size = -21 - value.ToString().Length + size;
+			}
+			if (size < 0)
+			{
+				size = 0;
+			}
+			byte[] padding = new byte[size];
+			for (int i = 0; i < padding.Length; i++)
+			{
+				padding[i] = 0;
+			}
+			EncodingLookup frame = new EncodingLookup(TagKind.Copyright, this.frames.a(TagKind.Lyrics), padding);
+			frame.cr = (uint)this.frames.Count;
+			frame.e = this.frames.b();
+			this.frames.Add(frame);
+		}
+	}
+
+	public byte[] BuildTagBytes()
+	{
+		byte[] tag = new byte[10];
+		tag[0] = 73;
+		tag[1] = 68;
+		tag[2] = 51;
+		tag[3] = (byte)this.frames.cv;
+		tag[4] = 0;
+		tag[5] = 0;
+		tag[6] = 0;
+		tag[7] = 0;
+		tag[8] = 0;
+		tag[9] = 0;
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			byte[] frameBytes = this.frames.b(i);
+			if (frameBytes != null)
+			{
+				int oldLength = tag.Length;
+				byte[] grown = new byte[frameBytes.Length + oldLength];
+				Array.Copy(tag, 0, grown, 0, oldLength);
+				Array.Copy(frameBytes, 0, grown, tag.Length, frameBytes.Length);
+				tag = grown;
+			}
+		}
+		Array.Copy(this.UInt32ToSynchsafe4((uint)(tag.Length - 10)), 0, tag, 6, 4);
+		return tag;
+	}
+
+	public byte GetFrameFlags(TagKind kind)
+	{
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			EncodingLookup frame = this.frames[i];
+			if (frame.cq == kind)
+			{
+				return frame.d;
+			}
+		}
+		return 255;
+	}
+
+	public void SetFrameFlagsByIndex(TagKind kind, int index, byte flags)
+	{
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			EncodingLookup frame = this.frames[i];
+			if (frame.cq == kind && frame.m == index)
+			{
+				frame.d = flags;
+				return;
+			}
+		}
+	}
+
+	public void SetFrameFlags(TagKind kind, byte flags)
+	{
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			EncodingLookup frame = this.frames[i];
+			if (frame.cq == kind)
+			{
+				frame.d = flags;
+				return;
+			}
+		}
+	}
+
+	public int GetRevision()
+	{
+		return this.frames.cu;
+	}
+
+	public int GetMajorVersion()
+	{
+		return this.frames.cv;
+	}
+
+	public int GetHeaderFlags()
+	{
+		return this.frames.c;
+	}
+
+	public EncodingLookup GetFrame(TagKind kind)
+	{
+		FrameList list = this.frames;
+		if (list == null)
+		{
+			return null;
+		}
+		for (int i = 0; i < this.frames.Count; i++)
+		{
+			if (this.frames[i].cq == kind)
+			{
+				return this.frames[i];
+			}
+		}
+		return null;
+	}
+
+	public void Initialize(int kind, int version, int revision)
+	{
+		this.modified = false;
+		this.writtenLength = 0;
+		this.majorVersion = (byte)version;
+		FrameList list = this.frames;
+		if (list != null)
+		{
+			list.Clear();
+		}
+		this.frames = new FrameList(kind, version, revision);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static bool HasV1Tag(BinaryReader reader)
+	{
+		if (reader == null)
+		{
+			return false;
+		}
+		if (reader.BaseStream.Length < 128L)
+		{
+			return false;
+		}
+		reader.BaseStream.Position = reader.BaseStream.Length - 128L;
+		try
+		{
+			byte[] marker = reader.ReadBytes(3);
+			if (marker[0] == 84 && marker[1] == 65 && marker[2] == 71)
+			{
+				return true;
+			}
+		}
+		catch (Exception ex)
+		{
+			Module1.b(ex, "DDJContets.dll" + " [ID3Tag::AnalysisID3TagV1]");
+		}
+		return false;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	public static bool TryGetTagSize(BinaryReader file, ref long offset)
+	{
+		if (file == null)
+		{
+			return false;
+		}
+		if (file.BaseStream.Position != 0L)
+		{
+			file.BaseStream.Position = 0L;
+		}
+		bool found = false;
+		offset = 0L;
+		try
+		{
+			while (file.BaseStream.Length - file.BaseStream.Position > 10L)
+			{
+				byte[] marker = file.ReadBytes(3);
+				if (marker[0] != 73 || marker[1] != 68 || marker[2] != 51)
+				{
+					break;
+				}
+				file.BaseStream.Position += 3L;
+				uint size = Id3Tag.Synchsafe4ToUInt322(file.ReadBytes(4));
+				offset = size + 10u;
+				file.BaseStream.Position = offset;
+				found = true;
+			}
+			return found;
+		}
+		catch (Exception ex)
+		{
+			Module1.b(ex, "DDJContets.dll" + " [ID3Tag::AnalysisID3Tag]");
+		}
+		finally
+		{
+			file.BaseStream.Position = 0L;
+		}
+		return false;
+	}
+
+	private void ReadV1Body(BinaryReader file)
+	{
+		byte[] name = file.ReadBytes(30);
+		byte[] artist = file.ReadBytes(30);
+		byte[] album = file.ReadBytes(30);
+		byte[] year = file.ReadBytes(4);
+		byte[] comment = file.ReadBytes(30);
+		if (comment[28] == 0 && comment[29] != 0)
+		{
+			this.majorVersion = 1;
+			this.frames = new FrameList(1, 1, 0);
+			this.AddV1Frame(Encoding.ASCII.GetBytes("NAME"), TagKind.Title, name);
+			this.AddV1Frame(Encoding.ASCII.GetBytes("ARTIST"), TagKind.Artist, artist);
+			this.AddV1Frame(Encoding.ASCII.GetBytes("ALBUM"), TagKind.Album, album);
+			this.AddV1Frame(Encoding.ASCII.GetBytes("YEAR"), TagKind.TrackNumber, year);
+			byte[] commentText = new byte[28];
+			Array.Copy(comment, 0, commentText, 0, 28);
+			this.AddV1Frame(Encoding.ASCII.GetBytes("COMMENT"), TagKind.Rating, commentText);
+			byte[] track = new byte[1];
+			Array.Copy(comment, 29, track, 0, 1);
+			this.AddV1Frame(Encoding.ASCII.GetBytes("TRACK"), TagKind.Language, track);
+			this.AddV1Frame(Encoding.ASCII.GetBytes("GENRE"), TagKind.Genre, file.ReadBytes(1));
+			return;
+		}
+		this.majorVersion = 0;
+		this.frames = new FrameList(1, 0, 0);
+		this.AddV1Frame(Encoding.ASCII.GetBytes("NAME"), TagKind.Title, name);
+		this.AddV1Frame(Encoding.ASCII.GetBytes("ARTIST"), TagKind.Artist, artist);
+		this.AddV1Frame(Encoding.ASCII.GetBytes("ALBUM"), TagKind.Album, album);
+		this.AddV1Frame(Encoding.ASCII.GetBytes("YEAR"), TagKind.TrackNumber, year);
+		this.AddV1Frame(Encoding.ASCII.GetBytes("COMMENT"), TagKind.Rating, comment);
+		this.AddV1Frame(Encoding.ASCII.GetBytes("GENRE"), TagKind.Genre, file.ReadBytes(1));
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	public bool LoadV1Tag(string fileName)
+	{
+		using (FileStream fileStream = File.OpenRead(fileName))
+		{
+			BinaryReader binaryReader = new BinaryReader(fileStream);
+			try
+			{
+				long length = binaryReader.BaseStream.Length;
+				if (length < 128L)
+				{
+					return false;
+				}
+				binaryReader.BaseStream.Position = length - 128L;
+				if (binaryReader.ReadByte() != 84)
+				{
+					return false;
+				}
+				if (binaryReader.ReadByte() != 65)
+				{
+					return false;
+				}
+				if (binaryReader.ReadByte() != 71)
+				{
+					return false;
+				}
+				this.ReadV1Body(binaryReader);
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Module1.b(ex, "DDJContets.dll" + " [ID3Tag::LoadV1]");
+			}
+			finally
+			{
+				fileStream.Close();
+			}
+		}
+		return false;
+	}
+
+	private void AddV1Frame(byte[] frameId, TagKind kind, byte[] data)
+	{
+		if (data.Length != 0)
+		{
+			EncodingLookup frame = new EncodingLookup();
+			frame.cr = (uint)this.frames.Count;
+			frame.cs = frameId;
+			frame.i = 0;
+			frame.j = 0;
+			frame.k = 0;
+			frame.l = 0;
+			frame.d = 0;
+			byte[] buffer = new byte[data.Length + 1];
+			frame.f = buffer;
+			Array.Copy(data, 0, buffer, 0, data.Length);
+			byte[] frameData = frame.f;
+			frameData[frameData.Length - 1] = 0;
+			frame.g = this.UInt32ToSynchsafe4((uint)(frame.f.Length + 1));
+			frame.cq = kind;
+			this.frames.Add(frame);
+		}
+	}
+
+	private void ReadV2Header(BinaryReader file)
+	{
+		byte version = file.ReadByte();
+		byte revision = file.ReadByte();
+		if (version == 2)
+		{
+			this.majorVersion = 2;
+		}
+		else if (version == 3 && revision == 0)
+		{
+			this.majorVersion = 3;
+		}
+		else if (version == 4 || (version == 3 && revision == 1))
+		{
+			this.majorVersion = 4;
+		}
+		this.frames = new FrameList(2, (int)this.majorVersion, (int)revision);
+		this.headerFlags = file.ReadByte();
+		uint size = Id3Tag.Synchsafe4ToUInt322(file.ReadBytes(4));
+		long available = file.BaseStream.Length - file.BaseStream.Position;
+		if (available < 0L)
+		{
+			available = 0L;
+		}
+		this.ParseV2Frames(file.ReadBytes((int)Math.Min((long)size, available)));
+		this.deleteFlag = this.GetFrame(TagKind.Comment) != null;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	private bool LoadV2Tag(string fileName)
+	{
+		using (FileStream fileStream = File.OpenRead(fileName))
+		{
+			BinaryReader binaryReader = new BinaryReader(fileStream);
+			try
+			{
+				if (binaryReader.BaseStream.Length - binaryReader.BaseStream.Position < 10L)
+				{
+					return false;
+				}
+				byte[] marker = binaryReader.ReadBytes(3);
+				if (marker[0] == 73 && marker[1] == 68 && marker[2] == 51)
+				{
+					this.ReadV2Header(binaryReader);
+					return true;
+				}
+			}
+			catch (Exception ex)
+			{
+				string message = "DDJContets.dll" + " [ID3Tag::LoadV2]\n";
+				message += "FileName = ";
+				message += fileName;
+				Module1.b(ex, message);
+			}
+			finally
+			{
+				fileStream.Close();
+			}
+		}
+		return false;
+	}
+
+	private void ParseV2Frames(byte[] bytes)
+	{
+		uint[] idLengths = new uint[]
+		{
+			3u,
+			0u,
+			3u,
+			4u,
+			4u
+		};
+		string[] userTextIds = new string[]
+		{
+			"TXX",
+			"",
+			"TXX",
+			"TXXX",
+			"TXXX"
+		};
+		ushort errorCode = 0;
+		uint dataSize = 0u;
+		try
+		{
+			uint position = 0u;
+			uint tagSize;
+			if ((this.headerFlags & 128) != 0)
+			{
+				tagSize = this.RemoveUnsynchronisation(bytes);
+			}
+			else
+			{
+				tagSize = (uint)bytes.Length;
+			}
+			uint unit = idLengths[this.majorVersion];
+			if ((this.headerFlags & 64) != 0)
+			{
+				byte[] extendedSize = new byte[unit];
+				for (uint n = 0u; n < unit; n++)
+				{
+					extendedSize[n] = bytes[position];
+					position++;
+				}
+				position = this.BytesToUInt32(extendedSize, (int)unit) + position;
+			}
+			while (position < tagSize && bytes[position] != 0)
+			{
+				EncodingLookup frame = new EncodingLookup();
+				frame.cs = new byte[unit];
+				frame.g = new byte[unit];
+				frame.cr = (uint)this.frames.Count;
+				for (uint n = 0u; n < unit; n++)
+				{
+					frame.cs[n] = bytes[position];
+					position++;
+				}
+				for (uint n = 0u; n < unit; n++)
+				{
+					frame.g[n] = bytes[position];
+					position++;
+				}
+				if (this.majorVersion > 2)
+				{
+					frame.i = bytes[position];
+					position++;
+					frame.j = bytes[position];
+					position++;
+					if ((frame.j & 128) != 0)
+					{
+						frame.h = new byte[unit];
+						for (uint n = 0u; n < unit; n++)
+						{
+							frame.h[n] = bytes[position];
+							position++;
+						}
+					}
+					if ((frame.j & 64) != 0)
+					{
+						frame.k = bytes[position];
+						position++;
+					}
+					if ((frame.j & 32) != 0)
+					{
+						frame.l = bytes[position];
+						position++;
+					}
+				}
+				frame.d = bytes[position];
+				position++;
+				errorCode = 12;
+				uint size;
+				if (this.majorVersion != 4)
+				{
+					size = this.BytesToUInt32(frame.g, (int)unit);
+				}
+				else
+				{
+					size = Id3Tag.DecodeSynchsafeSize(frame.g, (int)unit);
+				}
+				dataSize = size;
+				if (size == 0u)
+				{
+					throw new Exception("Frame size is ZERO.");
+				}
+				if (position > (uint)bytes.Length || size - 1u > (uint)bytes.Length - position)
+				{
+					throw new IndexOutOfRangeException();
+				}
+				frame.f = new byte[size - 1u];
+				for (uint n = 0u; n < size - 1u; n++)
+				{
+					frame.f[n] = bytes[position];
+					position++;
+				}
+				errorCode = 13;
+				frame.cq = EncodingLookup.a(frame.cs);
+				if (EncodingLookup.a(frame.cs, userTextIds[this.majorVersion]))
+				{
+					if (this.frames.a(frame.f))
+					{
+						continue;
+					}
+					if (frame.f.Length < 8)
+					{
+						continue;
+					}
+					byte[] prefix = new byte[8];
+					frame.e = prefix;
+					Array.Copy(frame.f, 0, prefix, 0, 8);
+					byte[] source = frame.f;
+					int sourceLength = source.Length;
+					byte[] rest = new byte[sourceLength - 8];
+					int padding = 0;
+					for (int n = 8; n < sourceLength && source[n] == 0; n++)
+					{
+						padding++;
+					}
+					Array.Copy(source, padding + 8, rest, 0, rest.Length - padding);
+					frame.f = rest;
+					frame.cq = EncodingLookup.a(frame);
+				}
+				this.frames.Add(frame);
+			}
+		}
+		catch (Exception ex)
+		{
+			string message = "DDJContets.dll" + " [ID3Tag::SetTagV2]\n";
+			message += "  ErrCode = ";
+			message += errorCode.ToString();
+			message += " : DataSize = ";
+			message += dataSize.ToString();
+			Module1.b(ex, message);
+			if (errorCode == 12)
+			{
+				throw new Exception("Frame size is ZERO.");
+			}
+			throw;
+		}
+	}
+
+	private uint RemoveUnsynchronisation(byte[] bytes)
+	{
+		uint written = 0u;
+		bool afterMarker = false;
+		for (int n = 0; n < bytes.Length; n++)
+		{
+			byte value = bytes[n];
+			if (value == 255)
+			{
+				afterMarker = true;
+			}
+			else
+			{
+				if (afterMarker && value == 0)
+				{
+					afterMarker = false;
+					continue;
+				}
+				afterMarker = false;
+			}
+			bytes[written] = value;
+			written++;
+		}
+		return written;
+	}
+
+	private void WriteFrame(EncodingLookup frame, BinaryWriter writer)
+	{
+		uint[] idLengths = new uint[]
+		{
+			3u,
+			0u,
+			3u,
+			4u,
+			4u
+		};
+		try
+		{
+			if (frame.f == null)
+			{
+				return;
+			}
+			writer.Write(frame.cs);
+			int extraLength;
+			if (frame.e != null)
+			{
+				extraLength = frame.e.Length;
+			}
+			else
+			{
+				extraLength = 0;
+			}
+			uint size = (uint)(extraLength + frame.f.GetLength(0) + 1);
+			byte version = this.majorVersion;
+			if (version > 2)
+			{
+				byte[] sizeBytes = new byte[idLengths[version]];
+				sizeBytes[0] = (byte)(size >> 24);
+				sizeBytes[1] = (byte)(size >> 16);
+				sizeBytes[2] = (byte)(size >> 8);
+				sizeBytes[3] = (byte)size;
+				writer.Write(sizeBytes);
+				writer.Write(frame.i);
+				writer.Write(frame.j);
+				writer.Write(frame.d);
+				if (frame.e != null)
+				{
+					writer.Write(frame.e);
+				}
+				writer.Write(frame.f);
+				this.writtenLength = (int)idLengths[this.majorVersion] * 2 + this.writtenLength + 2 + (int)size;
+			}
+			else
+			{
+				byte[] sizeBytes = new byte[idLengths[version]];
+				sizeBytes[0] = (byte)(size >> 16);
+				sizeBytes[1] = (byte)(size >> 8);
+				sizeBytes[2] = (byte)size;
+				writer.Write(sizeBytes);
+				writer.Write(frame.d);
+				if (frame.e != null)
+				{
+					writer.Write(frame.e);
+				}
+				writer.Write(frame.f);
+				this.writtenLength = (int)idLengths[this.majorVersion] * 2 + this.writtenLength + (int)size;
+			}
+		}
+		catch (Exception ex)
+		{
+			Module1.b(ex, "DDJContets.dll" + " [ID3Tag::WriteTagV2]");
+		}
+	}
+
+	public static uint DecodeSynchsafeSize(byte[] bytes, int length)
+	{
+		if (bytes == null)
+		{
+			return 0u;
+		}
+		switch (length)
+		{
+		case 3:
+			return Id3Tag.Synchsafe3ToUInt322(bytes);
+		case 4:
+			return Id3Tag.Synchsafe4ToUInt322(bytes);
+		}
+		return 0u;
+	}
+
+	public static uint Synchsafe4ToUInt322(byte[] bytes)
+	{
+		if (bytes.Length != 4)
+		{
+			throw new Exception("Synchsafe4ToUInt32()");
+		}
+		return (((uint)bytes[0] << 7 | bytes[1]) << 7 | bytes[2]) << 7 | bytes[3];
+	}
+
+	public static uint Synchsafe3ToUInt322(byte[] bytes)
+	{
+		if (bytes.Length != 3)
+		{
+			throw new Exception("Synchsafe3ToUInt32()");
+		}
+		return ((uint)bytes[0] << 7 | bytes[1]) << 7 | bytes[2];
+	}
+
+	private byte[] UInt32ToSynchsafe(uint value, int length)
+	{
+		switch (length)
+		{
+		case 3:
+			return this.UInt32ToSynchsafe3(value);
+		case 4:
+			return this.UInt32ToSynchsafe4(value);
+		}
+		return null;
+	}
+
+	private byte[] UInt32ToSynchsafe4(uint value)
+	{
+		byte[] array = new byte[4];
+		array[3] = (byte)((byte)value & 127u);
+		array[2] = (byte)(value >> 7 & 127u);
+		array[1] = (byte)(value >> 14 & 127u);
+		array[0] = (byte)(value >> 21 & 127u);
+		return array;
+	}
+
+	private byte[] UInt32ToSynchsafe3(uint value)
+	{
+		byte[] array = new byte[3];
+		array[2] = (byte)((byte)value & 127u);
+		array[1] = (byte)(value >> 7 & 127u);
+		array[0] = (byte)(value >> 14 & 127u);
+		return array;
+	}
+
+	private uint BytesToUInt32(byte[] bytes, int length)
+	{
+		if (bytes == null)
+		{
+			return 0u;
+		}
+		switch (length)
+		{
+		case 3:
+			return this.Bytes3ToUInt32(bytes);
+		case 4:
+			return this.Bytes4ToUInt32(bytes);
+		}
+		return 0u;
+	}
+
+	private uint Bytes4ToUInt32(byte[] bytes)
+	{
+		if (bytes.Length != 4)
+		{
+			throw new Exception("Bytes4ToUInt32()");
+		}
+		return (((uint)bytes[0] << 8 | bytes[1]) << 8 | bytes[2]) << 8 | bytes[3];
+	}
+
+	private uint Bytes3ToUInt32(byte[] bytes)
+	{
+		if (bytes.Length != 3)
+		{
+			throw new Exception("Bytes4ToUInt32()");
+		}
+		return ((uint)bytes[0] << 8 | bytes[1]) << 8 | bytes[2];
+	}
+
+	protected virtual void Dispose2([MarshalAs(UnmanagedType.U1)] bool disposing)
+	{
+	}
+
+	public void Dispose()
+	{
+		this.Dispose2(true);
+		GC.SuppressFinalize(this);
+	}
+}

@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+
+public enum ErrorKind : int
+{
+    /// <summary>
+    /// Unset at 65535 sits apart from the error kinds zero to seven.
+    /// </summary>
+    Unset = 65535,
+    Code7 = 7,
+    Code6 = 6,
+    Code5 = 5,
+    Code4 = 4,
+    Code3 = 3,
+    Code2 = 2,
+    Code1 = 1,
+    Code0 = 0
+}

@@ -1,0 +1,18 @@
+using System.Windows.Forms;
+
+public enum LevelCode : int
+{
+    /// <summary>
+    /// Unset at 65535 sits apart from the levels zero to eight.
+    /// </summary>
+    Unset = 65535,
+    Code8 = 8,
+    Code7 = 7,
+    Code6 = 6,
+    Code5 = 5,
+    Code4 = 4,
+    Code3 = 3,
+    Code2 = 2,
+    Code1 = 1,
+    Code0 = 0
+}

@@ -1,0 +1,472 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Keeps one transparent bitmap per selected layer and draws level outlines onto them around a
+/// horizontal center line.
+/// </summary>
+public class ChartRenderer : IDisposable
+{
+    private long totalLength = 0L;
+
+    private int blockSize = 0;
+
+    private uint wholeStep = 0u;
+
+    private double fractionalStep = 0.0;
+
+    private List<LevelFlags> layers = null;
+
+    private Bitmap[] layerBitmaps = null;
+
+    private Pen linePen = null;
+
+    private int centerY = 0;
+
+    private List<float>[] primaryLevels = null;
+
+    private List<float>[] secondaryLevels = null;
+
+    private ulong processedCount = 0uL;
+
+    private double accumulatedValue = 0.0;
+
+    private int pendingIndex = 0;
+
+    private static int LineColorArgb = -8684677;
+
+
+    public ChartRenderer(long length, int blockLength, int width, int height, int layerMask)
+    {
+        Configure(length, blockLength, width, height, layerMask);
+    }
+
+    private void ReleaseResources()
+    {
+        Reset();
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    public bool Configure(long length, int blockLength, int width, int height, int layerMask)
+    {
+        try
+        {
+            // Reconfiguring first releases the previous bitmaps and pen, so the old state is not
+            // kept alongside the new.
+            Reset();
+            totalLength = length;
+            blockSize = blockLength;
+            double step = (double)length / (double)blockLength / (double)width;
+            wholeStep = (uint)step;
+            fractionalStep = step - wholeStep;
+            // Layers are added in the fixed order Bit0, Bit1, Bit2, skipping unselected bits. A
+            // bitmap's index follows its layer's position in this list, not its bit.
+            List<LevelFlags> list = new List<LevelFlags>();
+            layers = list;
+            if ((layerMask & 1) != 0)
+            {
+                list.Add(LevelFlags.Bit0);
+            }
+            if ((layerMask & 2) != 0)
+            {
+                layers.Add(LevelFlags.Bit1);
+            }
+            if ((layerMask & 4) != 0)
+            {
+                layers.Add(LevelFlags.Bit2);
+            }
+            layerBitmaps = new Bitmap[layers.Count];
+            for (int layerIndex = 0; layerIndex < layers.Count; layerIndex++)
+            {
+                layerBitmaps[layerIndex] = new Bitmap(width, height);
+            }
+            Color color = Color.FromArgb(LineColorArgb);
+            linePen = new Pen(color);
+            // Integer division: a height of 201 gives a center of 100.
+            centerY = height / 2;
+            primaryLevels = new List<float>[2];
+            secondaryLevels = new List<float>[2];
+            for (int levelIndex = 0; levelIndex < 2; levelIndex++)
+            {
+                primaryLevels[levelIndex] = new List<float>();
+                // The single 0 entry keeps Count at least 1, so the index mapping and the render
+                // loop always have entry 0 to work with.
+                primaryLevels[levelIndex].Add(0f);
+                secondaryLevels[levelIndex] = new List<float>();
+                secondaryLevels[levelIndex].Add(0f);
+            }
+            return true;
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    public bool Reset()
+    {
+        pendingIndex = 0;
+        accumulatedValue = 0.0;
+        processedCount = 0uL;
+        if (secondaryLevels != null)
+        {
+            for (int i = 0; i < secondaryLevels.Length; i++)
+            {
+                if (secondaryLevels[i] != null)
+                {
+                    IDisposable disposable = secondaryLevels[i] as IDisposable;
+                    disposable?.Dispose();
+                    secondaryLevels[i] = null;
+                }
+            }
+            secondaryLevels = null;
+        }
+        if (primaryLevels != null)
+        {
+            for (int j = 0; j < primaryLevels.Length; j++)
+            {
+                if (primaryLevels[j] != null)
+                {
+                    IDisposable disposable2 = primaryLevels[j] as IDisposable;
+                    disposable2?.Dispose();
+                    primaryLevels[j] = null;
+                }
+            }
+            primaryLevels = null;
+        }
+        centerY = 0;
+        Pen pen = linePen;
+        if (pen != null)
+        {
+            pen.Dispose();
+            linePen = null;
+        }
+        // The bitmaps are disposed here. Any bitmap handed out earlier becomes unusable after
+        // Reset, Configure or Dispose.
+        if (layerBitmaps != null)
+        {
+            for (int i = 0; i < layerBitmaps.Length; i++)
+            {
+                IDisposable disposable = layerBitmaps[i];
+                disposable?.Dispose();
+                layerBitmaps[i] = null;
+            }
+            layerBitmaps = null;
+        }
+        if (layers != null)
+        {
+            IDisposable disposable3 = layers as IDisposable;
+            disposable3?.Dispose();
+            layers = null;
+        }
+        fractionalStep = 0.0;
+        wholeStep = 0u;
+        blockSize = 0;
+        totalLength = 0L;
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    public bool ConfigureRange(long start, long end, int width, int layerMask)
+    {
+        // Maps recording positions onto level indices in proportion. Multiplying before dividing
+        // keeps the precision. With Count 1000 and totalLength 44100, start 22050 maps to 500.
+        // This needs a successful Configure: after Reset the level lists are null and totalLength
+        // is 0.
+        return Render((int)((long)primaryLevels[0].Count * start / totalLength), (int)((long)primaryLevels[0].Count * end / totalLength), width, layerMask, clear: true);
+    }
+
+    /// <summary>
+    /// Returns null when the layer was not selected in Configure's layerMask.
+    /// </summary>
+    public Bitmap GetLayerBitmap(LevelFlags layer)
+    {
+        Bitmap result = null;
+        for (int i = 0; i < layers.Count; i++)
+        {
+            if (layers[i] == layer)
+            {
+                result = layerBitmaps[i];
+                break;
+            }
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Returns the internal array itself, not a copy. Reset disposes its bitmaps and nulls its
+    /// entries in place.
+    /// </summary>
+    public Bitmap[] GetLayerBitmaps()
+    {
+        return layerBitmaps;
+    }
+
+    /// <summary>
+    /// Compares as double. With a NaN as the second argument the NaN is returned. With a NaN first,
+    /// the second argument is returned.
+    /// </summary>
+    private float Max(float first, float second)
+    {
+        return ((double)first >= (double)second) ? first : second;
+    }
+
+    private float Min(float first, float second)
+    {
+        return ((double)first <= (double)second) ? first : second;
+    }
+
+    /// <summary>
+    /// Builds one two-point stroke per column from the level entries first..last, clamped to the
+    /// available entries. It then draws each requested layer as a single polyline. Any exception
+    /// yields false.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    private bool Render(int first, int last, int width, int layerMask, [MarshalAs(UnmanagedType.U1)] bool clear)
+    {
+        bool result = false;
+        try
+        {
+            List<Point>[] points = new List<Point>[layers.Count];
+            for (int layerIndex = 0; layerIndex < layers.Count; layerIndex++)
+            {
+                points[layerIndex] = new List<Point>();
+                // Only a cleared render wipes to transparent. Without clearing, new lines are
+                // drawn over the existing pixels.
+                if (clear)
+                {
+                    switch (layers[layerIndex])
+                    {
+                        case LevelFlags.Bit0:
+                            if ((layerMask & 1) != 0)
+                            {
+                                Graphics graphics2 = Graphics.FromImage(layerBitmaps[layerIndex]);
+                                Color transparent2 = Color.Transparent;
+                                graphics2.Clear(transparent2);
+                                if (graphics2 != null)
+                                {
+                                    ((IDisposable)graphics2).Dispose();
+                                    graphics2 = null;
+                                }
+                            }
+                            break;
+                        case LevelFlags.Bit1:
+                            if ((layerMask & 2) != 0)
+                            {
+                                Graphics graphics4 = Graphics.FromImage(layerBitmaps[layerIndex]);
+                                Color transparent4 = Color.Transparent;
+                                graphics4.Clear(transparent4);
+                                if (graphics4 != null)
+                                {
+                                    ((IDisposable)graphics4).Dispose();
+                                    graphics4 = null;
+                                }
+                            }
+                            break;
+                        case LevelFlags.Bit2:
+                            if ((layerMask & 4) != 0)
+                            {
+                                Graphics graphics = Graphics.FromImage(layerBitmaps[layerIndex]);
+                                Color transparent = Color.Transparent;
+                                graphics.Clear(transparent);
+                                if (graphics != null)
+                                {
+                                    ((IDisposable)graphics).Dispose();
+                                    graphics = null;
+                                }
+                            }
+                            break;
+                    }
+                }
+            }
+            // Integer division, so leftover entries just widen the last columns: blockSize 4096
+            // and width 512 give 8 level entries per column. If blockSize is less than width this
+            // is 0, the column division below throws, and Render returns false.
+            int samplesPerColumn = blockSize / width;
+            int[] lastColumns = new int[layers.Count];
+            for (int j = 0; j < layers.Count; j++)
+            {
+                // -1 matches no column, so the first entry seen always starts a new point pair.
+                lastColumns[j] = -1;
+            }
+            for (int k = first; k <= last && k < primaryLevels[0].Count; k++)
+            {
+                for (int l = 0; l < layers.Count; l++)
+                {
+                    // A cleared render puts entry "first" at column 0. Otherwise columns count
+                    // from entry 0. With first 100 and 8 per column, k = 100..107 land in column 0
+                    // when clearing, and k = 100 lands in column 12 when not.
+                    int column = (!clear) ? (k / samplesPerColumn) : ((k - first) / samplesPerColumn);
+                    switch (layers[l])
+                    {
+                        case LevelFlags.Bit0:
+                            if ((layerMask & 1) != 0)
+                            {
+                                // Each column holds exactly two points, top then bottom. Later
+                                // entries in the same column only widen that stroke: the top keeps
+                                // the smallest y and the bottom keeps the largest. DrawLines then
+                                // joins each column's bottom to the next column's top, which gives
+                                // the jagged trace.
+                                if (column == lastColumns[l] && points[l].Count >= 2)
+                                {
+                                    int topIndex = points[l].Count - 2;
+                                    double center = centerY;
+                                    // Index 0 is drawn upward from the center and index 1
+                                    // downward. With centerY 100, a level of 0.5 gives y 50 and
+                                    // -0.5 gives y 150. A level of 1 reaches y 0.
+                                    int y = (int)(center - primaryLevels[0][k] * center);
+                                    if (y < points[l][topIndex].Y)
+                                    {
+                                        points[l][topIndex] = new Point(column, y);
+                                    }
+                                    center = centerY;
+                                    y = (int)(center - primaryLevels[1][k] * center);
+                                    int bottomIndex = topIndex + 1;
+                                    if (y > points[l][bottomIndex].Y)
+                                    {
+                                        points[l][bottomIndex] = new Point(column, y);
+                                    }
+                                }
+                                else
+                                {
+                                    double center = centerY;
+                                    Point item = new Point(column, (int)(center - primaryLevels[0][k] * center));
+                                    points[l].Add(item);
+                                    center = centerY;
+                                    item = new Point(column, (int)(center - primaryLevels[1][k] * center));
+                                    points[l].Add(item);
+                                    lastColumns[l] = column;
+                                }
+                            }
+                            break;
+                        case LevelFlags.Bit1:
+                            if ((layerMask & 2) != 0)
+                            {
+                                if (column == lastColumns[l] && points[l].Count >= 2)
+                                {
+                                    int topIndex = points[l].Count - 2;
+                                    double center = centerY;
+                                    int y = (int)(center - secondaryLevels[0][k] * center);
+                                    if (y < points[l][topIndex].Y)
+                                    {
+                                        points[l][topIndex] = new Point(column, y);
+                                    }
+                                    center = centerY;
+                                    y = (int)(center - secondaryLevels[1][k] * center);
+                                    int bottomIndex = topIndex + 1;
+                                    if (y > points[l][bottomIndex].Y)
+                                    {
+                                        points[l][bottomIndex] = new Point(column, y);
+                                    }
+                                }
+                                else
+                                {
+                                    double center = centerY;
+                                    Point item2 = new Point(column, (int)(center - secondaryLevels[0][k] * center));
+                                    points[l].Add(item2);
+                                    center = centerY;
+                                    item2 = new Point(column, (int)(center - secondaryLevels[1][k] * center));
+                                    points[l].Add(item2);
+                                    lastColumns[l] = column;
+                                }
+                            }
+                            break;
+                        case LevelFlags.Bit2:
+                            if ((layerMask & 4) != 0)
+                            {
+                                if (column == lastColumns[l] && points[l].Count >= 2)
+                                {
+                                    int topIndex = points[l].Count - 2;
+                                    double center = centerY;
+                                    // The combined layer takes the higher upper level and the
+                                    // lower lower level, so its outline covers both the primary
+                                    // and the secondary traces.
+                                    int y = (int)(center - Max(primaryLevels[0][k], secondaryLevels[0][k]) * center);
+                                    if (y < points[l][topIndex].Y)
+                                    {
+                                        points[l][topIndex] = new Point(column, y);
+                                    }
+                                    center = centerY;
+                                    y = (int)(center - Min(primaryLevels[1][k], secondaryLevels[1][k]) * center);
+                                    int bottomIndex = topIndex + 1;
+                                    if (y > points[l][bottomIndex].Y)
+                                    {
+                                        points[l][bottomIndex] = new Point(column, y);
+                                    }
+                                }
+                                else
+                                {
+                                    double center = centerY;
+                                    Point item3 = new Point(column, (int)(center - Max(primaryLevels[0][k], secondaryLevels[0][k]) * center));
+                                    points[l].Add(item3);
+                                    center = centerY;
+                                    item3 = new Point(column, (int)(center - Min(primaryLevels[1][k], secondaryLevels[1][k]) * center));
+                                    points[l].Add(item3);
+                                    lastColumns[l] = column;
+                                }
+                            }
+                            break;
+                    }
+                }
+            }
+            for (int m = 0; m < layers.Count; m++)
+            {
+                // A layer is drawn only if its flag shares one of the low three bits with
+                // layerMask. That is the same test that decided whether points were collected for
+                // it. Points are added in pairs, so a list is either empty or has at least two
+                // points.
+                if (((int)layers[m] & layerMask & 1) != 0 || ((int)layers[m] & layerMask & 2) != 0 || ((int)layers[m] & layerMask & 4) != 0)
+                {
+                    Graphics graphics3 = Graphics.FromImage(layerBitmaps[m]);
+                    graphics3.DrawLines(linePen, points[m].ToArray());
+                    if (graphics3 != null)
+                    {
+                        ((IDisposable)graphics3).Dispose();
+                        graphics3 = null;
+                    }
+                }
+            }
+            if (points != null)
+            {
+                for (int n = 0; n < points.Length; n++)
+                {
+                    if (points[n] != null)
+                    {
+                        IDisposable disposable = points[n] as IDisposable;
+                        disposable?.Dispose();
+                        points[n] = null;
+                    }
+                }
+                points = null;
+            }
+            result = true;
+        }
+        catch (Exception)
+        {
+            result = false;
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Managed resources are released only when called with true.
+    /// </summary>
+    protected virtual void Dispose2([MarshalAs(UnmanagedType.U1)] bool disposing)
+    {
+        if (disposing)
+        {
+            Reset();
+        }
+    }
+
+    public void Dispose()
+    {
+        Dispose2(true);
+        GC.SuppressFinalize(this);
+    }
+}
