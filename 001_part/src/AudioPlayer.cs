@@ -838,15 +838,6 @@ public partial class AudioPlayer : IDisposable
     }
 }
 
-public enum StatusCode
-{
-    Unknown = -1,
-    Unsupported = -2,
-    Invalid = -3,
-    Corrupt = -4,
-    Aborted = -5,
-}
-
 public enum Priority { High = 4, AboveNormal = 3, Normal = 2, Low = 1, Lowest = 0, }
 
 public enum SourceKind { Mp3 = 2, Wave = 1, None = 0, }

@@ -12,14 +12,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using BELVELIOString;
 
-public enum StatusCode
-{
-	Ready = 4,
-	Busy = 2100,
-	Rejected = 1901,
-	Unknown = -1
-}
-
 public class RiffReader : IDisposable
 {
 	~RiffReader()

@@ -10,5 +10,8 @@ public enum CountKind : int
     Code3 = 3,
     Code2 = 2,
     Code1 = 1,
-    Code0 = 0
+    Code0 = 0,
+    FrameSlot = Code2,
+    ReservedSlot = Code1,
+    SampleRateSlot = Code0
 }

@@ -107,6 +107,9 @@ public partial class TextFrameDecoder {
         }
         return NarrowUtf16(output, (byte*)Module1.aq, units);
     }
+    private static unsafe int Utf8ToUtf16(ushort* output, int capacity, sbyte* source, int length) {
+        return System.Text.Encoding.UTF8.GetChars((byte*)source, length, (char*)output, capacity);
+    }
     private static unsafe void SwapBytePairs(byte* data, int start, int end) {
         if (start < end) {
             int pairs = ((end - start - 1) >> 1) + 1;
