@@ -12,6 +12,18 @@ public class MarkerOverlay : ZoomBase
 	protected Color MarkerColor = default(Color);
 
 	/// <summary>
+	/// The window starts pinned to the left edge.
+	/// </summary>
+	public MarkerOverlay(Control host, int zoomFactor, long length, Color backgroundColor, Color markerColor)
+		: base(host, length)
+	{
+		ZoomFactor = zoomFactor;
+		BackgroundColor = backgroundColor;
+		MarkerColor = markerColor;
+		TrySetOffset(0);
+	}
+
+	/// <summary>
 	/// Must be nonzero before TrySetOffset, GetStartIndex or PaintOverlay is called. Otherwise
 	/// integer division by zero throws.
 	/// </summary>
@@ -52,6 +64,16 @@ public class MarkerOverlay : ZoomBase
 			Offset = ((offset >= HostControl.Width - half - 1) ? (HostControl.Width - half - 1) : offset);
 		}
 		return true;
+	}
+
+	protected override int GetWindowWidth()
+	{
+		int windowWidth = HostControl.Width / ZoomFactor;
+		if (windowWidth == 0)
+		{
+			windowWidth = 1;
+		}
+		return windowWidth;
 	}
 
 	public int GetStartIndex()

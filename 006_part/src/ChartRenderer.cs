@@ -60,7 +60,8 @@ public class ChartRenderer : IDisposable
             Reset();
             totalLength = length;
             blockSize = blockLength;
-            double step = (double)length / (double)blockLength / (double)width;
+            // Samples per level entry, so that a feed of length samples gives blockLength entries.
+            double step = (double)length / (double)blockLength;
             wholeStep = (uint)step;
             fractionalStep = step - wholeStep;
             // Layers are added in the fixed order Bit0, Bit1, Bit2, skipping unselected bits. A
@@ -179,6 +180,55 @@ public class ChartRenderer : IDisposable
         // This needs a successful Configure: after Reset the level lists are null and totalLength
         // is 0.
         return Render((int)((long)primaryLevels[0].Count * start / totalLength), (int)((long)primaryLevels[0].Count * end / totalLength), width, layerMask, clear: true);
+    }
+
+    /// <summary>
+    /// Feeds count samples (-1..1) into the level entries, widening the pending entry's upper and
+    /// lower level. An entry takes wholeStep samples, and one more each time the carried
+    /// fractional steps reach 1: length 44100 over 512 entries gives 86 samples with 68 entries
+    /// of 87. Without a secondary channel the primary feeds both. Any exception yields false.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    public bool AddBlock(float[] primary, float[] secondary, int count)
+    {
+        try
+        {
+            if (secondary == null)
+            {
+                secondary = primary;
+            }
+            for (int i = 0; i < count; i++)
+            {
+                ulong entryLength = wholeStep + ((accumulatedValue + fractionalStep >= 1.0) ? 1uL : 0uL);
+                // The next entry is opened only when a sample arrives for it, so a full feed
+                // leaves no empty entry at the end.
+                if (processedCount >= entryLength)
+                {
+                    accumulatedValue += fractionalStep;
+                    if (accumulatedValue >= 1.0)
+                    {
+                        accumulatedValue -= 1.0;
+                    }
+                    processedCount = 0uL;
+                    for (int levelIndex = 0; levelIndex < 2; levelIndex++)
+                    {
+                        primaryLevels[levelIndex].Add(0f);
+                        secondaryLevels[levelIndex].Add(0f);
+                    }
+                    pendingIndex++;
+                }
+                primaryLevels[0][pendingIndex] = Max(primaryLevels[0][pendingIndex], primary[i]);
+                primaryLevels[1][pendingIndex] = Min(primaryLevels[1][pendingIndex], primary[i]);
+                secondaryLevels[0][pendingIndex] = Max(secondaryLevels[0][pendingIndex], secondary[i]);
+                secondaryLevels[1][pendingIndex] = Min(secondaryLevels[1][pendingIndex], secondary[i]);
+                processedCount++;
+            }
+            return true;
+        }
+        catch (Exception)
+        {
+            return false;
+        }
     }
 
     /// <summary>
