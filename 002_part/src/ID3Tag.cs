@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using DDJUtility;	
 using System.Runtime.InteropServices;
 
 public class Id3Tag : IDisposable

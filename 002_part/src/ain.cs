@@ -5,12 +5,9 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Reflection;
-using BELVELIOSound;
-using BELVELIOUtility;
 using System.Runtime.CompilerServices;
 using System.Diagnostics;
 using System.Windows.Forms;
-using BELVELIOString;
 
 public class RiffReader : IDisposable
 {
@@ -528,8 +525,8 @@ public partial class AudioTrack : IDisposable
 
 	public string ReadTag(TagKind kind, TagValue value)
 	{
-		// g here is read as "has a value"; when it reports false an empty string is returned.
-		if (!value.g())
+		// g reports an empty value, and then an empty string is returned.
+		if (value.g())
 		{
 			return "";
 		}
@@ -551,7 +548,7 @@ public partial class AudioTrack : IDisposable
 	public static string ReadString(TagValue value)
 	{
 		string result;
-		if (value.g())
+		if (!value.g())
 		{
 			result = value.c();
 		}
@@ -738,13 +735,13 @@ public partial class AudioTrack : IDisposable
 						if (this.genre.g() && !v1Tag.GetFrameText(TagKind.Genre).g())
 						{
 							// The first byte of the older genre field is an index into
-							// GenreTable.b; only indexes up to GenreTable.a are used.
+							// GenreTable.Genres; only indexes up to GenreTable.LastGenreIndex are used.
 							ushort genreIndex = v1Tag.GetFrameText(TagKind.Genre).d()[0];
-							if (genreIndex < GenreTable.a + 1)
+							if (genreIndex < GenreTable.LastGenreIndex + 1)
 							{
 								TagValue v1Genre = v1Tag.GetFrameText(TagKind.Genre);
 								this.genre.a(v1Genre.f());
-								this.genre.a(GenreTable.b[(int)genreIndex]);
+								this.genre.a(GenreTable.Genres[(int)genreIndex]);
 							}
 						}
 						// The track number is filled only while the year is unset, the same

@@ -1,5 +1,6 @@
 /// <summary>
-/// Shared state and helpers of the parts: a scratch buffer for text decoding and its allocation.
+/// Shared state and helpers of the parts: a scratch buffer for text decoding and its allocation,
+/// the error log and the short name of a path.
 /// </summary>
 public static class Module1 {
     /// <summary>
@@ -18,5 +19,33 @@ public static class Module1 {
         if (memory != null) {
             System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)memory);
         }
+    }
+
+    /// <summary>
+    /// Writes an exception to the error log with the place it was caught (a, b and c alike).
+    /// </summary>
+    public static void a(System.Exception exception, string place) {
+        Logger.a().a(place + ": " + exception.Message);
+    }
+
+    public static void b(System.Exception exception, string place) {
+        a(exception, place);
+    }
+
+    public static void c(System.Exception exception, string place) {
+        a(exception, place);
+    }
+
+    /// <summary>
+    /// Win32's short name of a path. On this machine a path is its own short name: it is copied into
+    /// shortPath, and its length is returned (0 for no path).
+    /// </summary>
+    public static uint GetShortPathName(string longPath, System.Text.StringBuilder shortPath, uint bufferLength) {
+        if (longPath == null) {
+            return 0u;
+        }
+        shortPath.Length = 0;
+        shortPath.Append(longPath);
+        return (uint)longPath.Length;
     }
 }

@@ -1,0 +1,160 @@
+using System;
+using System.Globalization;
+using System.Text;
+
+/// <summary>
+/// One frame of a tag, and the lookups from a frame's id, prefix and encoding byte.
+/// </summary>
+public class EncodingLookup
+{
+	/// <summary>
+	/// The kind of the frame.
+	/// </summary>
+	public TagKind cq;
+
+	/// <summary>
+	/// The frame's place in its tag when it was added.
+	/// </summary>
+	public uint cr;
+
+	/// <summary>
+	/// The frame id ("TIT2", or "NAME" and the like for the fields of a v1 block).
+	/// </summary>
+	public byte[] cs;
+
+	/// <summary>
+	/// The text encoding byte, the first byte of the frame's data (0 system encoding, 1 UTF-16,
+	/// 2 UTF-16 big-endian, 3 UTF-8).
+	/// </summary>
+	public byte d;
+
+	/// <summary>
+	/// The 8-byte prefix of a TXXX frame (its description), written before f; null for other frames.
+	/// </summary>
+	public byte[] e;
+
+	/// <summary>
+	/// The data after the encoding byte (and after the prefix of a TXXX frame).
+	/// </summary>
+	public byte[] f;
+
+	/// <summary>
+	/// The size bytes as read.
+	/// </summary>
+	public byte[] g;
+
+	/// <summary>
+	/// The bytes read after the flags when j has bit 0x80.
+	/// </summary>
+	public byte[] h;
+
+	/// <summary>
+	/// The two flag bytes of a v2.3/v2.4 frame.
+	/// </summary>
+	public byte i;
+
+	public byte j;
+
+	/// <summary>
+	/// The bytes read after the flags when j has bit 0x40 (k) and bit 0x20 (l).
+	/// </summary>
+	public byte k;
+
+	public byte l;
+
+	/// <summary>
+	/// The index of an indexed frame (a mark); -1 for any other frame.
+	/// </summary>
+	public int m = -1;
+
+	public EncodingLookup()
+	{
+	}
+
+	public EncodingLookup(TagKind kind, byte[] id, byte[] data)
+	{
+		this.cq = kind;
+		this.cs = id;
+		this.f = data;
+	}
+
+	/// <summary>
+	/// A frame of text, in the system encoding (encoding byte 0).
+	/// </summary>
+	public EncodingLookup(TagKind kind, byte[] id, string text)
+	{
+		this.cq = kind;
+		this.cs = id;
+		this.f = EncodingLookup.a(0).GetBytes(text);
+	}
+
+	/// <summary>
+	/// The Encoding of a text encoding byte; any byte not known (255: no frame) gives the system encoding.
+	/// </summary>
+	public static Encoding a(int code)
+	{
+		switch (code)
+		{
+		case 1:
+			return Encoding.Unicode;
+		case 2:
+			return Encoding.BigEndianUnicode;
+		case 3:
+			return Encoding.UTF8;
+		}
+		return Encoding.Default;
+	}
+
+	public static Encoding b(EncodingLookup frame)
+	{
+		return EncodingLookup.a(frame.d);
+	}
+
+	/// <summary>
+	/// The kind of a frame id of any v2 version (FrameList.Ids); Unknown for any other id.
+	/// </summary>
+	public static TagKind a(byte[] id)
+	{
+		string name = Encoding.ASCII.GetString(id);
+		for (int row = 0; row < FrameList.Kinds.Length; row++)
+		{
+			for (int column = 0; column < 3; column++)
+			{
+				if (FrameList.Ids[row, column] == name)
+				{
+					return FrameList.Kinds[row];
+				}
+			}
+		}
+		return TagKind.Unknown;
+	}
+
+	public static bool a(byte[] id, string name)
+	{
+		return Encoding.ASCII.GetString(id) == name;
+	}
+
+	/// <summary>
+	/// The kind named by a TXXX frame's prefix (e): "MARK" and an index below 30 is the mark of that
+	/// index (Copyright, the index set in m), "TAGK" and a number is that kind; any other is Unknown.
+	/// </summary>
+	public static TagKind a(EncodingLookup frame)
+	{
+		string prefix = Encoding.ASCII.GetString(frame.e);
+		int number;
+		if (!int.TryParse(prefix.Substring(4), NumberStyles.None, CultureInfo.InvariantCulture, out number))
+		{
+			return TagKind.Unknown;
+		}
+		if (prefix.StartsWith("MARK", StringComparison.Ordinal) && number < 30)
+		{
+			frame.m = number;
+			return TagKind.Copyright;
+		}
+		if (prefix.StartsWith("TAGK", StringComparison.Ordinal) && number != (int)TagKind.Copyright && Enum.IsDefined(typeof(TagKind), number))
+		{
+			return (TagKind)number;
+		}
+		return TagKind.Unknown;
+	}
+}

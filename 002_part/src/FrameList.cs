@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+/// <summary>
+/// The frames of one tag, with the tag's kind (cu: 1 = v1 block, 2 = v2 tag), major version (cv)
+/// and revision (c), and the ids and TXXX prefixes that each kind takes in that version.
+/// </summary>
+public class FrameList : List<EncodingLookup>
+{
+	/// <summary>
+	/// The kinds kept in a frame of their own, with their v2.2, v2.3 and v2.4 ids (Ids, row by row).
+	/// TagKind.TrackNumber is the year, as in the v1 block (ReadV1Body, WriteTagToStream);
+	/// TagKind.Lyrics gives the id of the user text frame (TXXX) that the other kinds and the marks use.
+	/// </summary>
+	public static readonly TagKind[] Kinds = new TagKind[] { TagKind.Title, TagKind.Artist, TagKind.Album, TagKind.TrackNumber, TagKind.Genre, TagKind.Lyrics };
+
+	public static readonly string[,] Ids = new string[,]
+	{
+		{ "TT2", "TIT2", "TIT2" },
+		{ "TP1", "TPE1", "TPE1" },
+		{ "TAL", "TALB", "TALB" },
+		{ "TYE", "TYER", "TDRC" },
+		{ "TCO", "TCON", "TCON" },
+		{ "TXX", "TXXX", "TXXX" }
+	};
+
+	/// <summary>
+	/// The prefix of the padding frame (FrameList.b()).
+	/// </summary>
+	private const string PaddingPrefix = "MARKFILL";
+
+	public int cu;
+
+	public int cv;
+
+	public int c;
+
+	public FrameList(int kind, int version, int revision)
+	{
+		this.cu = kind;
+		this.cv = version;
+		this.c = revision;
+	}
+
+	/// <summary>
+	/// The frame id of kind in this version; null in a v1 block and for a kind with no frame of its own.
+	/// </summary>
+	public byte[] a(TagKind kind)
+	{
+		int row = Array.IndexOf(FrameList.Kinds, kind);
+		if (this.cu != 2 || this.cv < 2 || this.cv > 4 || row < 0)
+		{
+			return null;
+		}
+		return Encoding.ASCII.GetBytes(FrameList.Ids[row, this.cv - 2]);
+	}
+
+	/// <summary>
+	/// The 8-byte prefix ("TAGK" and the kind's number in four digits) of a kind kept in a TXXX frame:
+	/// a kind with no frame of its own, but Unknown and Copyright (the marks, see a(kind, index)).
+	/// </summary>
+	public byte[] b(TagKind kind)
+	{
+		if (this.cu != 2 || this.a(kind) != null || kind == TagKind.Unknown || kind == TagKind.Copyright)
+		{
+			return null;
+		}
+		return Encoding.ASCII.GetBytes("TAGK" + ((int)kind).ToString("0000"));
+	}
+
+	/// <summary>
+	/// The 8-byte prefix of an indexed frame: the mark of index 0-29 is "MARK" and the index in four
+	/// digits; null for any other kind or index.
+	/// </summary>
+	public byte[] a(TagKind kind, int index)
+	{
+		if (kind != TagKind.Copyright || index < 0 || index >= 30)
+		{
+			return null;
+		}
+		return Encoding.ASCII.GetBytes("MARK" + index.ToString("0000"));
+	}
+
+	/// <summary>
+	/// The prefix of the padding frame that AddZeroedFrame puts after the marks.
+	/// </summary>
+	public byte[] b()
+	{
+		return Encoding.ASCII.GetBytes(FrameList.PaddingPrefix);
+	}
+
+	/// <summary>
+	/// True when the data of a TXXX frame is padding (ParseV2Frames then reads no frame from it).
+	/// </summary>
+	public bool a(byte[] data)
+	{
+		return data.Length >= 8 && Encoding.ASCII.GetString(data, 0, 8) == FrameList.PaddingPrefix;
+	}
+
+	/// <summary>
+	/// Frame i as it is written in the tag, laid out as ParseV2Frames reads it: id, size (synchsafe in
+	/// v2.4), the two flag bytes and the bytes they announce (v2.3 and v2.4), the encoding byte, the
+	/// prefix and the data. Null for a frame with no data, which is left out of the tag.
+	/// </summary>
+	public byte[] b(int i)
+	{
+		EncodingLookup frame = this[i];
+		if (frame.cs == null || frame.f == null || frame.f.Length == 0)
+		{
+			return null;
+		}
+		uint size = (uint)((frame.e != null ? frame.e.Length : 0) + frame.f.Length + 1);
+		MemoryStream stream = new MemoryStream();
+		BinaryWriter writer = new BinaryWriter(stream);
+		writer.Write(frame.cs);
+		if (this.cv > 2)
+		{
+			if (this.cv == 4)
+			{
+				size = (size & 0x7Fu) | (size << 1 & 0x7F00u) | (size << 2 & 0x7F0000u) | (size << 3 & 0x7F000000u);
+			}
+			writer.Write(ByteOrder.a(size));
+			writer.Write(frame.i);
+			writer.Write(frame.j);
+			if ((frame.j & 128) != 0 && frame.h != null)
+			{
+				writer.Write(frame.h);
+			}
+			if ((frame.j & 64) != 0)
+			{
+				writer.Write(frame.k);
+			}
+			if ((frame.j & 32) != 0)
+			{
+				writer.Write(frame.l);
+			}
+		}
+		else
+		{
+			writer.Write(new byte[] { (byte)(size >> 16), (byte)(size >> 8), (byte)size });
+		}
+		writer.Write(frame.d);
+		if (frame.e != null)
+		{
+			writer.Write(frame.e);
+		}
+		writer.Write(frame.f);
+		return stream.ToArray();
+	}
+}
