@@ -115,13 +115,17 @@ public partial class AudioPlayer : IDisposable
     }
 
     /// <summary>
-    /// Stops playback before clearing format fields and releasing sources. If a source refuses
-    /// release, this returns false early and leaves that source and any later one in place, though
-    /// the format fields are already zeroed.
+    /// Stops playback and the reading threads before clearing format fields and releasing sources.
+    /// If a source refuses release, this returns false early and leaves that source and any later
+    /// one in place, though the format fields are already zeroed.
     /// </summary>
     public bool Close()
     {
-        StopPlayback();
+        StopPlaybackThread();
+        StopReadThread();
+        StopBufferThread();
+        EndOutput();
+        ReleaseViews();
         sourcePath = null;
         sourceKind = SourceKind.None;
         endSample = 0L;
@@ -489,15 +493,15 @@ public partial class AudioPlayer : IDisposable
     /// <summary>
     /// Converts a millisecond time to samples, rounds to the nearest frame, and converts back to
     /// milliseconds. The frame length comes from the per-kind frame field. A time at or after
-    /// startSample returns startSample unchanged, and with no source the result is 0. Example: at
-    /// 44100 Hz with a frame of 1152, 100 ms is 4410 samples. The remainder is 954, which is more
-    /// than 576, so the value rounds up to 4608 samples, giving 104 ms.
+    /// endSample, the end of the file, returns endSample unchanged, and with no source the result
+    /// is 0. Example: at 44100 Hz with a frame of 1152, 100 ms is 4410 samples. The remainder is
+    /// 954, which is more than 576, so the value rounds up to 4608 samples, giving 104 ms.
     /// </summary>
     public long RoundToFrame(long _time)
     {
-        if (_time >= startSample)
+        if (_time >= endSample)
         {
-            return startSample;
+            return endSample;
         }
         double frame;
         if (sourceKind == SourceKind.Wave)

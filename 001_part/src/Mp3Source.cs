@@ -85,7 +85,7 @@ public class Mp3Source : BaseSource
         return released;
     }
 
-    public virtual bool ReleaseSources()
+    public override bool ReleaseSources()
     {
         if (tail != null)
         {
@@ -98,6 +98,44 @@ public class Mp3Source : BaseSource
             decoder = null;
         }
         return true;
+    }
+
+    /// <summary>
+    /// Opens the file's decoder; false for a file with no mp3 frames.
+    /// </summary>
+    public override bool Load(string _filePath)
+    {
+        ReleaseSources();
+        FrameDecoder opened = new FrameDecoder();
+        if (!opened.Open(_filePath))
+        {
+            return false;
+        }
+        decoder = opened;
+        position = 0L;
+        return true;
+    }
+
+    /// <summary>
+    /// Once the decoder reaches the end, the tail keeps the frame count and the exact length.
+    /// </summary>
+    protected override int ReadSamples(float[] _buffer, int _frames)
+    {
+        if (decoder == null)
+        {
+            return 0;
+        }
+        int frames = decoder.ReadSamples(_buffer, _frames);
+        if (decoder.IsFinished() && tail == null)
+        {
+            tail = new TailInfo(decoder.GetFrameCount(), position + frames);
+        }
+        return frames;
+    }
+
+    protected override bool MoveTo(long _sample)
+    {
+        return decoder == null || decoder.Seek(_sample);
     }
 
     public override bool IsReady()

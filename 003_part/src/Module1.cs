@@ -48,4 +48,12 @@ public static class Module1 {
         shortPath.Append(longPath);
         return (uint)longPath.Length;
     }
+
+    /// <summary>
+    /// When the window last stepped back to a marker (Environment.TickCount), and that marker's
+    /// position, so that a second step within 500 ms starts from it.
+    /// </summary>
+    public static int cycleTargetMarkerTickCount;
+
+    public static long cacheCyclePosition;
 }

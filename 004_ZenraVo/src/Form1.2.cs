@@ -6,9 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using AudioPlayer;
-using Graphic;
-using Utility;
 using FileSearcher;
 
 namespace ZenraVo
@@ -26,11 +23,11 @@ namespace ZenraVo
             // the flag back.
             acceptingWindowMessage = false;
 
-            long cursorPos = player.CurrentTime();
+            long cursorPos = player.GetCurrentTime();
             List<long> targetList = new List<long>();
             // A cursor at the very start or end would give an empty piece, so no split point is
             // added then. targetList then stays empty and a single piece holds every mark point.
-            if (cursorPos != 0 && cursorPos != player.GetFileLength())
+            if (cursorPos != 0 && cursorPos != player.GetDuration())
             {
                 targetList.Add(cursorPos);
             }
@@ -84,7 +81,7 @@ namespace ZenraVo
                         {
                             long v = sortedMarkPoint[j];
                             if (v >= targetList[i - 1] &&
-                                v <= player.GetFileLength())
+                                v <= player.GetDuration())
                             {
                                 l.Add(sortedMarkPoint[j] - targetList[i - 1]);
                             }
@@ -116,7 +113,7 @@ namespace ZenraVo
         /// three seek bars, then redraws the cursors.
         /// </summary>
         private void CreateBitmapCallbackProc(
-            Gen _gen,
+            ChartRenderer _gen,
             bool _isFinish)
         {
             // The seek bar is detached from the old bitmap before that bitmap is disposed, so it
@@ -130,7 +127,7 @@ namespace ZenraVo
                 }
                 bitmap_mixedLR = null;
             }
-            Bitmap b_LR = _gen.GetBitmap(Channel.MIXED_LR);
+            Bitmap b_LR = _gen.GetLayerBitmap(LevelFlags.Bit2);
             // Stores a clone, so this form owns its own copy independent of the bitmap held by
             // _gen.
             seekBar_mixedLR.SetWaveBitmap(
@@ -147,7 +144,7 @@ namespace ZenraVo
                 }
                 bitmap_L = null;
             }
-            Bitmap b_L = _gen.GetBitmap(Channel.LEFT);
+            Bitmap b_L = _gen.GetLayerBitmap(LevelFlags.Bit0);
             seekBar_L.SetWaveBitmap(
                 bitmap_L = b_L.Clone(
                     new Rectangle(0, 0, b_L.Width, b_L.Height),
@@ -162,7 +159,7 @@ namespace ZenraVo
                 }
                 bitmap_R = null;
             }
-            Bitmap b_R = _gen.GetBitmap(Channel.RIGHT);
+            Bitmap b_R = _gen.GetLayerBitmap(LevelFlags.Bit1);
             // The right-channel bitmap can be null, and then the right bar keeps no wave bitmap.
             if (b_R != null)
             {
@@ -172,7 +169,7 @@ namespace ZenraVo
                         b_R.PixelFormat));
             }
 
-            long elapsed = player.CurrentTime();
+            long elapsed = player.GetCurrentTime();
             // The bar whose cursor the user is dragging is left alone, so the drag is not
             // overwritten.
             if (state != Status.MOVING_CURSOR_MIXEDLR)
@@ -284,14 +281,14 @@ namespace ZenraVo
         }
         private void UpdatePictureBox()
         {
-            UpdatePictureBox(player.CurrentTime());
+            UpdatePictureBox(player.GetCurrentTime());
         }
         /// <summary>
         /// Like CreateBitmapCallbackProc, but only for the zoomed L and R bars. The overview bar
         /// and the control states are left unchanged.
         /// </summary>
         private void DrawBitmapCallbackProc(
-            Gen _gen,
+            ChartRenderer _gen,
             bool _isFinish)
         {
             if (bitmap_L != null)
@@ -303,7 +300,7 @@ namespace ZenraVo
                 }
                 bitmap_L = null;
             }
-            Bitmap b_L = _gen.GetBitmap(Channel.LEFT);
+            Bitmap b_L = _gen.GetLayerBitmap(LevelFlags.Bit0);
             seekBar_L.SetWaveBitmap(
                 bitmap_L = b_L.Clone(
                     new Rectangle(0, 0, b_L.Width, b_L.Height),
@@ -318,7 +315,7 @@ namespace ZenraVo
                 }
                 bitmap_R = null;
             }
-            Bitmap b_R = _gen.GetBitmap(Channel.RIGHT);
+            Bitmap b_R = _gen.GetLayerBitmap(LevelFlags.Bit1);
             if (b_R != null)
             {
                 seekBar_R.SetWaveBitmap(
@@ -327,7 +324,7 @@ namespace ZenraVo
                         b_R.PixelFormat));
             }
 
-            long offset = player.CurrentTime() - seekBar_L_startPos;
+            long offset = player.GetCurrentTime() - seekBar_L_startPos;
             if (offset >= 0 && offset <= seekBar_L_duration)
             {
                 seekBar_L.SetIsDrawingWave(true);
@@ -349,7 +346,7 @@ namespace ZenraVo
         /// </summary>
         private void TimerProc()
         {
-            long elapsed = player.CurrentTime();
+            long elapsed = player.GetCurrentTime();
             DrawCurrentTimeText(elapsed);
 
             // While streaming, the seek bar cursors are not moved; only the time text advances.
@@ -483,7 +480,7 @@ namespace ZenraVo
 
             long elapsed;
             bool ret = player.Pause();
-            elapsed = player.CurrentTime();
+            elapsed = player.GetCurrentTime();
             DrawCurrentTimeText(elapsed);
             UpdatePictureBox();
             pictureBox_peakLevelMeter_L.Invalidate();
@@ -511,7 +508,7 @@ namespace ZenraVo
 
             long elapsed;
             bool ret = player.Stop();
-            elapsed = player.CurrentTime();
+            elapsed = player.GetCurrentTime();
             DrawCurrentTimeText(elapsed);
             UpdatePictureBox();
             pictureBox_peakLevelMeter_L.Invalidate();
@@ -522,7 +519,7 @@ namespace ZenraVo
         {
             markPoint.Add(_pos);
 
-            seekBar_mixedLR.SetMarkPoint(markPoint.ToArray());
+            seekBar_mixedLR.SetValues(markPoint.ToArray());
             seekBar_mixedLR.DrawCursor();
 
             return true;
@@ -578,7 +575,7 @@ namespace ZenraVo
         {
             markerSelected.Add(_selected);
 
-            seekBar_mixedLR.SetMarkerSelected(markerSelected.ToArray());
+            seekBar_mixedLR.SetFlags(markerSelected.ToArray());
             if (_selected)
             {
                 seekBar_mixedLR.DrawCursor();
@@ -592,7 +589,7 @@ namespace ZenraVo
             {
                 markPoint[_idx] = _pos;
 
-                seekBar_mixedLR.SetMarkPoint(markPoint.ToArray());
+                seekBar_mixedLR.SetValues(markPoint.ToArray());
                 seekBar_mixedLR.DrawCursor();
             }
         }
@@ -678,7 +675,7 @@ namespace ZenraVo
                     marker[i].Invalidate();
                 }
 
-                seekBar_mixedLR.SetMarkerSelected(markerSelected.ToArray());
+                seekBar_mixedLR.SetFlags(markerSelected.ToArray());
                 seekBar_mixedLR.DrawCursor();
             }
         }
@@ -717,7 +714,7 @@ namespace ZenraVo
             {
                 markPoint.RemoveAt(_idx);
 
-                seekBar_mixedLR.SetMarkPoint(markPoint.ToArray());
+                seekBar_mixedLR.SetValues(markPoint.ToArray());
                 seekBar_mixedLR.DrawCursor();
 
                 return true;
@@ -1002,7 +999,7 @@ namespace ZenraVo
                     // 2460 plus seekBar_L_startPos.
                     double positionOnSeekBar = (double)seekBar_L_duration * posX;
                     int width = seekBar_L.GetDrawRangeWidth();
-                    long movePos = player.ShiftOnPCMPoint(
+                    long movePos = player.RoundToFrame(
                         (long)(positionOnSeekBar / width + 0.5) + seekBar_L_startPos);
 
                     int markerIdx = GetMarkerIdx((Control)_sender);

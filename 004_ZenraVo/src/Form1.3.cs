@@ -169,7 +169,7 @@ namespace ZenraVo
 				#endregion
 
 				#region DIVIDE_BY_PLAYINT_POSITION
-				case ControlType.DivideByPlayingPosition:
+				case ControlType.DivideOnCursor:
 					this.divideByPlayingPositionToolStripMenuItem.Enabled
 							= _enabled;
 					this.label_divide.Enabled = _enabled;
@@ -216,13 +216,13 @@ namespace ZenraVo
 				#endregion
 
 				#region SAVE_AS
-				case ControlType.SaveAs:
+				case ControlType.SaveMenu:
 					this.saveToolStripMenuItem.Enabled = _enabled;
 					break;
 				#endregion
 
 				#region SAVE_AS_TOOL_BAR
-				case ControlType.SaveAsToolStrip:
+				case ControlType.SaveButton:
 					this.label_save.Enabled = _enabled;
 					break;
 				#endregion
@@ -235,13 +235,13 @@ namespace ZenraVo
 				#endregion
 
 				#region COMBINE_MENU_STRIP
-				case ControlType.CombineMenuStrip:
+				case ControlType.CombineMenu:
 					this.combineToolStripMenuItem.Enabled = _enabled;
 					break;
 				#endregion
 
 				#region COMBINE_TOOL_STRIP
-				case ControlType.CombinToolStrip:
+				case ControlType.CombineButton:
 					this.label_combine.Enabled = _enabled;
 					break;
 				#endregion
@@ -428,7 +428,7 @@ namespace ZenraVo
 		private bool LoadMarkPoint(String _filename)
 		{
 			System.Drawing.Point p;
-			if(!this.markLoader.Load(_filename))
+			if(!this.markLoader.LoadFromPath(_filename))
 			{
 				return false;
 			}
@@ -450,12 +450,12 @@ namespace ZenraVo
 					{
 						// Scales the mark's seconds by the player's time base, then divides by the
 						// wave duration. The added 0.5 rounds the result to the nearest block.
-						double thePosInSec = this.player.GetStartTime() * this.markLoader.GetTimeInSec(i) * 1000;
+						double thePosInSec = this.player.GetStartTime() * (this.markLoader[i] / 1000.0) * 1000;
 						thePosInSample = (long)(thePosInSec / this.player.GetWaveDuration() + 0.5);
 					}
 					else if(this.player.GetMarkPointTimeMode() == DDJPlayer.QUABETROTimeMode.DMPTIME)
 					{
-						double thePosInSec = this.player.GetQuabetroTime() * this.markLoader.GetTimeInSec(i) * 1000;
+						double thePosInSec = this.player.GetQuabetroTime() * (this.markLoader[i] / 1000.0) * 1000;
 						thePosInSample = (long)(thePosInSec / this.player.GetWaveDuration() + 0.5);
 					}
 

@@ -4,11 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using DDJUtility;
-using CSharpJPMarkUtil;
 using DDJProgressDlg;
-using CSharpJPContents;
-using MultiLanguageVoice;
 
 namespace ZenraVo
 {
@@ -18,7 +14,7 @@ namespace ZenraVo
         #region 初期化
 
         /// <summary>
-        /// Label texts are cleared because each LabelButton shows its state through images from its
+        /// Label texts are cleared because each StatefulImageLabel shows its state through images from its
         /// image list. All buttons except Open, Delete and Mute start disabled.
         /// </summary>
         private void InitLabelButton()
@@ -40,7 +36,7 @@ namespace ZenraVo
             this.label_reduce.Text = "";
             this.label_enlarge.Text = "";
 
-            LabelButton labelButton1 = new LabelButton(this.label_open,
+            StatefulImageLabel labelButton1 = new StatefulImageLabel(this.label_open,
                                                         0,
                                                         1,
                                                         2,
@@ -49,9 +45,9 @@ namespace ZenraVo
                                                         0,
                                                         "Open");
             this.labelButton_open = labelButton1;
-            labelButton1.SetImageList(this.imageList_open);
+            labelButton1.Attach(this.imageList_open);
 
-            LabelButton labelButton2 = new LabelButton(this.label_save,
+            StatefulImageLabel labelButton2 = new StatefulImageLabel(this.label_save,
                                                         0,
                                                         1,
                                                         2,
@@ -60,9 +56,9 @@ namespace ZenraVo
                                                         2,
                                                         "Save");
             this.labelButton_save = labelButton2;
-            labelButton2.SetImageList(this.imageList_save);
+            labelButton2.Attach(this.imageList_save);
 
-            LabelButton labelButton3 = new LabelButton(this.label_saveAs,
+            StatefulImageLabel labelButton3 = new StatefulImageLabel(this.label_saveAs,
                                                         0,
                                                         1,
                                                         2,
@@ -71,9 +67,9 @@ namespace ZenraVo
                                                         0,
                                                         "Save As...");
             this.labelButton_saveAs = labelButton3;
-            labelButton3.SetImageList(this.imageList_saveAs);
+            labelButton3.Attach(this.imageList_saveAs);
 
-            LabelButton labelButton4 = new LabelButton(this.label_mark,
+            StatefulImageLabel labelButton4 = new StatefulImageLabel(this.label_mark,
                                                         0,
                                                         1,
                                                         2,
@@ -82,9 +78,9 @@ namespace ZenraVo
                                                         2,
                                                         "Add Mark");
             this.labelButton_mark = labelButton4;
-            labelButton4.SetImageList(this.imageList_mark);
+            labelButton4.Attach(this.imageList_mark);
 
-            LabelButton labelButton7 = new LabelButton(this.label_deleteMark,
+            StatefulImageLabel labelButton7 = new StatefulImageLabel(this.label_deleteMark,
                                                         0,
                                                         1,
                                                         2,
@@ -93,9 +89,9 @@ namespace ZenraVo
                                                         2,
                                                         "Delete Mark");
             this.labelButton_deleteMark = labelButton7;
-            labelButton7.SetImageList(this.imageList_deleteMark);
+            labelButton7.Attach(this.imageList_deleteMark);
 
-            LabelButton labelButton5 = new LabelButton(this.label_divide,
+            StatefulImageLabel labelButton5 = new StatefulImageLabel(this.label_divide,
                                                         0,
                                                         1,
                                                         2,
@@ -104,9 +100,9 @@ namespace ZenraVo
                                                         0,
                                                         "Divide by Playing Position");
             this.labelButton_divide = labelButton5;
-            labelButton5.SetImageList(this.imageList_divide);
+            labelButton5.Attach(this.imageList_divide);
 
-            LabelButton labelButton6 = new LabelButton(this.label_combine,
+            StatefulImageLabel labelButton6 = new StatefulImageLabel(this.label_combine,
                                                         0,
                                                         1,
                                                         2,
@@ -115,9 +111,9 @@ namespace ZenraVo
                                                         0,
                                                         "Combine");
             this.labelButton_combine = labelButton6;
-            labelButton6.SetImageList(this.imageList_combine);
+            labelButton6.Attach(this.imageList_combine);
 
-            LabelButton labelButton8 = new LabelButton(this.label_delete,
+            StatefulImageLabel labelButton8 = new StatefulImageLabel(this.label_delete,
                                                         0,
                                                         1,
                                                         2,
@@ -126,9 +122,9 @@ namespace ZenraVo
                                                         0,
                                                         "Delete");
             this.labelButton_delete = labelButton8;
-            labelButton8.SetImageList(this.imageList_delete);
+            labelButton8.Attach(this.imageList_delete);
 
-            LabelButton labelButton9 = new LabelButton(this.label_rewind,
+            StatefulImageLabel labelButton9 = new StatefulImageLabel(this.label_rewind,
                                                         0,
                                                         1,
                                                         2,
@@ -137,9 +133,9 @@ namespace ZenraVo
                                                         2,
                                                         "Rewind");
             this.labelButton_rewind = labelButton9;
-            labelButton9.SetImageList(this.imageList_rewind);
+            labelButton9.Attach(this.imageList_rewind);
 
-            LabelButton labelButton10 = new LabelButton(this.label_forward,
+            StatefulImageLabel labelButton10 = new StatefulImageLabel(this.label_forward,
                                                         0,
                                                         1,
                                                         2,
@@ -148,9 +144,9 @@ namespace ZenraVo
                                                         2,
                                                         "Forward");
             this.labelButton_forward = labelButton10;
-            labelButton10.SetImageList(this.imageList_forward);
+            labelButton10.Attach(this.imageList_forward);
 
-            LabelButton labelButton11 = new LabelButton(this.label_stop,
+            StatefulImageLabel labelButton11 = new StatefulImageLabel(this.label_stop,
                                                         0,
                                                         1,
                                                         2,
@@ -159,9 +155,9 @@ namespace ZenraVo
                                                         2,
                                                         "Stop");
             this.labelButton_stop = labelButton11;
-            labelButton11.SetImageList(this.imageList_stop);
+            labelButton11.Attach(this.imageList_stop);
 
-            LabelButton labelButton12 = new LabelButton(this.label_pause,
+            StatefulImageLabel labelButton12 = new StatefulImageLabel(this.label_pause,
                                                         0,
                                                         1,
                                                         2,
@@ -170,9 +166,9 @@ namespace ZenraVo
                                                         2,
                                                         "Pause");
             this.labelButton_pause = labelButton12;
-            labelButton12.SetImageList(this.imageList_pause);
+            labelButton12.Attach(this.imageList_pause);
 
-            LabelButton labelButton13 = new LabelButton(this.label_play,
+            StatefulImageLabel labelButton13 = new StatefulImageLabel(this.label_play,
                                                         0,
                                                         1,
                                                         2,
@@ -181,11 +177,11 @@ namespace ZenraVo
                                                         2,
                                                         "Play");
             this.labelButton_play = labelButton13;
-            labelButton13.SetImageList(this.imageList_play);
+            labelButton13.Attach(this.imageList_play);
 
             // Mute takes a second set of image indices for its toggled state and uses
             // SetMutableImageList rather than SetImageList.
-            MutableLabelButton mutableLabelButton1 = new MutableLabelButton(this.label_mute,
+            AlternateImageLabel mutableLabelButton1 = new AlternateImageLabel(this.label_mute,
                                                         0,
                                                         1,
                                                         2,
@@ -200,9 +196,9 @@ namespace ZenraVo
                                                         7,
                                                         6);
             this.labelButton_mute = mutableLabelButton1;
-            mutableLabelButton1.SetMutableImageList(this.imageList_mute);
+            mutableLabelButton1.Attach(this.imageList_mute);
 
-            LabelButton labelButton14 = new LabelButton(this.label_reduce,
+            StatefulImageLabel labelButton14 = new StatefulImageLabel(this.label_reduce,
                                                         0,
                                                         1,
                                                         2,
@@ -211,9 +207,9 @@ namespace ZenraVo
                                                         2,
                                                         "Reduce");
             this.labelButton_reduce = labelButton14;
-            labelButton14.SetImageList(this.imageList_reduce);
+            labelButton14.Attach(this.imageList_reduce);
 
-            LabelButton labelButton15 = new LabelButton(this.label_enlarge,
+            StatefulImageLabel labelButton15 = new StatefulImageLabel(this.label_enlarge,
                                                         0,
                                                         1,
                                                         2,
@@ -222,7 +218,7 @@ namespace ZenraVo
                                                         2,
                                                         "Enlarge");
             this.labelButton_enlarge = labelButton15;
-            labelButton15.SetImageList(this.imageList_enlarge);
+            labelButton15.Attach(this.imageList_enlarge);
 
             this.label_save.Enabled = false;
             this.label_saveAs.Enabled = false;
@@ -360,7 +356,7 @@ namespace ZenraVo
 
                 // Volume is a fraction of the bar's maximum. Example: a maximum of 100 and Volume
                 // 0.5 set the bar to 50. The same value goes to the player and to oldVolume.
-                this.seekBar_volume.SetValueProc((int)((double)((SeekBar)this.seekBar_volume).GetSeekMax() * (double)confData.Volume));
+                this.seekBar_volume.SetValueProc((int)((double)((OverlayBase)this.seekBar_volume).GetSeekMax() * (double)confData.Volume));
                 this.player.SetVolume(confData.Volume);
                 oldVolume = confData.Volume;
 
@@ -664,7 +660,7 @@ namespace ZenraVo
             if (markPoint.Count > 0 && !player.IsBusy())
             {
                 long pos = (long)markPoint[_markerIdx];
-                player.SetCurrentPosition(pos);
+                player.Seek(pos);
                 UpdateCursorUI(pos);
             }
         }
@@ -713,13 +709,13 @@ namespace ZenraVo
                         {
                             switch (player.GetStatus())
                             {
-                                case Player.Status.STOP:
-                                case Player.Status.READY:
+                                case PlayerStatus.STOP:
+                                case PlayerStatus.READY:
                                     Play();
                                     break;
-                                case Player.Status.PLAYING:
-                                case Player.Status.PAUSE:
-                                case Player.Status.END:
+                                case PlayerStatus.PLAYING:
+                                case PlayerStatus.PAUSE:
+                                case PlayerStatus.END:
                                     Pause();
                                     break;
                             }
@@ -771,7 +767,7 @@ namespace ZenraVo
                 // When stopped, there is no meaningful current position. Ascending picks the
                 // earliest marker, descending picks the latest, and the player is then put into
                 // Pause so that a seek can follow.
-                if (player.GetStatus() == Player.Status.STOP)
+                if (player.GetStatus() == PlayerStatus.STOP)
                 {
                     if (_ascending)
                     {
@@ -813,7 +809,7 @@ namespace ZenraVo
                     if (_ascending)
                     {
                         long minMarkerDistance = Int64.MaxValue;
-                        long currentPos = player.GetCurrentPosition();
+                        long currentPos = player.GetCurrentTime();
                         for (int i = 0; i < markPoint.Count; i++)
                         {
                             if ((long)markPoint[i] >= 0)
@@ -852,7 +848,7 @@ namespace ZenraVo
                         }
                         else
                         {
-                            currentPos = player.GetCurrentPosition();
+                            currentPos = player.GetCurrentTime();
                         }
                         for (int i = 0; i < markPoint.Count; i++)
                         {
@@ -935,7 +931,7 @@ namespace ZenraVo
                     {
                         // If the file being deleted is the one open in the player, the form is
                         // closed first so the file is released.
-                        if (Path.GetFileName(player.GetPath()) == fileName)
+                        if (Path.GetFileName(player.GetSourcePath()) == fileName)
                         {
                             this.Close(); // ファイルを解放する。
                         }
@@ -1049,22 +1045,22 @@ namespace ZenraVo
             }
             switch(player.GetStatus())
             {
-                case Player.Status.STOP:
+                case PlayerStatus.STOP:
                     if(_distance < 0)
                     {
                         return false;
                     }
                     Pause();
                     break;
-                case Player.Status.READY:
+                case PlayerStatus.READY:
                     break;
                 // While playing, a jump that would land past the duration or before 0 pauses
                 // playback first. Example: at 9,000 ms with a 10,000 ms duration, a +2,000 jump
                 // pauses before player.Jump is called.
-                case Player.Status.PLAYING:
+                case PlayerStatus.PLAYING:
                     if(_distance >= 0)
                     {
-                        if(player.GetCurrentPosition()+_distance <= player.GetDuration())
+                        if(player.GetCurrentTime()+_distance <= player.GetDuration())
                         {
                         }
                         else
@@ -1074,7 +1070,7 @@ namespace ZenraVo
                     }
                     else
                     {
-                        if(player.GetCurrentPosition()+_distance >= 0)
+                        if(player.GetCurrentTime()+_distance >= 0)
                         {
                         }
                         else
@@ -1083,8 +1079,8 @@ namespace ZenraVo
                         }
                     }
                     break;
-                case Player.Status.PAUSE:
-                case Player.Status.END:
+                case PlayerStatus.PAUSE:
+                case PlayerStatus.END:
                     return false;
             }
 
@@ -1092,7 +1088,7 @@ namespace ZenraVo
             // The time display and cursor are redrawn only when the jump succeeded. On failure the
             // display keeps the old position.
             if(ret) {
-                UpdateCursorUI(player.GetCurrentPosition());
+                UpdateCursorUI(player.GetCurrentTime());
             }
             return ret;
         }
@@ -1106,15 +1102,15 @@ namespace ZenraVo
         /// </summary>
         private bool VolumeUp(int _step)
         {
-            if(!((SeekBar)this.seekBar_volume).IsSeekEnable()) {
+            if(!((OverlayBase)this.seekBar_volume).IsSeekEnable()) {
                 return false;
             }
 
-            bool ret = player.SetLRDifference(player.GetLRDifference() + _step);
+            bool ret = player.SetVolumeStep(player.GetVolumeStep() + _step);
             if(ret) {
-                double fmax = ((SeekBar)this.seekBar_volume).GetSeekMax();
+                double fmax = ((OverlayBase)this.seekBar_volume).GetSeekMax();
                 seekBar_volume.SetValueProc((int)(player.GetVolume() * fmax));
-                ((SeekBar)seekBar_volume).Redraw();
+                ((OverlayBase)seekBar_volume).Redraw();
             }
             return ret;
         }
@@ -1139,7 +1135,7 @@ namespace ZenraVo
             {
                 // Percentages outside the dialog's seek range are not forwarded. The -1 failure
                 // value therefore never reaches the bar.
-                if((_percentage >= importPrgrsDlg.GetSeekMin()) && (_percentage <= importPrgrsDlg.GetSeekMax()))
+                if((_percentage >= importPrgrsDlg.GetMinimum()) && (_percentage <= importPrgrsDlg.GetMaximum()))
                 {
                     {
                         SetProgressNowValue setProgressNowValue = new SetProgressNowValue(SetImportProgressNowValueProc);
@@ -1175,12 +1171,12 @@ namespace ZenraVo
 
         private void SetImportProgressNowValueProc(int _value)
         {
-            importPrgrsDlg.SetNowProc(_value);
+            importPrgrsDlg.SetValue(_value);
         }
 
         private void CloseImportProgressProc()
         {
-            importPrgrsDlg.CloseDlg();
+            importPrgrsDlg.CloseDialog();
         }
 
         #endregion

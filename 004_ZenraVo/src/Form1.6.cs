@@ -4,11 +4,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
-using AudioPlayer;
 using FileSearcher;
-using Utility;
-using DDJUtility;
-using Graphic;
 using DDJProgressDlg;
 using Microsoft.Win32;
 

@@ -5,13 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Media;
 using System.Xml.Serialization;
-using Graphic.Bitmap;
-using Graphic.Color;
-using Graphic.Coordinate;
-using AudioControl.Player;
-using AudioControl.Record.CueSheet;
 using FileSearcher;
-using DDJContents;
 using DDJProgressDlg;
 
 namespace ZenraVo
@@ -86,12 +80,12 @@ namespace ZenraVo
         private void pictureBox_mixedLR_Paint (Object sender, PaintEventArgs e)
         {
             Color frameColor = Color.FromArgb(0x7F, 0x3B, 0x54, 0x7D);
-            seekBar_mixedLR.Paint(
+            seekBar_mixedLR.DrawMarker(
                 sender,
                 e,
                 frameColor,
-                seekBar_expandingRange.LeftRate(),
-                (int)seekBar_expandingRange.Num()
+                seekBar_expandingRange.GetOffset(),
+                (int)seekBar_expandingRange.GetScale()
             );
         }
         #endregion
@@ -162,11 +156,11 @@ namespace ZenraVo
                 }
                 // ファイル全体に対する再生位置
                 double absoluteCursorPos =   
-                    (double)player.GetDataSize() *
+                    (double)player.GetDuration() *
                     x;
                 // 上記を小数点で四捨五入した数。
                 // ファイル全体に対して再生位置を指定
-                player.Seek(player.AlignWithEdge((long)(
+                player.Seek(player.RoundToFrame((long)(
                     (absoluteCursorPos /
                     seekBar_mixedLR.Width()) +
                     0.5
@@ -196,7 +190,7 @@ namespace ZenraVo
         #region シークバー(拡大率)内ラベル::Paint
         private void label_expandingRange_Paint (Object sender, PaintEventArgs e)
         {
-            seekBar_expandingRange.Paint(sender, e);
+            seekBar_expandingRange.PaintOverlay(sender, e);
             seekBar_mixedLR.Refresh(); // 縮尺率が引かれたとき、バーの状態を更新
         }
         #endregion
@@ -242,25 +236,25 @@ namespace ZenraVo
                 // 描画基準位置
                 long absoluteCursorPos;
                 // (設計書参照)
-                if(((int)seekBar_expandingRange.Num() <
+                if(((int)seekBar_expandingRange.GetScale() <
                      Constant.ExpandingRange.Num.MAGNIFICATION_X1) &&
                    (seekBar_expandingRange.Width() -
-                    seekBar_expandingRange.WidthRate()) == 1
+                    seekBar_expandingRange.GetStartIndex()) == 1
                 )
                 {
                     // Using the full size here avoids the one-pixel shortfall that the
                     // proportional formula below would leave at the right end.
-                    absoluteCursorPos = player.GetDataSize();
+                    absoluteCursorPos = player.GetDuration();
                 }
                 else
                 {
                     long widthRate =
-                        seekBar_expandingRange.WidthRate();
+                        seekBar_expandingRange.GetStartIndex();
                     // Multiplication comes first in long arithmetic so the integer division loses
                     // only the remainder; 8,000,000 bytes with widthRate 300 on a 1200 pixel
                     // slider gives 2,000,000.
                     absoluteCursorPos =   
-                        player.GetDataSize() *
+                        player.GetDuration() *
                         widthRate /
                         seekBar_expandingRange.Width();
                 }
@@ -505,7 +499,7 @@ namespace ZenraVo
                     x;
                 // 上記を小数点で四捨五入した数。
                 // ファイル全体に対して再生位置を指定
-                player.Seek(player.AlignWithEdge((long)(
+                player.Seek(player.RoundToFrame((long)(
                                                      (absoluteCursorPos /
                                                       seekBar_L.Width()) +
                                                      0.5) + seekBar_L_startPos));
@@ -728,7 +722,7 @@ namespace ZenraVo
                     x;
                 // 上記を小数点で四捨五入した数。
                 // ファイル全体に対して再生位置を指定
-                player.Seek(player.AlignWithEdge((long)(
+                player.Seek(player.RoundToFrame((long)(
                                                      (absoluteCursorPos /
                                                       seekBar_R.Width()) +
                                                      0.5) + seekBar_L_startPos));
@@ -851,7 +845,7 @@ namespace ZenraVo
             // markPoint.Add()
             // にてbyte位置でマークポイントの配置される点を判別
             long pos =
-                player.AlignWithEdge(
+                player.RoundToFrame(
                     (long)(
                         (absoluteCursorPos /
                         seekBar_L.Width()) +
@@ -1675,7 +1669,7 @@ namespace ZenraVo
         private void label_mute_Click(Object sender, EventArgs e){
             SetDummyFocus();
             // Both the mute button and the volume bar flip together so their drawn states match.
-            labelButton_mute.SetReverseState(!labelButton_mute.IsPushed());
+            labelButton_mute.SetAlternate(!labelButton_mute.GetAlternate());
             seekBar_volume.SetReverseState(!seekBar_volume.IsPushed());
             seekBar_volume.Refresh();
             //  シークバー(音量調整)(音量処理呼び出し)

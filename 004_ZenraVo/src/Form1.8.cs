@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using AudioPlayer;
-
 namespace ZenraVo
 {	
     public partial class Form1 : System.Windows.Forms.Form
@@ -94,9 +92,9 @@ namespace ZenraVo
 
         private delegate bool CloseDelegate();
 
-        private delegate void CreateBitmapCallback(QUABETROGraphic.GraphicBase _gen, bool _isFinish);
+        private delegate void CreateBitmapCallback(ChartRenderer _gen, bool _isFinish);
 
-        private delegate void DrawBitmapCallback(QUABETROGraphic.GraphicBase _gen, bool _isFinish);
+        private delegate void DrawBitmapCallback(ChartRenderer _gen, bool _isFinish);
 
         private delegate void ProgressCallback(int _percentage, bool _isFinish);
 
@@ -224,28 +222,6 @@ namespace ZenraVo
 
         #endregion
 
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                // base.Dispose(true) sits in finally, so the base form is disposed even if
-                // ReleaseResources throws.
-                try
-                {
-                    ReleaseResources();
-                }
-                finally
-                {
-                    base.Dispose(true);
-                }
-            }
-            else
-            {
-                // On the finalizer path ReleaseResources is skipped, since other managed objects
-                // may already be finalized.
-                base.Dispose(false);
-            }
-        }
     }
 
     /// <summary>

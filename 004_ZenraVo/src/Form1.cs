@@ -7,14 +7,9 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using System.Security.Permissions;
-using AudioPlayer;
-using Graphic;
 using Microsoft.VisualBasic;
 using FileSearcher;
-using Utility;
-using DDJUtility;
 using DDJProgressDlg;
-using DDJContents;
 using EDLMark;
 
 namespace ZenraVo
@@ -75,9 +70,9 @@ namespace ZenraVo
 		//about icon bitmap
 		object syncState;													// resource synchronization object
 		Status state;														// Main instance status
-		Player player;														// audio player control instance
-		ValueType createBitmapCallback;										// asynchronous-I/O completion callback function(create bitmap to use drawing waveform)
-		ValueType drawBitmapCallback;										// asynchronous-I/O completion callback function(draw waveform)
+		AudioPlayer player;														// audio player control instance
+		CreateBitmapCallback createBitmapCallback;										// asynchronous-I/O completion callback function(create bitmap to use drawing waveform)
+		DrawBitmapCallback drawBitmapCallback;										// asynchronous-I/O completion callback function(draw waveform)
 		Bitmap bitmap_musicIcon;											// music icon
 		Bitmap bitmap_playIcon;												// play icon
 		Bitmap bitmap_pauseIcon;											// pause icon
@@ -92,20 +87,20 @@ namespace ZenraVo
 		//about waveform bitmap
 		//mixedLR
 		Bitmap bitmap_mixedLR;												// mixedLR waveform bitmap
-		RangeSeekBar seekBar_mixedLR;										// SeekBar instance for mixedLR waveform
+		BarOverlay seekBar_mixedLR;										// SeekBar instance for mixedLR waveform
 		int magnification;													// zoom magnification of the window
-		ExpandingRangeBar seekBar_expandingRange;							// SeekBar instance for range indicator bitmap of expanded waveform 
+		MarkerOverlay seekBar_expandingRange;							// SeekBar instance for range indicator bitmap of expanded waveform 
 		long seekBar_L_startPos;											// left  position(on seek bar) of play cursor in depicting range waveform
 		long seekBar_L_endPos;												// right position(on seek bar) of play cursor in depicting range waveform
 		long seekBar_L_duration;											// length(longitude) of range waveform to depict
 
 		//L
 		Bitmap bitmap_L;													//        L waveform bitmap
-		SeekBar seekBar_L;													// SeekBar instance for L waveform
+		OverlayBase seekBar_L;													// SeekBar instance for L waveform
 
 		//R
 		Bitmap bitmap_R;													//        R waveform bitmap
-		SeekBar seekBar_R;													// SeekBar instance for R waveform
+		OverlayBase seekBar_R;													// SeekBar instance for R waveform
 
 		//PeakLevelMeter
 		Bitmap bitmap_peakLevelMeter;										// PeakLevelMeter bitmap
@@ -148,11 +143,11 @@ namespace ZenraVo
 		DataSet dataSetFileList;											// DataSet instance for file list
 		DataView dataViewFileList;											// DataView instance for file list
 		Searcher searcher;													// file searcher
-		ValueType searcherCallback;											// callback function for search process
+		SearcherCallback searcherCallback;											// callback function for search process
 
 		//About progress dialog (when loading)
 		ProgressDlg prgrsDlg;												// progress dialog box for loading
-		ValueType progressCallback;											// callback function for progress
+		ProgressCallback progressCallback;											// callback function for progress
 		
 		//About auto-process					
 		Thread autoOpenProc;												// AUTO-open process thread
@@ -171,25 +166,25 @@ namespace ZenraVo
 		bool loadMarkPointSucceeded;
 
 		//About Configuration
-		Config config;														// configuration information
+		CSharpUtility.SaveSettings config;														// configuration information
 
 		//About buttonLabel
-		LabelButton labelButton_open;										// open button
-		LabelButton labelButton_save;										// save button
-		LabelButton labelButton_saveAs;										// save as button
-		LabelButton labelButton_mark;										// mark button
-		LabelButton labelButton_deleteMark;									// delete mark button
-		LabelButton labelButton_divide;										// divide button
-		LabelButton labelButton_combine;									// combine button
-		LabelButton labelButton_delete;										// delete button
-		LabelButton labelButton_rewind;										// rewind button
-		LabelButton labelButton_forward;									// forward button
-		LabelButton labelButton_stop;										// stop button
-		LabelButton labelButton_pause;										// pause button
-		LabelButton labelButton_play;										// play button
-		ToggleLabelButton labelButton_mute;									// mute button
-		LabelButton labelButton_enlarge;									// enlarge button
-		LabelButton labelButton_reduce;										// reduce button
+		StatefulImageLabel labelButton_open;										// open button
+		StatefulImageLabel labelButton_save;										// save button
+		StatefulImageLabel labelButton_saveAs;										// save as button
+		StatefulImageLabel labelButton_mark;										// mark button
+		StatefulImageLabel labelButton_deleteMark;									// delete mark button
+		StatefulImageLabel labelButton_divide;										// divide button
+		StatefulImageLabel labelButton_combine;									// combine button
+		StatefulImageLabel labelButton_delete;										// delete button
+		StatefulImageLabel labelButton_rewind;										// rewind button
+		StatefulImageLabel labelButton_forward;									// forward button
+		StatefulImageLabel labelButton_stop;										// stop button
+		StatefulImageLabel labelButton_pause;										// pause button
+		StatefulImageLabel labelButton_play;										// play button
+		AlternateImageLabel labelButton_mute;									// mute button
+		StatefulImageLabel labelButton_enlarge;									// enlarge button
+		StatefulImageLabel labelButton_reduce;										// reduce button
 
 		//About last window-size
 		Point lastFormLoc;													// last point of the form
@@ -214,10 +209,11 @@ namespace ZenraVo
 
 		//Old mark importer
 		OldMarkImporter markImporter;										//Mark Importer	
+		AudioTrack markLoader;												//marks of the open file
 
 		//Old mark progress dialog
 		ProgressDlg importPrgrsDlg;											// progress dialog box for loading
-		ValueType importProgressCallback;									// callback function for progress
+		ProgressCallback importProgressCallback;									// callback function for progress
 		
 		#endregion
 
@@ -499,18 +495,18 @@ namespace ZenraVo
 			//------------AudioPlayer-------------
 			
 			//Register audio player				
-			Player.Initialize();
+			AudioPlayer.GetDriverCount();
 			// The player is bound to this window's handle, so the handle has to exist, and it is
 			// created on first access here.
-			player = new Player(this.Handle.ToInt32());
+			player = new AudioPlayer(this.Handle.ToInt32());
 			
 			//------------Create bitmap to use drawing waveform-------------
 
 			// create callback function(create bitmap to use drawing waveform)
-			createBitmapCallback = null;
+			createBitmapCallback = new CreateBitmapCallback(CreateBitmapCallbackProc);
 			
 			// create callback function(draw waveform)
-			drawBitmapCallback = null;
+			drawBitmapCallback = new DrawBitmapCallback(DrawBitmapCallbackProc);
 
 			//------------Audio volume config-------------
 
@@ -535,7 +531,7 @@ namespace ZenraVo
 			Color color_mixedLR_bg = Color.FromArgb(unchecked((int)0xFFD0D0D0));
 
 			// Create SeekBar instance for mixedLR
-			seekBar_mixedLR = new RangeSeekBar(pictureBox_mixedLR, 1, bitmap_mixedLR, color_mixedLR_bg, null, color_mixedLR_expandingBar, null, color_mixedLR_cursor);
+			seekBar_mixedLR = new BarOverlay(pictureBox_mixedLR, 1, bitmap_mixedLR, color_mixedLR_bg, null, color_mixedLR_expandingBar, null, color_mixedLR_cursor);
 			seekBar_mixedLR.SetPosition(0);
 
 			// magnification initialization
@@ -548,7 +544,7 @@ namespace ZenraVo
 			Color color_expandingBarBg = label_expandingRange.BackColor;
 
 			// Create SeekBar instance for mixedLR waveform background
-			seekBar_expandingRange = new ExpandingRangeBar(label_expandingRange, magnification, 1, color_expandingBarBg, color_expandingBar);
+			seekBar_expandingRange = new MarkerOverlay(label_expandingRange, magnification, 1, color_expandingBarBg, color_expandingBar);
 			seekBar_expandingRange.SetPosition(0);
 
 			// Set time of left and right ends of the playing-cursor in displayed range waveform
@@ -562,7 +558,7 @@ namespace ZenraVo
 
 			// Create SeekBar instance for the WAVEDATA_L
 			Color color_L = Color.FromArgb(unchecked((int)0xFFD0D0D0));
-			seekBar_L = new SeekBar(pictureBox_L, 1, bitmap_L, color_L);
+			seekBar_L = new OverlayBase(pictureBox_L, 1, bitmap_L, color_L);
 			seekBar_L.SetPosition(0);
 
 			//------------Initialization to the right waveform config-------------
@@ -572,14 +568,14 @@ namespace ZenraVo
 
 			// Create SeekBar instance for the WAVEDATA_R
 			Color color_R = Color.FromArgb(unchecked((int)0xFFD0D0D0));
-			seekBar_R = new SeekBar(pictureBox_R, 1, bitmap_R, color_R);
+			seekBar_R = new OverlayBase(pictureBox_R, 1, bitmap_R, color_R);
 			seekBar_R.SetPosition(0);
 
 			//------------PeakLevelMeter-------------
 
 			// create peakLevelMeter object
-			PeakLevelMeter peakLevelMeter = new PeakLevelMeter(pictureBox_peakLevelMeter_L.Width, 200);
-			peakLevelMeter.Draw();
+			LevelMeter peakLevelMeter = new LevelMeter(pictureBox_peakLevelMeter_L.Width, 200);
+			peakLevelMeter.DrawMeter();
 
 			// Resource load of the bitmap for PeakLevelMeter
 			Bitmap bitmap = peakLevelMeter.GetBitmap();
@@ -652,13 +648,14 @@ namespace ZenraVo
 			searchPatternList = null;
 
 			// creat callback function for search process
-			searcherCallback = null;
+			searcherCallback = new SearcherCallback(SearcherCallbackProc);
 			
 			// Initialization of the progress dialog to load
 			prgrsDlg = null;
 			
 			// create callback function for progress
-			progressCallback = null;
+			progressCallback = new ProgressCallback(ProgressCallbackProc);
+			player.SetCallbacks(createBitmapCallback, drawBitmapCallback, progressCallback);
 			
 			//Nullification of the thread of the Auto open processing
 			autoOpenProc = null;
@@ -677,10 +674,11 @@ namespace ZenraVo
 
 			//create instance for importing old -mark file.
 			markImporter = new OldMarkImporter();
+			markLoader = new AudioTrack();
 
             //IMPORT Progress
             importPrgrsDlg= null;
-			importProgressCallback = null;
+			importProgressCallback = new ProgressCallback(ImportProgressCallbackProc);
 
 			//Now  Not complete load markpoint file.
 			loadMarkPointSucceeded = false;
@@ -775,7 +773,7 @@ namespace ZenraVo
 			player = null;
 
 			// Dispose of the player
-			Player.Terminate();
+			AudioPlayer.ShutdownDriver();
 
 			// Release the object on this instance synchronization resource
 			syncState = null;
