@@ -369,12 +369,13 @@ namespace ZenraVo
 		}
 
 		/// <summary>
-		/// Term runs before the designer components and the base form are disposed, so the player
-		/// and bitmaps are released while the controls still exist.
+		/// Term runs once (Application.Exit may dispose the form again), before the designer
+		/// components and the base form are disposed, so the player and bitmaps are released while
+		/// the controls still exist.
 		/// </summary>
 		protected override void Dispose(bool _disposing)
 		{
-			if (_disposing)
+			if (_disposing && !IsDisposed)
 			{
 				Term();
 				IContainer container = components;
