@@ -9,16 +9,6 @@ using Xunit;
 
 namespace ZenraVo.Tests
 {
-    // The members of ConfigData that the test changes, of the same kinds. ConfigData itself is
-    // declared in Form1.8.cs, which is not in the build yet; the test is to use it once it is.
-    public class SettingsData
-    {
-        public Size MainWndSize { get; set; } = new Size(875, 596);
-        public string DirectoryName { get; set; } = string.Empty;
-        public float Volume { get; set; } = 0.5f;
-        public int FileListWidth1 { get; set; } = -1;
-    }
-
     public class WindowPartsTests
     {
         static string NewFolder()
@@ -33,22 +23,23 @@ namespace ZenraVo.Tests
         {
             string file = Path.Combine(NewFolder(), "Params.conf");
             CSharpUtility.SaveSettings missing = new CSharpUtility.SaveSettings(file);
-            missing.GenericSettingsObject = new SettingsData();
-            missing.LoadGeneric(typeof(SettingsData));
-            Assert.Equal(new Size(875, 596), ((SettingsData)missing.GenericSettingsObject).MainWndSize);
+            missing.GenericSettingsObject = new ConfigData();
+            missing.LoadGeneric(typeof(ConfigData));
+            Assert.Equal(new Size(875, 596), ((ConfigData)missing.GenericSettingsObject).MainWndSize);
 
             CSharpUtility.SaveSettings saved = new CSharpUtility.SaveSettings(file);
-            saved.GenericSettingsObject = new SettingsData { MainWndSize = new Size(1000, 700), DirectoryName = "/music", Volume = 0.25f, FileListWidth1 = 123 };
+            saved.GenericSettingsObject = new ConfigData { MainWndSize = new Size(1000, 700), DirectoryName = "/music", Volume = 0.25f, FileListWidth1 = 123, SplitterDistance3 = 0.3f };
             saved.SaveGeneric();
 
             CSharpUtility.SaveSettings loaded = new CSharpUtility.SaveSettings(file);
-            loaded.GenericSettingsObject = new SettingsData();
+            loaded.GenericSettingsObject = new ConfigData();
             loaded.LoadGeneric(loaded.GenericSettingsObject.GetType());
-            SettingsData data = (SettingsData)loaded.GenericSettingsObject;
+            ConfigData data = (ConfigData)loaded.GenericSettingsObject;
             Assert.Equal(new Size(1000, 700), data.MainWndSize);
             Assert.Equal("/music", data.DirectoryName);
             Assert.Equal(0.25f, data.Volume);
             Assert.Equal(123, data.FileListWidth1);
+            Assert.Equal(0.3f, data.SplitterDistance3);
         }
 
         static List<FileInfo> Search(string folder)
