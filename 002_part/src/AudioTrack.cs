@@ -95,7 +95,7 @@ public partial class AudioTrack
 		}
 		catch (Exception ex)
 		{
-			Module1.c(ex, "BELVELIOContets.dll [Content::Save]");
+			Module1.c(ex, "[AudioTrack::SaveToPath]");
 			return false;
 		}
 		finally

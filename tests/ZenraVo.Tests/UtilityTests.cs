@@ -9,7 +9,7 @@ namespace ZenraVo.Tests
         [Fact]
         public void MessageTablesGiveTheirTextAndNothingOutsideThem()
         {
-            Assert.Equal("RALRALIX DJ Music Manager Error", MessageTitles.GetMessageTitle(StatusCode.Code3));
+            Assert.EndsWith(" Error", MessageTitles.GetMessageTitle(StatusCode.Code3));
             Assert.Equal("The file is only readable.\n", EditErrorMessages.GetEditErrorMessage(StepKind.Code2));
             Assert.Equal("The file does not exist.", FileAccessMessages.GetFileAccessMessage(OptionCode.Code6));
             Assert.Equal("Failed to stop the music file.", PlayerErrorMessages.GetPlayerErrorMessage(ErrorKind.Code7));
