@@ -521,6 +521,7 @@ public partial class AudioPlayer
         stopping = true;
         if (outputState == 2)
         {
+            ResumePrefetch();
             ResumePlayback();
         }
         long played = playedSample;
@@ -591,6 +592,7 @@ public partial class AudioPlayer
         StopPlaybackThread();
         if (outputState == 2 && IsPlaying())
         {
+            ResumePrefetch();
             ResumePlayback();
             outputState = 1;
         }
@@ -619,10 +621,14 @@ public partial class AudioPlayer
         StopPlaybackThread();
         if (outputState == 1 && IsPlaying())
         {
-            // Taken under the lock, so the output thread is never suspended holding it.
+            // Taken under the lock, so neither thread is suspended holding it. The blocks read
+            // ahead are dropped, so the source stands where the pause is.
             lock (sync)
             {
+                PausePrefetch();
                 PausePlayback();
+                prefetchBlocks.Clear();
+                SeekToSample(playedSample);
             }
             outputState = 2;
         }
