@@ -30,6 +30,8 @@ public partial class AudioPlayer
     private volatile bool stopping;
     private Queue<float[]> prefetchBlocks = new Queue<float[]>();
     private long playedSample;
+    // Counts the pauses, so that a block written across a pause is not counted as played.
+    private int pauseCount;
     private int fastDirection;
     private ChartRenderer renderer;
     private ChartRenderer rangeRenderer;
@@ -419,12 +421,14 @@ public partial class AudioPlayer
         {
             float[] block = null;
             long start = 0L;
+            int pauses = 0;
             lock (sync)
             {
                 if (prefetchBlocks.Count > 0)
                 {
                     block = prefetchBlocks.Dequeue();
                     start = playedSample;
+                    pauses = pauseCount;
                     MeterLevels(block);
                 }
                 else if (prefetchState == 2)
@@ -442,7 +446,11 @@ public partial class AudioPlayer
             output.Write(block, frames);
             lock (sync)
             {
-                playedSample = start + frames;
+                // A pause meanwhile put the source back to the start of this block.
+                if (pauses == pauseCount)
+                {
+                    playedSample = start + frames;
+                }
             }
         }
     }
@@ -478,7 +486,7 @@ public partial class AudioPlayer
 
     private long ToMilliseconds(long _sample)
     {
-        return sampleRate != 0u ? _sample * 1000L / sampleRate : 0L;
+        return sampleRate != 0u ? (_sample * 1000L + sampleRate / 2) / sampleRate : 0L;
     }
 
     private bool StartOutput()
@@ -629,6 +637,7 @@ public partial class AudioPlayer
                 PausePlayback();
                 prefetchBlocks.Clear();
                 SeekToSample(playedSample);
+                pauseCount++;
             }
             outputState = 2;
         }

@@ -76,7 +76,7 @@ public partial class AudioPlayer
     private void SaveProc(string _target, long[] _marks, bool _copy, int _failure)
     {
         string source = sourcePath;
-        string work = _copy ? _target + ".part" : _target;
+        string work = _copy ? _target + ".part" + Path.GetExtension(_target) : _target;
         bool saved = false;
         try
         {

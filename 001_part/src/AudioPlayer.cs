@@ -587,7 +587,7 @@ public partial class AudioPlayer : IDisposable
 
     /// <summary>
     /// Clamps the ratio to 0..1 and maps it to the nearest step index. With 46 steps, a ratio of
-    /// 0.5 gives (45 * 0.5 + 0.5) = 23 after truncation, which is -18 dB.
+    /// 0.5 gives (45 * 0.5 + 0.5) = 23 after truncation, which is -22 dB.
     /// </summary>
     public bool SetVolumeFraction(float _ratio)
     {

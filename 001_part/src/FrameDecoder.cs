@@ -260,9 +260,16 @@ public class FrameDecoder : IDisposable
         return frames;
     }
 
+    /// <summary>
+    /// NLayer lands on the start of the frame that holds the sample; the samples before it in that
+    /// frame are decoded and dropped.
+    /// </summary>
     public bool Seek(long _sample)
     {
         file.Position = _sample * channels * sizeof(float);
+        long landed = file.Position / (channels * sizeof(float));
+        float[] skipped = new float[Math.Max(0L, _sample - landed) * channels];
+        file.ReadSamples(skipped, 0, skipped.Length);
         decodedSample = _sample;
         finished = false;
         return true;
