@@ -1,0 +1,220 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace ZenraVo.Tests
+{
+    /// <summary>
+    /// Runs a Form1 in a message loop on a UI thread of its own, with a Params.conf that names a
+    /// fresh folder; the form's private members are reached by reflection on that thread. On
+    /// Dispose the form is closed and the Params.conf found before is put back.
+    /// </summary>
+    sealed class WindowHost : IDisposable
+    {
+        public static readonly string Conf = Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "Params.conf");
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        public Form1 Form;
+        readonly byte[] oldConf;
+        readonly Thread ui;
+
+        public WindowHost(Action<string> _prepareFolder = null)
+        {
+            Directory.CreateDirectory(Folder);
+            _prepareFolder?.Invoke(Folder);
+            oldConf = File.Exists(Conf) ? File.ReadAllBytes(Conf) : null;
+            WriteConf(new ConfigData { DirectoryName = Folder });
+            ManualResetEvent shown = new ManualResetEvent(false);
+            Exception failure = null;
+            ui = new Thread(() =>
+            {
+                try
+                {
+                    // Mono's WindowsFormsSynchronizationContext posts through one control made on the
+                    // first thread that made a control; this thread takes it over, so that what the
+                    // player posts reaches this window's message loop.
+                    FieldInfo poster = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic);
+                    Control control = new Control();
+                    control.CreateControl();
+                    poster?.SetValue(null, control);
+                    Form = new Form1();
+                    Form.Shown += (s, e) => shown.Set();
+                    Application.Run(Form);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                    shown.Set();
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(shown.WaitOne(20000), "the window did not show");
+            Assert.Null(failure);
+        }
+
+        public static string Data(string _name)
+        {
+            return Path.Combine(Path.GetDirectoryName(typeof(WindowHost).Assembly.Location), "data", _name);
+        }
+
+        public static void WriteConf(ConfigData _data)
+        {
+            CSharpUtility.SaveSettings settings = new CSharpUtility.SaveSettings("Params.conf");
+            settings.GenericSettingsObject = _data;
+            settings.SaveGeneric();
+        }
+
+        public static ConfigData ReadConf()
+        {
+            CSharpUtility.SaveSettings settings = new CSharpUtility.SaveSettings("Params.conf");
+            settings.LoadGeneric(typeof(ConfigData));
+            return (ConfigData)settings.GenericSettingsObject;
+        }
+
+        public T Run<T>(Func<T> _f)
+        {
+            return (T)Form.Invoke(_f);
+        }
+
+        public void Run(Action _a)
+        {
+            Form.Invoke(_a);
+        }
+
+        static MethodInfo Method(string _name, object[] _args)
+        {
+            return typeof(Form1).GetMethods(Any).Single(m => m.Name == _name && m.DeclaringType == typeof(Form1)
+                && m.GetParameters().Length == _args.Length
+                && m.GetParameters().Select((p, i) => _args[i] == null || p.ParameterType.IsInstanceOfType(_args[i])).All(b => b));
+        }
+
+        /// <summary>Calls a member of the form on its thread and waits for it.</summary>
+        public object Call(string _name, params object[] _args)
+        {
+            MethodInfo method = Method(_name, _args);
+            return Run(() =>
+            {
+                try
+                {
+                    return method.Invoke(Form, _args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    throw e.InnerException;
+                }
+            });
+        }
+
+        /// <summary>Starts a member that shows a modal box; answer it with Answer.</summary>
+        public IAsyncResult Begin(string _name, params object[] _args)
+        {
+            MethodInfo method = Method(_name, _args);
+            return Form.BeginInvoke(new Func<object>(() => method.Invoke(Form, _args)));
+        }
+
+        public object End(IAsyncResult _call)
+        {
+            Assert.True(_call.AsyncWaitHandle.WaitOne(20000), "the call did not return");
+            return Form.EndInvoke(_call);
+        }
+
+        public T Get<T>(string _field)
+        {
+            FieldInfo field = typeof(Form1).GetField(_field, Any);
+            return Run(() => (T)field.GetValue(Form));
+        }
+
+        public void Set(string _field, object _value)
+        {
+            FieldInfo field = typeof(Form1).GetField(_field, Any);
+            Run(() => field.SetValue(Form, _value));
+        }
+
+        public AudioPlayer Player
+        {
+            get { return Get<AudioPlayer>("player"); }
+        }
+
+        public void WaitUntil(Func<bool> _condition, string _what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!Run(_condition))
+            {
+                Assert.True(DateTime.Now < end, "timed out waiting until " + _what + " (busy " + Player.IsBusy() + ", forms "
+                    + Run(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + f.Visible))) + ")");
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// Waits until no load, write or follow-up open/close runs, every callback posted has run
+        /// and no dialog is open.
+        /// </summary>
+        public void WaitIdle()
+        {
+            WaitUntil(() =>
+            {
+                Thread[] follow = { Get<Thread>("autoOpenProc"), Get<Thread>("autoCloseProc") };
+                return !Player.IsBusy() && follow.All(t => t == null || !t.IsAlive)
+                    && Application.OpenForms.Cast<Form>().All(f => f == Form || !f.Visible);
+            }, "the window is idle");
+            Run(() => { });
+        }
+
+        /// <summary>Opens a file as the window does and waits until it is loaded.</summary>
+        public void Open(string _path)
+        {
+            Assert.True((bool)Call("Open", _path));
+            WaitIdle();
+        }
+
+        /// <summary>Gives _result to the modal box that the window shows; returns its text.</summary>
+        public string Answer(DialogResult _result)
+        {
+            string text = null;
+            WaitUntil(() =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+                if (box == null)
+                {
+                    return false;
+                }
+                FieldInfo message = box.GetType().GetField("msgbox_text", Any);
+                text = message != null ? (string)message.GetValue(box) : box.Text;
+                box.DialogResult = _result;
+                return true;
+            }, "a box asks");
+            return text;
+        }
+
+        /// <summary>Closes the window as its close box does and waits until it is gone.</summary>
+        public void CloseWindow()
+        {
+            Form.BeginInvoke(new Action(() => ((Form)Form).Close()));
+            Assert.True(ui.Join(20000), "the window did not close");
+        }
+
+        public void Dispose()
+        {
+            if (ui.IsAlive)
+            {
+                CloseWindow();
+            }
+            if (oldConf != null)
+            {
+                File.WriteAllBytes(Conf, oldConf);
+            }
+            else
+            {
+                File.Delete(Conf);
+            }
+            Directory.Delete(Folder, true);
+        }
+    }
+}
