@@ -53,6 +53,7 @@ namespace ZenraVo.Tests
                 }
             });
             ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
             ui.Start();
             Assert.True(shown.WaitOne(20000), "the window did not show");
             Assert.Null(failure);
@@ -91,7 +92,7 @@ namespace ZenraVo.Tests
         {
             return typeof(Form1).GetMethods(Any).Single(m => m.Name == _name && m.DeclaringType == typeof(Form1)
                 && m.GetParameters().Length == _args.Length
-                && m.GetParameters().Select((p, i) => _args[i] == null || p.ParameterType.IsInstanceOfType(_args[i])).All(b => b));
+                && m.GetParameters().Select((p, i) => _args[i] == null || (p.ParameterType.IsByRef ? p.ParameterType.GetElementType() : p.ParameterType).IsInstanceOfType(_args[i])).All(b => b));
         }
 
         /// <summary>Calls a member of the form on its thread and waits for it.</summary>
@@ -147,9 +148,15 @@ namespace ZenraVo.Tests
             while (!Run(_condition))
             {
                 Assert.True(DateTime.Now < end, "timed out waiting until " + _what + " (busy " + Player.IsBusy() + ", forms "
-                    + Run(() => string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + f.Visible))) + ")");
+                    + Run(() => string.Join(", ", Forms().Select(f => f.GetType().Name + ":" + f.Text + ":" + f.Visible))) + ")");
                 Thread.Sleep(20);
             }
+        }
+
+        // The open forms of this window's thread (call on it).
+        static Form[] Forms()
+        {
+            return Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).ToArray();
         }
 
         /// <summary>
@@ -162,7 +169,7 @@ namespace ZenraVo.Tests
             {
                 Thread[] follow = { Get<Thread>("autoOpenProc"), Get<Thread>("autoCloseProc") };
                 return !Player.IsBusy() && follow.All(t => t == null || !t.IsAlive)
-                    && Application.OpenForms.Cast<Form>().All(f => f == Form || !f.Visible);
+                    && Forms().All(f => f == Form || !f.Visible);
             }, "the window is idle");
             Run(() => { });
         }
@@ -180,7 +187,7 @@ namespace ZenraVo.Tests
             string text = null;
             WaitUntil(() =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible);
+                Form box = Forms().FirstOrDefault(f => f.Modal && f.Visible);
                 if (box == null)
                 {
                     return false;
@@ -193,17 +200,51 @@ namespace ZenraVo.Tests
             return text;
         }
 
+        /// <summary>Types _path into the file dialog that the window shows and clicks its Open button.</summary>
+        public void ChooseFile(string _path)
+        {
+            WaitUntil(() =>
+            {
+                Form box = Forms().FirstOrDefault(f => f.Modal && f.Visible);
+                Button open = box?.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Open");
+                if (open == null)
+                {
+                    return false;
+                }
+                box.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle != ComboBoxStyle.DropDownList).Text = _path;
+                open.PerformClick();
+                return true;
+            }, "a file dialog asks");
+        }
+
         /// <summary>Closes the window as its close box does and waits until it is gone.</summary>
         public void CloseWindow()
         {
+            BeginClose();
+            WaitClosed();
+        }
+
+        public void BeginClose()
+        {
             Form.BeginInvoke(new Action(() => ((Form)Form).Close()));
+        }
+
+        public void WaitClosed()
+        {
             Assert.True(ui.Join(20000), "the window did not close");
         }
 
+        public bool IsOpen
+        {
+            get { return ui.IsAlive; }
+        }
+
+        /// <summary>Closes the window (unsaved marks are dropped) and puts Params.conf back.</summary>
         public void Dispose()
         {
             if (ui.IsAlive)
             {
+                Set("oldMarkPoint", null);
                 CloseWindow();
             }
             if (oldConf != null)

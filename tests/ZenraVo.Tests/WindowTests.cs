@@ -128,6 +128,14 @@ namespace ZenraVo.Tests
                 Assert.Equal("MP3", w.Get<Label>("label_type2").Text);
                 Assert.Empty(w.Get<List<long>>("markPoint"));
                 Assert.Empty(w.Get<List<Label>>("marker"));
+
+                string stereo = Path.Combine(w.Folder, "c.mp3");
+                File.Copy(WindowHost.Data("stereo.mp3"), stereo);
+                IAsyncResult open = w.Begin("label_open_Click", null, EventArgs.Empty);
+                w.ChooseFile(stereo);
+                w.End(open);
+                w.WaitIdle();
+                Assert.Equal("c.mp3", w.Get<Label>("label_filename").Text);
             }
         }
 
@@ -185,6 +193,305 @@ namespace ZenraVo.Tests
                 Assert.True((bool)w.End(close));
                 Assert.Equal(new long[] { 0, 200, 600 }, Marks(a));
                 Assert.Empty(w.Get<List<long>>("markPoint"));
+            }
+        }
+
+        // H:M:S.F of _ms, the frame (1/75 s) rounded to the nearest.
+        static string Hmsf(long _ms)
+        {
+            long f = (_ms * 75 + 500) / 1000;
+            return string.Format("{0:000}:{1:00}:{2:00}.{3:00}", f / 270000, f / 4500 % 60, f / 75 % 60, f % 75);
+        }
+
+        static string TimeShown(WindowHost _w)
+        {
+            Func<string, string> shown = n => _w.Get<Label>("label_currentTime_" + n).Text;
+            return shown("h") + ":" + shown("m") + ":" + shown("s") + "." + shown("f");
+        }
+
+        [Fact]
+        public void PlayPauseStopSpaceAndHeldRewindAndForwardMoveThePlayerAndTheTimeShown()
+        {
+            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav", 3000)))
+            {
+                w.Open(Path.Combine(w.Folder, "a.wav"));
+                AudioPlayer p = w.Player;
+                w.Call("label_play_Click", null, EventArgs.Empty);
+                Assert.Equal(PlayerStatus.Playing, p.GetStatus());
+                Assert.False(w.Get<Control>("label_play").Enabled);
+                w.WaitUntil(() => p.GetCurrentTime() >= 100, "it plays");
+                w.Call("label_pause_Click", null, EventArgs.Empty);
+                Assert.Equal(PlayerStatus.Paused, p.GetStatus());
+                long paused = p.GetCurrentTime();
+                Assert.Equal(Hmsf(paused), TimeShown(w));
+                Thread.Sleep(50);
+                Assert.Equal(paused, p.GetCurrentTime());
+                w.Call("label_stop_Click", null, EventArgs.Empty);
+                Assert.Equal(PlayerStatus.Stopped, p.GetStatus());
+                Assert.Equal("000:00:00.00", TimeShown(w));
+
+                PreviewKeyDownEventArgs space = new PreviewKeyDownEventArgs(Keys.Space);
+                w.Call("ShortCutKey", space);
+                Assert.Equal(PlayerStatus.Playing, p.GetStatus());
+                w.Call("ShortCutKey", space);
+                Assert.Equal(PlayerStatus.Paused, p.GetStatus());
+                w.Call("ShortCutKey", space);
+                Assert.Equal(PlayerStatus.Playing, p.GetStatus());
+                w.Call("label_stop_Click", null, EventArgs.Empty);
+
+                w.Call("label_forward_MouseDown", null, Left(5));
+                w.WaitUntil(() => p.GetCurrentTime() >= 1000, "it goes forward");
+                w.Call("label_forward_MouseUp", null, Left(5));
+                Assert.Equal(PlayerStatus.Paused, p.GetStatus());
+                long forward = p.GetCurrentTime();
+                Assert.Equal(Hmsf(forward), TimeShown(w));
+                w.Call("label_play_Click", null, EventArgs.Empty);
+                w.Call("label_rewind_MouseDown", null, Left(5));
+                w.WaitUntil(() => p.GetCurrentTime() < forward - 400, "it goes back");
+                w.Call("label_rewind_MouseUp", null, Left(5));
+                Assert.Equal(PlayerStatus.Playing, p.GetStatus());
+                w.Call("label_stop_Click", null, EventArgs.Empty);
+            }
+        }
+
+        [Fact]
+        public void ClicksOnTheNavigatorAndWaveformsSeekAndZoomAndTheRangeBarSetTheZoomedSpan()
+        {
+            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav")))
+            {
+                w.Open(Path.Combine(w.Folder, "a.wav"));
+                AudioPlayer p = w.Player;
+                PictureBox navigator = w.Get<PictureBox>("pictureBox_mixedLR");
+                w.Call("pictureBox_mixedLR_MouseUp", navigator, Left(navigator.Width / 2));
+                Assert.InRange(p.GetCurrentTime(), 486, 514);
+                Assert.Equal(Hmsf(p.GetCurrentTime()), TimeShown(w));
+
+                Bitmap whole = w.Get<Bitmap>("bitmap_L");
+                w.Call("label_enlarge_Click", null, EventArgs.Empty);
+                Assert.Equal(2, w.Get<int>("magnification"));
+                Assert.Equal("x2", w.Get<Label>("label_magnification").Text);
+                Assert.Equal(500L, w.Get<long>("seekBar_L_duration"));
+                Assert.Equal(0L, w.Get<long>("seekBar_L_startPos"));
+                Assert.NotSame(whole, w.Get<Bitmap>("bitmap_L"));
+                Assert.True(w.Get<Control>("label_reduce").Enabled);
+                PictureBox l = w.Get<PictureBox>("pictureBox_L");
+                w.Call("pictureBox_L_MouseUp", l, Left(l.Width / 2));
+                Assert.InRange(p.GetCurrentTime(), 236, 264);
+                PictureBox r = w.Get<PictureBox>("pictureBox_R");
+                w.Call("pictureBox_R_MouseUp", r, Left(r.Width / 4));
+                Assert.InRange(p.GetCurrentTime(), 111, 139);
+
+                Label range = w.Get<Label>("label_expandingRange");
+                w.Call("label_expandingRange_MouseDown", range, Left(range.Width));
+                w.Call("label_expandingRange_MouseUp", range, Left(range.Width));
+                Assert.InRange(w.Get<long>("seekBar_L_startPos"), 490, 500);
+                Assert.Equal(1000L, w.Get<long>("seekBar_L_endPos"));
+
+                for (int i = 0; i < 9; i++)
+                {
+                    w.Call("label_enlarge_Click", null, EventArgs.Empty);
+                }
+                Assert.Equal(1024, w.Get<int>("magnification"));
+                Assert.False(w.Get<Control>("label_enlarge").Enabled);
+                for (int i = 0; i < 10; i++)
+                {
+                    w.Call("label_reduce_Click", null, EventArgs.Empty);
+                }
+                Assert.Equal("x1", w.Get<Label>("label_magnification").Text);
+                Assert.Equal(1000L, w.Get<long>("seekBar_L_duration"));
+                Assert.False(w.Get<Control>("label_reduce").Enabled);
+                Assert.True(w.Get<Control>("label_enlarge").Enabled);
+            }
+        }
+
+        [Fact]
+        public void TheVolumeBarSetsThePlayersVolumeAndMuteSilencesAndRestoresIt()
+        {
+            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav", 200)))
+            {
+                w.Open(Path.Combine(w.Folder, "a.wav"));
+                AudioPlayer p = w.Player;
+                Label volume = w.Get<Label>("label_volume");
+                int x = volume.Width / 4;
+                w.Call("label_volume_MouseDown", volume, Left(x));
+                float set = (float)x / volume.Width;
+                Assert.Equal(set, p.GetVolume(), 5);
+                w.Call("label_mute_Click", null, EventArgs.Empty);
+                Assert.Equal(0f, p.GetVolume());
+                w.Call("label_mute_Click", null, EventArgs.Empty);
+                Assert.Equal(set, p.GetVolume(), 5);
+            }
+        }
+
+        [Fact]
+        public void MarksAreAddedAtThePositionSelectedAndDeletedAndMovedByATypedTime()
+        {
+            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav")))
+            {
+                w.Open(Path.Combine(w.Folder, "a.wav"));
+                AudioPlayer p = w.Player;
+                foreach (long at in new long[] { 200, 400, 800 })
+                {
+                    p.Seek(at);
+                    w.Call("label_mark_Click", null, EventArgs.Empty);
+                }
+                Assert.Equal(new long[] { 200, 400, 800 }, w.Get<List<long>>("markPoint"));
+                Assert.Equal(3, w.Get<List<Label>>("marker").Count);
+                Assert.Equal(3, w.Get<DataView>("dataViewMarkPoint").Count);
+                Assert.False(w.Get<Control>("label_deleteMark").Enabled);
+
+                w.Call("marker_MouseDown", w.Get<List<Label>>("marker")[1], Left(8));
+                Assert.Equal(new[] { false, true, false }, w.Get<List<bool>>("markerSelected"));
+                Assert.True(w.Get<Control>("label_deleteMark").Enabled);
+                w.Call("label_deleteMark_Click", null, EventArgs.Empty);
+                Assert.Equal(new long[] { 200, -1, 800 }, w.Get<List<long>>("markPoint"));
+                Assert.Equal(new[] { 1, 3 }, w.Run(() => w.Get<DataView>("dataViewMarkPoint").Cast<DataRowView>().Select(r => (int)r["ID"]).ToArray()));
+                Assert.False(w.Get<Control>("label_deleteMark").Enabled);
+
+                DataGridView grid = w.Get<DataGridView>("dataGridView_markPoint");
+                w.Run(() => grid.Rows[1].Cells["Time(H:M:S.F)"].Value = "000:00:00.45");
+                Assert.Equal(new long[] { 200, -1, 600 }, w.Get<List<long>>("markPoint"));
+
+                p.Seek(400);
+                w.Call("UserAddMark");
+                Assert.Equal(new long[] { 200, 400, 600 }, w.Get<List<long>>("markPoint"));
+                Assert.Equal(3, w.Get<List<Label>>("marker").Count);
+                Assert.Equal(3, w.Get<DataView>("dataViewMarkPoint").Count);
+            }
+        }
+
+        [Fact]
+        public void TabGoesToTheNextMarkAndShiftTabToThePreviousOneCountedFromTheLastWithin500Ms()
+        {
+            using (WindowHost w = new WindowHost(folder => SetMarks(Wav(folder, "a.wav"), 200, 400, 600)))
+            {
+                w.Open(Path.Combine(w.Folder, "a.wav"));
+                AudioPlayer p = w.Player;
+                PreviewKeyDownEventArgs tab = new PreviewKeyDownEventArgs(Keys.Tab);
+                PreviewKeyDownEventArgs shiftTab = new PreviewKeyDownEventArgs(Keys.Tab | Keys.Shift);
+                Func<long> at = () => p.GetCurrentTime();
+                w.Call("ShortCutKey", tab);
+                Assert.Equal(200L, at());
+                Assert.Equal(PlayerStatus.Paused, p.GetStatus());
+                Assert.Equal(new[] { true, false, false }, w.Get<List<bool>>("markerSelected"));
+                w.Call("ShortCutKey", tab);
+                w.Call("ShortCutKey", tab);
+                Assert.Equal(600L, at());
+                w.Call("ShortCutKey", tab);
+                Assert.Equal(600L, at());
+
+                Module1.cycleTargetMarkerTickCount = Environment.TickCount - 1000;
+                w.Call("ShortCutKey", shiftTab);
+                Assert.Equal(400L, at());
+                Assert.Equal(400L, Module1.cacheCyclePosition);
+                p.Seek(900);
+                Module1.cycleTargetMarkerTickCount = Environment.TickCount;
+                w.Call("ShortCutKey", shiftTab);
+                Assert.Equal(200L, at());
+                p.Seek(900);
+                Module1.cycleTargetMarkerTickCount = Environment.TickCount - 1000;
+                w.Call("ShortCutKey", shiftTab);
+                Assert.Equal(600L, at());
+
+                w.Call("label_stop_Click", null, EventArgs.Empty);
+                w.Call("ShortCutKey", shiftTab);
+                Assert.Equal(600L, at());
+                Assert.Equal(new[] { false, false, true }, w.Get<List<bool>>("markerSelected"));
+            }
+        }
+
+        [Fact]
+        public void SaveWritesTheMarksIntoTheFileSaveAsIntoACopyAndCombineClearsThem()
+        {
+            using (WindowHost w = new WindowHost(folder => SetMarks(Wav(folder, "a.wav"), 200)))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                w.Open(a);
+                w.Player.Seek(400);
+                w.Call("UserAddMark");
+                Assert.True((bool)w.Call("IsSaveNeeded"));
+                w.Call("label_save_Click", null, EventArgs.Empty);
+                Assert.Equal("Save", w.Get<Form>("prgrsDlg").Text);
+                w.WaitIdle();
+                Assert.Equal(new long[] { 200, 400 }, Marks(a));
+                Assert.False((bool)w.Call("IsSaveNeeded"));
+                Assert.False(w.Get<Form>("prgrsDlg").Visible);
+
+                string copy = Path.Combine(w.Folder, "copy.wav");
+                w.Player.Seek(600);
+                w.Call("UserAddMark");
+                Assert.True((bool)w.Call("Save", copy));
+                w.WaitIdle();
+                Assert.Equal(new long[] { 200, 400, 600 }, Marks(copy));
+                Assert.Equal(new long[] { 200, 400 }, Marks(a));
+                w.WaitUntil(() => w.Get<DataView>("dataViewFileList").Count == 2, "the copy is listed");
+
+                w.Call("label_combine_Click", null, EventArgs.Empty);
+                Assert.Equal("Combine", w.Get<Form>("prgrsDlg").Text);
+                w.WaitIdle();
+                Assert.Empty(Marks(a));
+                Assert.Empty(LiveMarks(w));
+                Assert.Equal(0, w.Get<DataView>("dataViewMarkPoint").Count);
+                Assert.False((bool)w.Call("IsSaveNeeded"));
+                Assert.False(w.Get<Form>("prgrsDlg").Visible);
+            }
+        }
+
+        static int DataBytes(string _wav)
+        {
+            return BitConverter.ToInt32(File.ReadAllBytes(_wav), 40);
+        }
+
+        [Fact]
+        public void DivideByMarksAndByThePlayingPositionWritesPiecesBesideTheFileWithTheirMarks()
+        {
+            using (WindowHost w = new WindowHost(folder => SetMarks(Wav(folder, "a.wav"), 200, 600)))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                Func<int, string> piece = i => Path.Combine(w.Folder, "a_" + i + ".wav");
+                w.Open(a);
+                w.Call("divideByEachMarksToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.Equal("Divide", w.Get<Form>("prgrsDlg").Text);
+                w.WaitIdle();
+                Assert.False(w.Get<Form>("prgrsDlg").Visible);
+                Assert.Equal(new long[] { 200 }, Marks(piece(1)));
+                Assert.Equal(new long[] { 0, 400 }, Marks(piece(2)));
+                Assert.Equal(new long[] { 0 }, Marks(piece(3)));
+                Assert.Equal(new[] { 200 * 176400 / 1000, 400 * 176400 / 1000, 400 * 176400 / 1000 }, new[] { DataBytes(piece(1)), DataBytes(piece(2)), DataBytes(piece(3)) });
+                w.WaitUntil(() => w.Get<DataView>("dataViewFileList").Count == 4, "the pieces are listed");
+
+                File.Delete(piece(1));
+                File.Delete(piece(2));
+                File.Delete(piece(3));
+                w.Player.Seek(400);
+                w.Call("label_divide_Click", null, EventArgs.Empty);
+                w.WaitIdle();
+                Assert.Equal(new long[] { 200 }, Marks(piece(1)));
+                Assert.Equal(new long[] { 200 }, Marks(piece(2)));
+                Assert.False(File.Exists(piece(3)));
+                Assert.Equal(new[] { 400 * 176400 / 1000, 600 * 176400 / 1000 }, new[] { DataBytes(piece(1)), DataBytes(piece(2)) });
+            }
+        }
+
+        [Fact]
+        public void PiecesTakeTheMarksOfTheirSpanWithTheCutsAtBothEndsAndNoCutAtTheFilesEnds()
+        {
+            using (WindowHost w = new WindowHost(folder => SetMarks(Wav(folder, "a.wav"), 0, 200, 500, 1000)))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                Func<int, string> piece = i => Path.Combine(w.Folder, "a_" + i + ".wav");
+                w.Open(a);
+                w.Call("DivideOnMarkPoint");
+                w.WaitIdle();
+                Assert.Equal(new long[] { 0, 200 }, Marks(piece(1)));
+                Assert.Equal(new long[] { 0, 300 }, Marks(piece(2)));
+                Assert.Equal(new long[] { 0, 500 }, Marks(piece(3)));
+                Assert.False(File.Exists(piece(4)));
+
+                w.Call("DivideOnCursor");
+                w.WaitIdle();
+                Assert.Equal(new long[] { 0, 200, 500, 1000 }, Marks(piece(1)));
+                Assert.Equal(1000 * 176400 / 1000, DataBytes(piece(1)));
             }
         }
     }
