@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -21,17 +22,34 @@ namespace ZenraVo.Tests
         public readonly string Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         public Form1 Form;
         readonly byte[] oldConf;
-        readonly Thread ui;
+        DateTime listChanged = DateTime.Now;
+        Thread ui;
 
         public WindowHost(Action<string> _prepareFolder = null)
         {
             Directory.CreateDirectory(Folder);
             _prepareFolder?.Invoke(Folder);
             oldConf = File.Exists(Conf) ? File.ReadAllBytes(Conf) : null;
-            WriteConf(new ConfigData { DirectoryName = Folder });
+            // A window whose layout from Params.conf failed (config left null, the race that
+            // TheFolderSearchFillsTheFileListOnlyThroughTheWindowsOwnThread shows) is let go for a
+            // new one, so that the other tests see a window as it starts when nothing goes wrong.
+            for (int attempt = 0; ; attempt++)
+            {
+                WriteConf(new ConfigData { DirectoryName = Folder });
+                ui = Start();
+                if (attempt == 9 || Get<object>("config") != null)
+                {
+                    break;
+                }
+                CloseWindow();
+            }
+        }
+
+        Thread Start()
+        {
             ManualResetEvent shown = new ManualResetEvent(false);
             Exception failure = null;
-            ui = new Thread(() =>
+            Thread thread = new Thread(() =>
             {
                 try
                 {
@@ -43,6 +61,9 @@ namespace ZenraVo.Tests
                     control.CreateControl();
                     poster?.SetValue(null, control);
                     Form = new Form1();
+                    DataGridView list = (DataGridView)typeof(Form1).GetField("dataGridView_fileList", Any).GetValue(Form);
+                    list.DataSourceChanged += (s, e) => listChanged = DateTime.Now;
+                    list.SelectionChanged += (s, e) => listChanged = DateTime.Now;
                     Form.Shown += (s, e) => shown.Set();
                     Application.Run(Form);
                 }
@@ -52,11 +73,24 @@ namespace ZenraVo.Tests
                     shown.Set();
                 }
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
             Assert.True(shown.WaitOne(20000), "the window did not show");
             Assert.Null(failure);
+            return thread;
+        }
+
+        public static void RestoreConf(byte[] _old)
+        {
+            if (_old != null)
+            {
+                File.WriteAllBytes(Conf, _old);
+            }
+            else
+            {
+                File.Delete(Conf);
+            }
         }
 
         public static string Data(string _name)
@@ -107,7 +141,8 @@ namespace ZenraVo.Tests
                 }
                 catch (TargetInvocationException e)
                 {
-                    throw e.InnerException;
+                    ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                    throw;
                 }
             });
         }
@@ -172,6 +207,16 @@ namespace ZenraVo.Tests
                     && Forms().All(f => f == Form || !f.Visible);
             }, "the window is idle");
             Run(() => { });
+        }
+
+        /// <summary>
+        /// Waits until the file list holds _rows rows and has not changed for a while (the
+        /// searches of the folder that the window started have ended).
+        /// </summary>
+        public void WaitListSettled(int _rows)
+        {
+            DataGridView list = Get<DataGridView>("dataGridView_fileList");
+            WaitUntil(() => list.DataSource != null && list.Rows.Count == _rows && DateTime.Now - listChanged > TimeSpan.FromMilliseconds(500), "the file list settles");
         }
 
         /// <summary>Opens a file as the window does and waits until it is loaded.</summary>
@@ -242,20 +287,19 @@ namespace ZenraVo.Tests
         /// <summary>Closes the window (unsaved marks are dropped) and puts Params.conf back.</summary>
         public void Dispose()
         {
-            if (ui.IsAlive)
+            try
             {
-                Set("oldMarkPoint", null);
-                CloseWindow();
+                if (ui.IsAlive)
+                {
+                    Set("oldMarkPoint", null);
+                    CloseWindow();
+                }
             }
-            if (oldConf != null)
+            finally
             {
-                File.WriteAllBytes(Conf, oldConf);
+                RestoreConf(oldConf);
+                Directory.Delete(Folder, true);
             }
-            else
-            {
-                File.Delete(Conf);
-            }
-            Directory.Delete(Folder, true);
         }
     }
 }

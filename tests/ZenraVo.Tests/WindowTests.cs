@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -95,12 +96,21 @@ namespace ZenraVo.Tests
         [Fact]
         public void OpenFromTheListOrADropFillsTheLabelsWaveformsAndMarksAndEnablesTheControls()
         {
-            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav")))
+            using (WindowHost w = new WindowHost(folder => { Wav(folder, "a.wav"); File.WriteAllText(Path.Combine(folder, "bad.wav"), "not a wave"); }))
             {
+                string bad = Path.Combine(w.Folder, "bad.wav");
+                IAsyncResult failing = w.Begin("Open", bad);
+                Assert.Contains("Unable to open the file", w.Answer(DialogResult.OK));
+                Assert.False((bool)w.End(failing));
+                w.WaitIdle();
+                Assert.Equal("", w.Get<Label>("label_filename").Text);
+                Assert.False(w.Get<Control>("label_play").Enabled);
+
                 string path = Path.Combine(w.Folder, "a.wav");
-                SetMarks(path, 200, 600);
-                w.WaitUntil(() => w.Get<DataGridView>("dataGridView_fileList").Rows.Count == 1, "the list is filled");
+                SetMarks(path, 200, 600, 5000);
+                w.WaitListSettled(2);
                 w.Call("dataGridView_fileList_CellDoubleClick", null, new DataGridViewCellEventArgs(0, 0));
+                Assert.Equal("Open", w.Get<Form>("prgrsDlg").Text);
                 w.WaitIdle();
                 Assert.Equal("a.wav", w.Get<Label>("label_filename").Text);
                 Assert.Equal("WAVE", w.Get<Label>("label_type2").Text);
@@ -109,9 +119,9 @@ namespace ZenraVo.Tests
                 Assert.NotNull(w.Get<Bitmap>("bitmap_mixedLR"));
                 Assert.NotNull(w.Get<Bitmap>("bitmap_L"));
                 Assert.NotNull(w.Get<Bitmap>("bitmap_R"));
-                Assert.Equal(new long[] { 200, 600 }, w.Get<List<long>>("markPoint"));
-                Assert.Equal(2, w.Get<List<Label>>("marker").Count);
-                Assert.Equal(new[] { "000:00:00.15", "000:00:00.45" }, w.Run(() => w.Get<DataView>("dataViewMarkPoint").Cast<DataRowView>().Select(r => (string)r[1]).ToArray()));
+                Assert.Equal(new long[] { 200, 600, 1000 }, w.Get<List<long>>("markPoint"));
+                Assert.Equal(3, w.Get<List<Label>>("marker").Count);
+                Assert.Equal(new[] { "000:00:00.15", "000:00:00.45", "000:00:01.00" }, w.Run(() => w.Get<DataView>("dataViewMarkPoint").Cast<DataRowView>().Select(r => (string)r[1]).ToArray()));
                 foreach (string name in new[] { "label_play", "label_saveAs", "label_save", "label_mark", "label_divide", "label_combine", "label_enlarge", "pictureBox_mixedLR" })
                 {
                     Assert.True(w.Get<Control>(name).Enabled, name);
@@ -305,7 +315,7 @@ namespace ZenraVo.Tests
         }
 
         [Fact]
-        public void TheVolumeBarSetsThePlayersVolumeAndMuteSilencesAndRestoresIt()
+        public void TheVolumeBarSetsThePlayersVolumeAndMuteSilencesAndRestoresItAndParamsConfKeepsTheVolumeOfBeforeTheMute()
         {
             using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav", 200)))
             {
@@ -320,6 +330,9 @@ namespace ZenraVo.Tests
                 Assert.Equal(0f, p.GetVolume());
                 w.Call("label_mute_Click", null, EventArgs.Empty);
                 Assert.Equal(set, p.GetVolume(), 5);
+                w.Call("label_mute_Click", null, EventArgs.Empty);
+                w.CloseWindow();
+                Assert.Equal(set, WindowHost.ReadConf().Volume, 5);
             }
         }
 
@@ -437,6 +450,28 @@ namespace ZenraVo.Tests
             }
         }
 
+        [Fact]
+        public void AFailedSaveSaysSoAndNeitherClosesTheFileNorForgetsTheChangedMarks()
+        {
+            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav", 500)))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                w.Open(a);
+                w.Player.Seek(200);
+                w.Call("UserAddMark");
+                File.Delete(a);
+                IAsyncResult close = w.Begin("Close");
+                w.Answer(DialogResult.Yes);
+                w.End(close);
+                Assert.Contains("Unable to save the file", w.Answer(DialogResult.OK));
+                w.WaitIdle();
+                Assert.Equal("a.wav", w.Get<Label>("label_filename").Text);
+                Assert.True((bool)w.Call("IsSaveNeeded"));
+                Assert.Equal(0, w.Get<int>("progressCallbackOperationType"));
+                Assert.False(w.Get<Form>("prgrsDlg").Visible);
+            }
+        }
+
         static int DataBytes(string _wav)
         {
             return BitConverter.ToInt32(File.ReadAllBytes(_wav), 40);
@@ -492,6 +527,245 @@ namespace ZenraVo.Tests
                 w.WaitIdle();
                 Assert.Equal(new long[] { 0, 200, 500, 1000 }, Marks(piece(1)));
                 Assert.Equal(1000 * 176400 / 1000, DataBytes(piece(1)));
+            }
+        }
+
+        [Fact]
+        public void DeleteTakesTheFileOutOfTheFolderAndTheListClosingItFirstWhenOpen()
+        {
+            using (WindowHost w = new WindowHost(folder => { Wav(folder, "a.wav", 200); Wav(folder, "b.wav", 200); }))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                w.Open(a);
+                DataGridView list = w.Get<DataGridView>("dataGridView_fileList");
+                w.WaitListSettled(2);
+                w.Run(() =>
+                {
+                    list.ClearSelection();
+                    list.Rows[0].Selected = true;
+                });
+                IAsyncResult delete = w.Begin("label_delete_Click", null, EventArgs.Empty);
+                Assert.Contains("a.wav", w.Answer(DialogResult.OK));
+                w.End(delete);
+                Assert.False(File.Exists(a));
+                Assert.False(w.Player.IsReadOnly());
+                Assert.Equal("", w.Get<Label>("label_filename").Text);
+                w.WaitUntil(() => list.Rows.Count == 1, "the list loses the file");
+                Assert.Equal("b.wav", w.Run(() => (string)list.Rows[0].Cells["FileName"].Value));
+                w.WaitUntil(() => list.Rows[0].Selected, "the next file is selected");
+            }
+        }
+
+        [Fact]
+        public void ImportOldMarkWritesTheMarksOfAMarkFileIntoTheOpenFileAndShowsThem()
+        {
+            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav")))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                string edl = Path.Combine(w.Folder, "a.edl");
+                File.WriteAllText(edl, "0:00:00.45\nnot a mark\n0:00:00.15\n");
+                IAsyncResult early = w.Begin("importOldMarkToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.Contains("Open a music file first", w.Answer(DialogResult.OK));
+                w.End(early);
+                w.Open(a);
+                IAsyncResult import = w.Begin("importOldMarkToolStripMenuItem_Click", null, EventArgs.Empty);
+                w.ChooseFile(edl);
+                w.End(import);
+                w.WaitUntil(() => w.Get<List<long>>("markPoint").Count == 2, "the imported marks show");
+                w.WaitIdle();
+                Assert.Equal(new long[] { 200, 600 }, Marks(a));
+                Assert.Equal(new long[] { 200, 600 }, w.Get<List<long>>("markPoint"));
+                Assert.Equal(2, w.Get<List<Label>>("marker").Count);
+                Assert.False(w.Get<Form>("importPrgrsDlg").Visible);
+                Assert.False((bool)w.Call("IsSaveNeeded"));
+            }
+        }
+
+        static long Send(WindowHost _w, int _msg)
+        {
+            object[] args = { Message.Create(IntPtr.Zero, _msg, IntPtr.Zero, IntPtr.Zero) };
+            _w.Call("WndProc", args);
+            return ((Message)args[0]).Result.ToInt64();
+        }
+
+        [Fact]
+        public void WindowMessagesPlayPauseChangeTheVolumeAndJumpOnceALoadHasFinished()
+        {
+            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav", 6000)))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                long early = w.Run(() =>
+                {
+                    w.Call("Open", a);
+                    return Send(w, 0x8100);
+                });
+                Assert.Equal(0L, early);
+                w.WaitIdle();
+                AudioPlayer p = w.Player;
+                Assert.Equal(PlayerStatus.Stopped, p.GetStatus());
+
+                Assert.Equal(1L, Send(w, 0x8104));
+                Assert.Equal(5000L, p.GetCurrentTime());
+                Assert.Equal(Hmsf(5000), TimeShown(w));
+                Assert.Equal(0L, Send(w, 0x8104));
+                Assert.Equal(1L, Send(w, 0x8105));
+                Assert.Equal(0L, p.GetCurrentTime());
+
+                float volume = p.GetVolume();
+                Assert.Equal(1L, Send(w, 0x8102));
+                Assert.True(p.GetVolume() > volume);
+                float up = p.GetVolume();
+                Assert.Equal(1L, Send(w, 0x8103));
+                Assert.True(p.GetVolume() < up);
+
+                Assert.Equal(1L, Send(w, 0x8100));
+                Assert.Equal(PlayerStatus.Playing, p.GetStatus());
+                Assert.Equal(1L, Send(w, 0x8101));
+                Assert.Equal(PlayerStatus.Paused, p.GetStatus());
+                Assert.Equal(0L, Send(w, 0x8106));
+            }
+        }
+
+        [Fact]
+        public void ClosingTheWindowAsksAboutChangedMarksAndWritesParamsConf()
+        {
+            string folder;
+            using (WindowHost w = new WindowHost(f => Wav(f, "a.wav", 500)))
+            {
+                folder = w.Folder;
+                string a = Path.Combine(w.Folder, "a.wav");
+                w.Open(a);
+                w.Player.Seek(200);
+                w.Call("UserAddMark");
+                w.BeginClose();
+                Assert.Contains("a.wav", w.Answer(DialogResult.Cancel));
+                w.WaitIdle();
+                Assert.True(w.IsOpen);
+
+                File.Delete(WindowHost.Conf);
+                w.BeginClose();
+                w.Answer(DialogResult.No);
+                w.WaitClosed();
+                Assert.Empty(Marks(a));
+                Assert.Equal(w.Folder, WindowHost.ReadConf().DirectoryName);
+            }
+            using (WindowHost w = new WindowHost(f => Wav(f, "a.wav", 500)))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                w.Open(a);
+                w.Player.Seek(200);
+                w.Call("UserAddMark");
+                // with a listed file selected the disposal throws, and Application.Exit's second
+                // Dispose then fails on the AutoExit thread (see the test below)
+                w.Run(() => w.Get<DataGridView>("dataGridView_fileList").ClearSelection());
+                File.Delete(WindowHost.Conf);
+                w.BeginClose();
+                w.Answer(DialogResult.Yes);
+                w.WaitClosed();
+                Assert.Equal(new long[] { 200 }, Marks(a));
+                Assert.Equal(w.Folder, WindowHost.ReadConf().DirectoryName);
+            }
+        }
+
+        [Fact]
+        public void TheFolderSearchFillsTheFileListOnlyThroughTheWindowsOwnThread()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            Wav(folder, "a.wav", 100);
+            byte[] oldConf = File.Exists(WindowHost.Conf) ? File.ReadAllBytes(WindowHost.Conf) : null;
+            WindowHost.WriteConf(new ConfigData { DirectoryName = folder });
+            int rows = -1;
+            bool laidOut = false;
+            Thread ui = new Thread(() =>
+            {
+                using (Form1 form = new Form1())
+                {
+                    // no message loop runs on this thread meanwhile, so nothing may change the list
+                    Thread.Sleep(500);
+                    rows = ((DataView)typeof(Form1).GetField("dataViewFileList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Count;
+                    laidOut = typeof(Form1).GetField("config", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form) != null;
+                    for (int i = 0; i < 20; i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(10);
+                    }
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(20000));
+            WindowHost.RestoreConf(oldConf);
+            Directory.Delete(folder, true);
+            Assert.Equal(0, rows);
+            Assert.True(laidOut);
+        }
+
+        [Fact]
+        public void ExitFromTheMenuClosesAndDisposesTheWindowWhileAListedFileIsSelected()
+        {
+            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav", 100)))
+            {
+                DataGridView list = w.Get<DataGridView>("dataGridView_fileList");
+                w.WaitListSettled(1);
+                w.Run(() => list.Rows[0].Selected = true);
+                Exception failure = Record.Exception(() => w.Call("exitToolStripMenuItem_Click", null, EventArgs.Empty));
+                w.WaitClosed();
+                Assert.Null(failure);
+                Assert.True(w.Form.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void TimesParseFromAndFormatToHoursMinutesSecondsAndFramesOf75PerSecond()
+        {
+            using (WindowHost w = new WindowHost())
+            {
+                Func<string, double> parse = text => ((TimeSpan)w.Call("ImprovedTimeSpanParse", text)).TotalMilliseconds;
+                Func<long, string> format = ms => (string)w.Call("TimeSpanToHMSF", TimeSpan.FromMilliseconds(ms));
+                Assert.Equal(94000d, parse("00:01:34.00"));
+                Assert.Equal(1400d, parse("0:00:01.30"));
+                Assert.Equal(1066d, parse("000:00:01.5"));
+                Assert.Equal((25 * 3600 + 10 * 60 + 5) * 1000d + 400, parse("25:10:05.30"));
+                Assert.Equal(99 * 86400000d, parse("2400:00:00.00"));
+                foreach (string bad in new[] { "00:00:01.75", "00:00:01.300", "0:00.00", "1:34", "abc", "", "00:61:00.00", "x0:00:01.00" })
+                {
+                    Assert.Equal(0d, parse(bad));
+                }
+                Assert.Equal("000:00:01.30", format(1400));
+                Assert.Equal("000:00:01.00", format(995));
+                Assert.Equal("025:10:05.30", format((25 * 3600 + 10 * 60 + 5) * 1000L + 400));
+                Assert.Equal("1000:00:00.00", format(3600000000L));
+                for (int frame = 0; frame < 75; frame++)
+                {
+                    string text = string.Format("012:34:56.{0:00}", frame);
+                    Assert.Equal(text, format((long)parse(text)));
+                }
+
+                w.Call("DrawCurrentTimeText", 1995L);
+                Assert.Equal("000:00:02.00", TimeShown(w));
+            }
+        }
+
+        [Fact]
+        public void SaveIsNeededOnlyWhenTheLiveMarksDifferFromThoseLoaded()
+        {
+            using (WindowHost w = new WindowHost())
+            {
+                Func<long[], long[], bool> needed = (loaded, now) =>
+                {
+                    w.Set("oldMarkPoint", loaded);
+                    w.Set("markPoint", now.ToList());
+                    return (bool)w.Call("IsSaveNeeded");
+                };
+                Assert.False(needed(null, new long[] { 100 }));
+                Assert.False(needed(new long[0], new long[] { -1 }));
+                Assert.False(needed(new long[] { 100, 300 }, new long[] { 300, -1, 100 }));
+                Assert.True(needed(new long[] { 100, 300 }, new long[] { 100, -1 }));
+                Assert.True(needed(new long[] { 100, 300 }, new long[] { 100, 300, 500 }));
+                Assert.True(needed(new long[] { 100, 300 }, new long[] { 100, 200 }));
+                w.Set("markPoint", new List<long>());
+                w.Set("oldMarkPoint", null);
             }
         }
     }
