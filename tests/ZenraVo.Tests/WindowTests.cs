@@ -444,7 +444,7 @@ namespace ZenraVo.Tests
                 w.WaitIdle();
                 Assert.Empty(Marks(a));
                 Assert.Empty(LiveMarks(w));
-                Assert.Equal(0, w.Get<DataView>("dataViewMarkPoint").Count);
+                Assert.Empty(w.Get<DataView>("dataViewMarkPoint"));
                 Assert.False((bool)w.Call("IsSaveNeeded"));
                 Assert.False(w.Get<Form>("prgrsDlg").Visible);
             }
@@ -629,10 +629,8 @@ namespace ZenraVo.Tests
         [Fact]
         public void ClosingTheWindowAsksAboutChangedMarksAndWritesParamsConf()
         {
-            string folder;
             using (WindowHost w = new WindowHost(f => Wav(f, "a.wav", 500)))
             {
-                folder = w.Folder;
                 string a = Path.Combine(w.Folder, "a.wav");
                 w.Open(a);
                 w.Player.Seek(200);
@@ -657,6 +655,7 @@ namespace ZenraVo.Tests
                 w.Call("UserAddMark");
                 // with a listed file selected the disposal throws, and Application.Exit's second
                 // Dispose then fails on the AutoExit thread (see the test below)
+                w.WaitListSettled(1);
                 w.Run(() => w.Get<DataGridView>("dataGridView_fileList").ClearSelection());
                 File.Delete(WindowHost.Conf);
                 w.BeginClose();
