@@ -512,6 +512,12 @@ namespace ZenraVo
         private void DrawCurrentTimeText(long _pos)
         {
             TimeSpan currentSpan = TimeSpan.FromMilliseconds(_pos);
+            // As in TimeSpanToHMSF, a millisecond value that rounds to frame 75 is carried into
+            // the next second.
+            if (MillisecondToFrame(currentSpan.Milliseconds) == 75)
+            {
+                currentSpan = currentSpan.Add(TimeSpan.FromMilliseconds(1000 - currentSpan.Milliseconds));
+            }
 
             int h1 = currentSpan.Days * 24;
             int h2 = currentSpan.Hours + h1;

@@ -154,7 +154,7 @@ namespace ZenraVo
 
         private void dataGridView_fileList_SelectionChanged(object sender, EventArgs e)
         {
-            UpdateDeleteUIEnabledOnOtherThread();
+            UpdateDeleteUIEnabled();
         }
 
         private void label_rewind_MouseDown(object sender, MouseEventArgs e)

@@ -298,7 +298,8 @@ namespace ZenraVo
 		}
 
 		// Runs on the searcher's thread: the list is filled while the grid is detached, then the
-		// selection is kept (the same file), or after a delete moves to the row below.
+		// selection is kept (the same file), or after a delete moves to the row below. The grid is
+		// reached through the form's Invoke, since the grid may have no handle of its own yet.
 		void SearcherCallbackProc()
 		{
 			try
@@ -313,7 +314,7 @@ namespace ZenraVo
 				int width0 = dataGridView_fileList.Columns["FileName"].Width;
 				int width1 = dataGridView_fileList.Columns["RecordedTime"].Width;
 				int width2 = dataGridView_fileList.Columns["Size(MB)"].Width;
-				dataGridView_fileList.Invoke(new SetDataGridViewFileListDataSource(SetDataGridViewFileListDataSourceProc), null, width0, width1, width2);
+				Invoke(new SetDataGridViewFileListDataSource(SetDataGridViewFileListDataSourceProc), null, width0, width1, width2);
 
 				DataTable table = dataViewFileList.Table;
 				table.Rows.Clear();
@@ -326,7 +327,7 @@ namespace ZenraVo
 						rowIdx = table.Rows.Count - 1;
 					}
 				}
-				dataGridView_fileList.Invoke(new SetDataGridViewFileListDataSource(SetDataGridViewFileListDataSourceProc), dataViewFileList, width0, width1, width2);
+				Invoke(new SetDataGridViewFileListDataSource(SetDataGridViewFileListDataSourceProc), dataViewFileList, width0, width1, width2);
 
 				if (searcherCallbackOperationType == SearcherCallbackOperationType.DELETE)
 				{
@@ -336,12 +337,12 @@ namespace ZenraVo
 				{
 					foreach (DataGridViewCell cell in dataGridView_fileList.Rows[i].Cells)
 					{
-						dataGridView_fileList.Invoke(new SetDataGridViewFileListCellSelected(SetDataGridViewFileListCellSelectedProc), cell, i == rowIdx);
+						Invoke(new SetDataGridViewFileListCellSelected(SetDataGridViewFileListCellSelectedProc), cell, i == rowIdx);
 					}
 				}
 				if (rowIdx >= 0)
 				{
-					dataGridView_fileList.Invoke(new SetDataGridViewFileListFirstDisplayedScrollingRowIndex(SetDataGridViewFileListFirstDisplayedScrollingRowIndexProc), rowIdx);
+					Invoke(new SetDataGridViewFileListFirstDisplayedScrollingRowIndex(SetDataGridViewFileListFirstDisplayedScrollingRowIndexProc), rowIdx);
 				}
 				UpdateDeleteUIEnabledOnOtherThread();
 			}
