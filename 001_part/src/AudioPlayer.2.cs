@@ -20,7 +20,7 @@ public partial class AudioPlayer
     private volatile int readCount;
     // Milliseconds of readData fed into the waveform by the buffer thread.
     private int bufferCount;
-    // 0 no output, 1 playing, 2 paused (the output thread suspended).
+    // 0 no output, 1 playing.
     private volatile int outputState;
     // 0 idle, 1 reading ahead, 2 the source reached its end.
     private volatile int prefetchState;
@@ -30,8 +30,6 @@ public partial class AudioPlayer
     private volatile bool stopping;
     private Queue<float[]> prefetchBlocks = new Queue<float[]>();
     private long playedSample;
-    // Counts the pauses, so that a block written across a pause is not counted as played.
-    private int pauseCount;
     private int fastDirection;
     private ChartRenderer renderer;
     private ChartRenderer rangeRenderer;
@@ -421,14 +419,12 @@ public partial class AudioPlayer
         {
             float[] block = null;
             long start = 0L;
-            int pauses = 0;
             lock (sync)
             {
                 if (prefetchBlocks.Count > 0)
                 {
                     block = prefetchBlocks.Dequeue();
                     start = playedSample;
-                    pauses = pauseCount;
                     MeterLevels(block);
                 }
                 else if (prefetchState == 2)
@@ -446,11 +442,7 @@ public partial class AudioPlayer
             output.Write(block, frames);
             lock (sync)
             {
-                // A pause meanwhile put the source back to the start of this block.
-                if (pauses == pauseCount)
-                {
-                    playedSample = start + frames;
-                }
+                playedSample = start + frames;
             }
         }
     }
@@ -517,8 +509,8 @@ public partial class AudioPlayer
     }
 
     /// <summary>
-    /// Ends the output and leaves the source at the played position. A suspended output thread is
-    /// resumed first, since StopPlayback waits for it to end.
+    /// Ends the output and leaves the source at the played position: the blocks read ahead are
+    /// dropped.
     /// </summary>
     private void EndOutput()
     {
@@ -527,11 +519,6 @@ public partial class AudioPlayer
             return;
         }
         stopping = true;
-        if (outputState == 2)
-        {
-            ResumePrefetch();
-            ResumePlayback();
-        }
         long played = playedSample;
         StopPlayback();
         prefetchBlocks.Clear();
@@ -583,13 +570,13 @@ public partial class AudioPlayer
         }
         if (IsPlaying())
         {
-            return outputState == 2 ? FileStatus.PAUSED : FileStatus.PLAYING;
+            return FileStatus.PLAYING;
         }
-        return FileStatus.STOPPED;
+        return status == PlayerStatus.Paused ? FileStatus.PAUSED : FileStatus.STOPPED;
     }
 
     /// <summary>
-    /// Plays from the position, resumes a pause, or ends Forward/Rewind into playing.
+    /// Plays from the position (also after a pause), or ends Forward/Rewind into playing.
     /// </summary>
     public bool Play()
     {
@@ -598,13 +585,7 @@ public partial class AudioPlayer
             return false;
         }
         StopPlaybackThread();
-        if (outputState == 2 && IsPlaying())
-        {
-            ResumePrefetch();
-            ResumePlayback();
-            outputState = 1;
-        }
-        else if (!IsPlaying())
+        if (!IsPlaying())
         {
             EndOutput();
             if (!StartOutput())
@@ -617,8 +598,9 @@ public partial class AudioPlayer
     }
 
     /// <summary>
-    /// Pauses at the position: the output thread is suspended while playing, and Forward/Rewind or
-    /// a stop end there.
+    /// Pauses at the position: playing, Forward/Rewind or a stop end there. The output threads
+    /// end rather than being suspended (PausePlayback): a thread suspended while it waits for a
+    /// lock keeps it under Mono.
     /// </summary>
     public bool Pause()
     {
@@ -627,24 +609,7 @@ public partial class AudioPlayer
             return false;
         }
         StopPlaybackThread();
-        if (outputState == 1 && IsPlaying())
-        {
-            // Taken under the lock, so neither thread is suspended holding it. The blocks read
-            // ahead are dropped, so the source stands where the pause is.
-            lock (sync)
-            {
-                PausePrefetch();
-                PausePlayback();
-                prefetchBlocks.Clear();
-                SeekToSample(playedSample);
-                pauseCount++;
-            }
-            outputState = 2;
-        }
-        else
-        {
-            EndOutput();
-        }
+        EndOutput();
         status = PlayerStatus.Paused;
         return true;
     }
@@ -719,7 +684,7 @@ public partial class AudioPlayer
         {
             return false;
         }
-        bool playing = outputState == 1 && IsPlaying();
+        bool playing = IsPlaying();
         EndOutput();
         bool moved;
         lock (sync)

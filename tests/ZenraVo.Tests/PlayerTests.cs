@@ -376,7 +376,7 @@ namespace ZenraVo.Tests
                 Assert.True(p.Rewind());
                 Assert.True(WaitFor(() => p.GetCurrentTime() == 0));
                 Assert.True(p.Pause());
-                Status(p, PlayerStatus.READY, FileStatus.STOPPED);
+                Status(p, PlayerStatus.READY, FileStatus.PAUSED);
                 Assert.Equal(0, p.GetCurrentTime());
             }
         }
