@@ -217,7 +217,8 @@ namespace ZenraVo
 
         private void ourWebSiteToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.vendor.example/");
+            // The address goes to the desktop's opener, which Mono's shell execute does not reach.
+            System.Diagnostics.Process.Start("xdg-open", "http://www.vendor.example/");
         }
 
         #endregion

@@ -653,10 +653,6 @@ namespace ZenraVo.Tests
                 w.Open(a);
                 w.Player.Seek(200);
                 w.Call("UserAddMark");
-                // with a listed file selected the disposal throws, and Application.Exit's second
-                // Dispose then fails on the AutoExit thread (see the test below)
-                w.WaitListSettled(1);
-                w.Run(() => w.Get<DataGridView>("dataGridView_fileList").ClearSelection());
                 File.Delete(WindowHost.Conf);
                 w.BeginClose();
                 w.Answer(DialogResult.Yes);
@@ -765,6 +761,36 @@ namespace ZenraVo.Tests
                 Assert.True(needed(new long[] { 100, 300 }, new long[] { 100, 200 }));
                 w.Set("markPoint", new List<long>());
                 w.Set("oldMarkPoint", null);
+            }
+        }
+
+        [Fact]
+        public void HelpShowsTheVersionAndHandsTheWebSiteToTheDesktopsOpener()
+        {
+            // an opener of our own, first in PATH, writes down the address it gets
+            string bin = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(bin);
+            string opened = Path.Combine(bin, "opened");
+            string opener = Path.Combine(bin, "xdg-open");
+            File.WriteAllText(opener, "#!/bin/sh\necho \"$@\" > " + opened + ".part && mv " + opened + ".part " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + opener).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                using (WindowHost w = new WindowHost())
+                {
+                    w.Begin("versionInfoToolStripMenuItem_Click", null, EventArgs.Empty);
+                    Assert.Contains("Version 1.1.0.", w.Answer(DialogResult.OK));
+                    w.Call("ourWebSiteToolStripMenuItem_Click", null, EventArgs.Empty);
+                    w.WaitUntil(() => File.Exists(opened), "the opener runs");
+                    Assert.Equal("http://www.vendor.example/", File.ReadAllText(opened).Trim());
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(bin, true);
             }
         }
     }
