@@ -27,7 +27,6 @@ public partial class AudioPlayer
 
     private object sync = new object();
     private volatile PlayerStatus status;
-    private volatile bool stopping;
     private Queue<float[]> prefetchBlocks = new Queue<float[]>();
     private long playedSample;
     private int fastDirection;
@@ -63,8 +62,9 @@ public partial class AudioPlayer
     {
         Close();
         bool wave = string.Equals(Path.GetExtension(_path), ".wav", StringComparison.OrdinalIgnoreCase);
-        BaseSource source = wave ? (BaseSource)new WaveSource(deviceNo) : new Mp3Source(deviceNo);
-        BaseSource reading = wave ? (BaseSource)new WaveSource(deviceNo) : new Mp3Source(deviceNo);
+        SourceKind kind = wave ? SourceKind.Wave : SourceKind.Mp3;
+        BaseSource source = NewSource(kind);
+        BaseSource reading = NewSource(kind);
         if (!source.Load(_path) || !reading.Load(_path))
         {
             source.Dispose();
@@ -84,7 +84,7 @@ public partial class AudioPlayer
             waveSource = (WaveSource)source;
             sourceKind = SourceKind.Wave;
             averageBitrate = sampleRate * channels * bitsPerSample / 1000u;
-            endSample = source.GetLengthSamples() * 1000L / sampleRate;
+            endSample = ToMilliseconds(source.GetLengthSamples());
         }
         else
         {
@@ -93,7 +93,7 @@ public partial class AudioPlayer
             FrameDecoder decoder = mp3Source.GetDecoder();
             averageBitrate = decoder.GetBitrate();
             mp3FrameSeconds = decoder.GetSamplesPerFrame();
-            endSample = (long)decoder.GetDuration();
+            endSample = ToMilliseconds(decoder.GetSampleCount());
         }
         source.SetVolume(volume);
         meters = new LevelMeter[] { new LevelMeter(8, 200), new LevelMeter(8, 200) };
@@ -204,23 +204,23 @@ public partial class AudioPlayer
                 Thread.Sleep(5);
                 continue;
             }
-            int count = Feed(gen, bufferCount, available, primary, secondary);
+            Feed(gen, bufferCount, available, primary, secondary);
             bufferCount = available;
             int percent = (int)((long)bufferCount * 100 / total);
             if (percent / 25 != reported / 25 && percent < 100)
             {
                 Render(gen, total * 2L, mask);
-                Post(createBitmapCallback, gen, false);
+                Post(createBitmapCallback, gen, gen, false);
             }
             if (percent != reported)
             {
-                Post(progressCallback, null, percent, false);
+                Post(progressCallback, gen, percent, false);
                 reported = percent;
             }
         }
         Render(gen, total * 2L, mask);
-        Post(createBitmapCallback, gen, true);
-        Post(progressCallback, null, bufferStopRequested || readStopRequested ? 0 : 100, true);
+        Post(createBitmapCallback, gen, gen, true);
+        Post(progressCallback, gen, bufferStopRequested || readStopRequested ? 0 : 100, true);
     }
 
     /// <summary>
@@ -233,7 +233,7 @@ public partial class AudioPlayer
         return new ChartRenderer(_length, (int)(perColumn * rendererWidth), rendererWidth, rendererHeight, _mask);
     }
 
-    private int Feed(ChartRenderer _gen, int _from, int _to, float[] _primary, float[] _secondary)
+    private void Feed(ChartRenderer _gen, int _from, int _to, float[] _primary, float[] _secondary)
     {
         int count = 0;
         for (int ms = _from; ms < _to; ms++)
@@ -249,7 +249,6 @@ public partial class AudioPlayer
         {
             _gen.AddBlock(_primary, _secondary, count);
         }
-        return count;
     }
 
     private void Render(ChartRenderer _gen, long _length, int _mask)
@@ -261,32 +260,28 @@ public partial class AudioPlayer
     }
 
     /// <summary>
-    /// Runs a callback on the window's thread when there is one. A waveform callback is dropped
-    /// when its ChartRenderer was let go meanwhile, and runs under the renderer's lock.
+    /// Runs a callback on the window's thread when there is one. A call of the load of a waveform
+    /// (_owner) is dropped when that waveform was let go meanwhile (the file was closed), and runs
+    /// under its lock.
     /// </summary>
-    private void Post(Delegate _callback, ChartRenderer _gen, params object[] _args)
+    private void Post(Delegate _callback, ChartRenderer _owner, params object[] _args)
     {
         if (_callback == null)
         {
             return;
         }
-        object[] args = _args;
-        if (_gen != null)
-        {
-            args = new object[] { _gen, _args[0] };
-        }
         SendOrPostCallback call = delegate(object _state)
         {
-            if (_gen == null)
+            if (_owner == null)
             {
-                _callback.DynamicInvoke(args);
+                _callback.DynamicInvoke(_args);
                 return;
             }
-            lock (_gen)
+            lock (_owner)
             {
-                if (_gen == renderer || _gen == rangeRenderer)
+                if (_owner == renderer)
                 {
-                    _callback.DynamicInvoke(args);
+                    _callback.DynamicInvoke(_args);
                 }
             }
         };
@@ -328,7 +323,7 @@ public partial class AudioPlayer
         }
         else
         {
-            BaseSource source = sourceKind == SourceKind.Wave ? (BaseSource)new WaveSource(deviceNo) : new Mp3Source(deviceNo);
+            BaseSource source = NewSource(sourceKind);
             BlockReader reader = new BlockReader(source, BlockFrames);
             try
             {
@@ -466,6 +461,11 @@ public partial class AudioPlayer
         }
     }
 
+    private BaseSource NewSource(SourceKind _kind)
+    {
+        return _kind == SourceKind.Wave ? (BaseSource)new WaveSource(deviceNo) : new Mp3Source(deviceNo);
+    }
+
     private BaseSource GetSource()
     {
         return sourceKind == SourceKind.Wave ? (BaseSource)waveSource : mp3Source;
@@ -518,12 +518,10 @@ public partial class AudioPlayer
         {
             return;
         }
-        stopping = true;
         long played = playedSample;
         StopPlayback();
         prefetchBlocks.Clear();
         SeekToSample(played);
-        stopping = false;
     }
 
     /// <summary>
@@ -560,15 +558,7 @@ public partial class AudioPlayer
 
     public FileStatus GetFileStatus()
     {
-        if (stopping)
-        {
-            return FileStatus.STOPPING;
-        }
-        if (IsPlaybackThreadAlive())
-        {
-            return FileStatus.PLAYING;
-        }
-        if (IsPlaying())
+        if (IsPlaybackThreadAlive() || IsPlaying())
         {
             return FileStatus.PLAYING;
         }
@@ -716,12 +706,7 @@ public partial class AudioPlayer
     /// </summary>
     public long GetCurrentTime()
     {
-        long sample;
-        lock (sync)
-        {
-            sample = outputState != 0 ? playedSample : GetPosition();
-        }
-        return ToMilliseconds(sample);
+        return ToMilliseconds(GetPosition());
     }
 
     /// <summary>

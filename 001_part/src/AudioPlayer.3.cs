@@ -36,7 +36,7 @@ public partial class AudioPlayer
     public bool Save(string _path, long[] _marks)
     {
         string target = _path ?? sourcePath;
-        bool copy = !string.Equals(Path.GetFullPath(target), Path.GetFullPath(sourcePath ?? target));
+        bool copy = !string.Equals(Path.GetFullPath(target), Path.GetFullPath(sourcePath));
         return StartEdit(delegate() { SaveProc(target, _marks, copy, copy ? -2 : -1); });
     }
 
@@ -142,7 +142,7 @@ public partial class AudioPlayer
         List<string> written = new List<string>();
         bool divided = false;
         // The file as it is now: a save since it was opened may have moved its audio.
-        BaseSource reading = sourceKind == SourceKind.Wave ? (BaseSource)new WaveSource(deviceNo) : new Mp3Source(deviceNo);
+        BaseSource reading = NewSource(sourceKind);
         try
         {
             if (!reading.Load(source))

@@ -121,10 +121,15 @@ public partial class AudioPlayer : IDisposable
     /// </summary>
     public bool Close()
     {
+        // A write of the file runs to its end first.
+        while (IsEditing())
+        {
+            Thread.Sleep(1);
+        }
         StopPlaybackThread();
-        StopReadThread();
         StopBufferThread();
-        EndOutput();
+        StopReadThread();
+        StopPlayback();
         ReleaseViews();
         sourcePath = null;
         sourceKind = SourceKind.None;
@@ -465,7 +470,12 @@ public partial class AudioPlayer : IDisposable
     public long GetPosition()
     {
         long position = 0L;
-        if (sourceKind == SourceKind.Wave)
+        if (outputState != 0)
+        {
+            // While playing, the source reads ahead of what has been played.
+            position = playedSample;
+        }
+        else if (sourceKind == SourceKind.Wave)
         {
             position = waveSource.GetPosition();
         }

@@ -14,11 +14,6 @@ public class BlockReader : IDisposable
         interleaved = new float[_blockFrames * 2];
     }
 
-    public BaseSource GetSource()
-    {
-        return source;
-    }
-
     /// <summary>
     /// Reads the next block into _left and _right (a mono source fills both with its one channel)
     /// and returns its frame count; 0 at the end.

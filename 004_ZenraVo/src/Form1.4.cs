@@ -179,8 +179,7 @@ namespace ZenraVo
             this.labelButton_play = labelButton13;
             labelButton13.Attach(this.imageList_play);
 
-            // Mute takes a second set of image indices for its toggled state and uses
-            // SetMutableImageList rather than SetImageList.
+            // Mute takes a second set of image indices for its toggled state (the alternate set).
             AlternateImageLabel mutableLabelButton1 = new AlternateImageLabel(this.label_mute,
                                                         0,
                                                         1,

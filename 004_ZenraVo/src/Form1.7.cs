@@ -251,7 +251,7 @@ namespace ZenraVo
                     long widthRate =
                         seekBar_expandingRange.GetStartIndex();
                     // Multiplication comes first in long arithmetic so the integer division loses
-                    // only the remainder; 8,000,000 bytes with widthRate 300 on a 1200 pixel
+                    // only the remainder; 8,000,000 ms with widthRate 300 on a 1200 pixel
                     // slider gives 2,000,000.
                     absoluteCursorPos =   
                         player.GetDuration() *

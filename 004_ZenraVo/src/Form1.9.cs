@@ -57,9 +57,6 @@ namespace ZenraVo
 
 			// the whole file at x1
 			long duration = player.GetDuration();
-			magnification = 1;
-			label_magnification.Text = "x" + magnification;
-			seekBar_L_startPos = 0;
 			seekBar_L_endPos = duration;
 			seekBar_L_duration = duration;
 			seekBar_mixedLR.SetPosition(duration);
@@ -78,9 +75,8 @@ namespace ZenraVo
 			SetControlEnabled(ControlType.Combine, loadMarkPointSucceeded);
 			label_reduce.Enabled = false;
 
+			// the list follows when the load has finished (ProgressCallbackProc)
 			textBox_directoryName.Text = info.DirectoryName;
-			UpdateDataViewFileList(info.DirectoryName, SearcherCallbackOperationType.NORMAL);
-			DrawCurrentTimeText(0);
 			UpdatePictureBox(0);
 			return true;
 		}
@@ -292,14 +288,18 @@ namespace ZenraVo
 			searcherCallbackOperationType = _type;
 			searcher.Search(_folder, delegate(List<FileInfo> _files)
 			{
-				searchResult = _files;
-				searcherCallback();
+				// one fill at a time, should two searches end together
+				lock (dataViewFileList)
+				{
+					searchResult = _files;
+					searcherCallback();
+				}
 			});
 		}
 
 		// Runs on the searcher's thread: the list is filled while the grid is detached, then the
 		// selection is kept (the same file), or after a delete moves to the row below. The grid is
-		// reached through the form's Invoke, since the grid may have no handle of its own yet.
+		// changed through the form's Invoke, since the grid may have no handle of its own yet.
 		void SearcherCallbackProc()
 		{
 			try
@@ -337,7 +337,10 @@ namespace ZenraVo
 				{
 					foreach (DataGridViewCell cell in dataGridView_fileList.Rows[i].Cells)
 					{
-						Invoke(new SetDataGridViewFileListCellSelected(SetDataGridViewFileListCellSelectedProc), cell, i == rowIdx);
+						if (cell.Selected != (i == rowIdx))
+						{
+							Invoke(new SetDataGridViewFileListCellSelected(SetDataGridViewFileListCellSelectedProc), cell, i == rowIdx);
+						}
 					}
 				}
 				if (rowIdx >= 0)
@@ -425,11 +428,6 @@ namespace ZenraVo
 		// opened again when that is done, so the marks show.
 		void ImportOldMark()
 		{
-			if (!player.IsReadOnly())
-			{
-				FailureNoticeWindow("Open a music file first.");
-				return;
-			}
 			OpenFileDialog ofdlg = new OpenFileDialog();
 			ofdlg.InitialDirectory = textBox_directoryName.Text;
 			ofdlg.Filter = "Mark files (*.edl;*.txt)|*.edl;*.txt|All files (*.*)|*.*";
@@ -496,8 +494,8 @@ namespace ZenraVo
 			}
 		}
 
-		// Asks about changed marks (Yes saves, then exits once the save is done) and writes
-		// Params.conf.
+		// Asks about changed marks (Yes saves, then exits once the save is done); Term writes
+		// Params.conf when the window goes.
 		private void Form1_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			if (IsSaveNeeded())
@@ -517,7 +515,6 @@ namespace ZenraVo
 					return;
 				}
 			}
-			TermControlLayout();
 		}
 
 		// A time typed into the list moves its mark there; typed into the new row, it adds a mark.
@@ -551,6 +548,7 @@ namespace ZenraVo
 					UpdateMarkPoint(pos, idx);
 				}
 				view.Row["ID"] = idx + 1;
+				SetControlEnabled(ControlType.AddMarker, (GetRemovedMarkPointIdx() >= 0) || (marker.Count < 30));
 				SetControlEnabled(ControlType.DivideOnMarkPoint, true);
 				dataGridView_markPoint.AllowUserToAddRows = dataViewMarkPoint.Table.Rows.Count < 30;
 			}

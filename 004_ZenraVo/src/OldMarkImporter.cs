@@ -20,8 +20,7 @@ namespace EDLMark
         }
 
         /// <summary>
-        /// The marks of a mark file in milliseconds, at most 30; a line that is not H:M:S.F is
-        /// skipped.
+        /// The marks of a mark file in milliseconds; a line that is not H:M:S.F is skipped.
         /// </summary>
         public List<long> ReadMarks(string _markFile)
         {
@@ -35,7 +34,7 @@ namespace EDLMark
                 int frame;
                 if (parts.Length == 4 && int.TryParse(parts[0], out hour) && int.TryParse(parts[1], out minute)
                     && int.TryParse(parts[2], out second) && int.TryParse(parts[3], out frame)
-                    && minute < 60 && second < 60 && frame < 75 && marks.Count < 30)
+                    && minute < 60 && second < 60 && frame < 75)
                 {
                     marks.Add(((hour * 60L + minute) * 60L + second) * 1000L + frame * 1000L / 75L);
                 }

@@ -14,7 +14,7 @@ namespace DDJProgressDlg
         private Button cancelButton;
 
         /// <summary>
-        /// _onCancel runs once, when Cancel is first clicked; the button is then disabled.
+        /// _onCancel runs when Cancel is clicked.
         /// </summary>
         public ProgressDlg(string _title, EventHandler _onCancel)
         {
@@ -26,11 +26,7 @@ namespace DDJProgressDlg
             this.cancelButton = new Button();
             this.cancelButton.Text = "Cancel";
             this.cancelButton.SetBounds(237, 45, 75, 23);
-            this.cancelButton.Click += (sender, e) =>
-            {
-                this.cancelButton.Enabled = false;
-                _onCancel(sender, e);
-            };
+            this.cancelButton.Click += _onCancel;
 
             this.Text = _title;
             this.ClientSize = new Size(324, 80);

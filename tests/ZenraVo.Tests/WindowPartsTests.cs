@@ -76,19 +76,5 @@ namespace ZenraVo.Tests
 
             Assert.Empty(Search(Path.Combine(folder, "gone")));
         }
-
-        [Fact]
-        public void ProgressDlgCancelRaisesTheHandlerOnce()
-        {
-            int cancels = 0;
-            using (DDJProgressDlg.ProgressDlg dlg = new DDJProgressDlg.ProgressDlg("Saving", (s, e) => cancels++))
-            {
-                dlg.Show();
-                Button cancel = dlg.Controls.OfType<Button>().Single();
-                cancel.PerformClick();
-                cancel.PerformClick();
-                Assert.Equal(1, cancels);
-            }
-        }
     }
 }

@@ -564,9 +564,11 @@ namespace ZenraVo.Tests
                 string a = Path.Combine(w.Folder, "a.wav");
                 string edl = Path.Combine(w.Folder, "a.edl");
                 File.WriteAllText(edl, "0:00:00.45\nnot a mark\n0:00:00.15\n");
+                // with no file open there is no tag to write into
                 IAsyncResult early = w.Begin("importOldMarkToolStripMenuItem_Click", null, EventArgs.Empty);
-                Assert.Contains("Open a music file first", w.Answer(DialogResult.OK));
+                w.ChooseFile(edl);
                 w.End(early);
+                Assert.Contains("Unable to save the imported file", w.Answer(DialogResult.OK));
                 w.Open(a);
                 IAsyncResult import = w.Begin("importOldMarkToolStripMenuItem_Click", null, EventArgs.Empty);
                 w.ChooseFile(edl);
