@@ -289,7 +289,8 @@ namespace ZenraVo.Tests
         {
             try
             {
-                if (ui.IsAlive)
+                // a window closed by the test meanwhile has nothing left to close
+                if (ui.IsAlive && Run(() => !Form.IsDisposed))
                 {
                     Set("oldMarkPoint", null);
                     CloseWindow();
