@@ -30,19 +30,8 @@ namespace ZenraVo.Tests
             Directory.CreateDirectory(Folder);
             _prepareFolder?.Invoke(Folder);
             oldConf = File.Exists(Conf) ? File.ReadAllBytes(Conf) : null;
-            // A window whose layout from Params.conf failed (config left null, the race that
-            // TheFolderSearchFillsTheFileListOnlyThroughTheWindowsOwnThread shows) is let go for a
-            // new one, so that the other tests see a window as it starts when nothing goes wrong.
-            for (int attempt = 0; ; attempt++)
-            {
-                WriteConf(new ConfigData { DirectoryName = Folder });
-                ui = Start();
-                if (attempt == 9 || Get<object>("config") != null)
-                {
-                    break;
-                }
-                CloseWindow();
-            }
+            WriteConf(new ConfigData { DirectoryName = Folder });
+            ui = Start();
         }
 
         Thread Start()
