@@ -68,7 +68,13 @@ namespace ZenraVo
 			InitSplitContainer3and4();
 			splitContainer4_SizeChanged(splitContainer4, EventArgs.Empty);
 
+			// the mark list is filled unbound, as UserAddMark does: a row added to a bound empty
+			// list moves Mono's grid onto its new row, which then stays in the list as a row of no mark
+			int idWidth = dataGridView_markPoint.Columns["ID"].Width;
+			int timeWidth = dataGridView_markPoint.Columns["Time(H:M:S.F)"].Width;
+			dataGridView_markPoint.DataSource = null;
 			loadMarkPointSucceeded = LoadMarkPoint(_filename);
+			AttatchDataGridViewMarkPoint(idWidth, timeWidth);
 
 			SetFileControlsEnabled(true);
 			SetControlEnabled(ControlType.DivideOnCursor, loadMarkPointSucceeded);
@@ -102,8 +108,15 @@ namespace ZenraVo
 
 		void CloseFile()
 		{
+			// a load cut short reports no end, so its dialog ends here as that end would end it
+			bool loading = player.IsReadThreadAlive() || player.IsBufferThreadAlive();
 			Stop();
 			player.Close();
+			if (loading)
+			{
+				CloseProgressProc();
+				acceptingWindowMessage = true;
+			}
 
 			// marks, markers and the mark list
 			for (int i = 0; i < marker.Count; i++)

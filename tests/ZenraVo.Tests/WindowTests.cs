@@ -451,6 +451,49 @@ namespace ZenraVo.Tests
         }
 
         [Fact]
+        public void AfterAReopenOrADeleteTheMarkListHoldsOneRowAMarkAndCombineRemovesThemAll()
+        {
+            using (WindowHost w = new WindowHost(folder => { SetMarks(Wav(folder, "a.wav", 600), 100, 300, 500); Wav(folder, "b.wav", 200); }))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                w.Open(a);
+                w.Open(Path.Combine(w.Folder, "b.wav"));
+                w.Open(a);
+                DataGridView grid = w.Get<DataGridView>("dataGridView_markPoint");
+                Assert.Equal(new object[] { 1, 2, 3 }, w.Run(() => grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["ID"]).ToArray()));
+                // the mark of the current last row is deleted, then row 1 is clicked
+                w.Run(() => grid.CurrentCell = grid.Rows[2].Cells[1]);
+                w.Call("marker_MouseDown", w.Get<List<Label>>("marker")[2], Left(8));
+                w.Call("label_deleteMark_Click", null, EventArgs.Empty);
+                w.Run(() => grid.CurrentCell = grid.Rows[0].Cells[1]);
+                w.Call("dataGridView_markPoint_CellClick", grid, new DataGridViewCellEventArgs(1, 0));
+                Assert.Equal(new object[] { 1, 2 }, w.Run(() => w.Get<DataView>("dataViewMarkPoint").Table.Rows.Cast<DataRow>().Select(r => r["ID"]).ToArray()));
+
+                w.Call("label_combine_Click", null, EventArgs.Empty);
+                w.WaitIdle();
+                Assert.Empty(Marks(a));
+                Assert.Empty(w.Get<DataView>("dataViewMarkPoint"));
+            }
+        }
+
+        [Fact]
+        public void ClosingTheFileWhileItLoadsEndsTheLoadsProgressDialog()
+        {
+            using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav", 40000)))
+            {
+                w.Run(() =>
+                {
+                    w.Call("Open", Path.Combine(w.Folder, "a.wav"));
+                    Assert.True(w.Player.IsBusy());
+                    w.Call("Close");
+                });
+                w.WaitIdle();
+                Assert.False(w.Get<Form>("prgrsDlg").Visible);
+                Assert.True(w.Get<bool>("acceptingWindowMessage"));
+            }
+        }
+
+        [Fact]
         public void AFailedSaveSaysSoAndNeitherClosesTheFileNorForgetsTheChangedMarks()
         {
             using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav", 500)))
