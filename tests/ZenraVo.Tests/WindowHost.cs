@@ -23,7 +23,6 @@ namespace ZenraVo.Tests
         public Form1 Form;
         readonly byte[] oldConf;
         DateTime listChanged = DateTime.Now;
-        Thread ui;
 
         public WindowHost(Action<string> _prepareFolder = null)
         {
@@ -31,10 +30,10 @@ namespace ZenraVo.Tests
             _prepareFolder?.Invoke(Folder);
             oldConf = File.Exists(Conf) ? File.ReadAllBytes(Conf) : null;
             WriteConf(new ConfigData { DirectoryName = Folder });
-            ui = Start();
+            Start();
         }
 
-        Thread Start()
+        void Start()
         {
             ManualResetEvent shown = new ManualResetEvent(false);
             Exception failure = null;
@@ -67,7 +66,6 @@ namespace ZenraVo.Tests
             thread.Start();
             Assert.True(shown.WaitOne(20000), "the window did not show");
             Assert.Null(failure);
-            return thread;
         }
 
         public static void RestoreConf(byte[] _old)
@@ -263,14 +261,23 @@ namespace ZenraVo.Tests
             Form.BeginInvoke(new Action(() => ((Form)Form).Close()));
         }
 
+        /// <summary>
+        /// Waits until the window is disposed: Mono's message loop at times outlives its closed main
+        /// window, waiting for a quit message that does not come, so its thread's end is not waited for.
+        /// </summary>
         public void WaitClosed()
         {
-            Assert.True(ui.Join(20000), "the window did not close");
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!Form.IsDisposed)
+            {
+                Assert.True(DateTime.Now < end, "the window did not close");
+                Thread.Sleep(20);
+            }
         }
 
         public bool IsOpen
         {
-            get { return ui.IsAlive; }
+            get { return !Form.IsDisposed; }
         }
 
         /// <summary>Closes the window (unsaved marks are dropped) and puts Params.conf back.</summary>
@@ -279,7 +286,7 @@ namespace ZenraVo.Tests
             try
             {
                 // a window closed by the test meanwhile has nothing left to close
-                if (ui.IsAlive && Run(() => !Form.IsDisposed))
+                if (!Form.IsDisposed)
                 {
                     Set("oldMarkPoint", null);
                     CloseWindow();
