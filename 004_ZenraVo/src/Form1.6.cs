@@ -44,7 +44,7 @@ namespace ZenraVo
             this.label_title_fileList = new System.Windows.Forms.Label();
             this.dataGridView_fileList = new System.Windows.Forms.DataGridView();
             this.label_title_markList = new System.Windows.Forms.Label();
-            this.dataGridView_markPoint = new System.Windows.Forms.DataGridView();
+            this.dataGridView_markPoint = new MarkPointGridView();
             this.splitContainer3 = new System.Windows.Forms.SplitContainer();
             this.label_title_mixedLR = new System.Windows.Forms.Label();
             this.pictureBox_mixedLR = new System.Windows.Forms.PictureBox();
@@ -466,6 +466,7 @@ namespace ZenraVo
             this.dataGridView_markPoint.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.dataGridView_markPoint_CellFormatting);
             this.dataGridView_markPoint.CellParsing += new System.Windows.Forms.DataGridViewCellParsingEventHandler(this.dataGridView_markPoint_CellParsing);
             this.dataGridView_markPoint.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView_markPoint_CellValueChanged);
+            this.dataGridView_markPoint.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this.dataGridView_markPoint_CellValidating);
             this.dataGridView_markPoint.EditingControlShowing += new System.Windows.Forms.DataGridViewEditingControlShowingEventHandler(this.dataGridView_markPoint_EditingControlShowing);
             // 
             // splitContainer3

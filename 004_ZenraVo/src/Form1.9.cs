@@ -573,6 +573,26 @@ namespace ZenraVo
 			UpdateMarker(idx);
 		}
 
+		// A time typed into the new row is added as a row of the mark table; the edit of the new row
+		// itself is cancelled, as the bound list holds no item for it (MarkPointGridView).
+		private void dataGridView_markPoint_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
+		{
+			if (!dataGridView_markPoint.Rows[e.RowIndex].IsNewRow)
+			{
+				return;
+			}
+			string time = (string)dataGridView_markPoint.CurrentCell.EditedFormattedValue;
+			e.Cancel = true;
+			dataGridView_markPoint.CancelEdit();
+			// the grid gives the focus to the closed edit box when a commit is cancelled, so it takes it back
+			BeginInvoke(new Func<bool>(dataGridView_markPoint.Focus));
+			if (time != String.Empty)
+			{
+				dataViewMarkPoint.Table.Rows.Add(null, TimeSpanToHMSF(ImprovedTimeSpanParse(time)));
+				dataGridView_markPoint_CellValueChanged(sender, new DataGridViewCellEventArgs(e.ColumnIndex, dataViewMarkPoint.Count - 1));
+			}
+		}
+
 		// Releasing Rewind or Forward goes back to the status held when it was pressed.
 		private void label_rewind_MouseUp(object sender, MouseEventArgs e)
 		{
@@ -601,5 +621,20 @@ namespace ZenraVo
 		}
 
 		#endregion
+
+		// Mono's DataGridView makes its new row an item of the bound list (AddNew) as soon as the row is
+		// entered, and loses its rows and current cell when that item is committed or cancelled. This grid
+		// keeps its new row a row of its own, as it is while the row is not entered.
+		class MarkPointGridView : DataGridView
+		{
+			protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
+			{
+				// entering the new row moved the list's position, and the current cell with it, to the last item
+				if (CurrentCell.RowIndex != NewRowIndex)
+				{
+					CurrentCell = Rows[NewRowIndex].Cells[CurrentCell.ColumnIndex];
+				}
+			}
+		}
 	}
 }

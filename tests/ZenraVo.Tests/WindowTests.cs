@@ -477,6 +477,39 @@ namespace ZenraVo.Tests
         }
 
         [Fact]
+        public void ATimeTypedIntoTheMarkListsNewRowAddsAMarkThatSaveWritesAndAnEmptyOneAddsNone()
+        {
+            using (WindowHost w = new WindowHost(folder => SetMarks(Wav(folder, "a.wav"), 200, 600)))
+            {
+                string a = Path.Combine(w.Folder, "a.wav");
+                w.Open(a);
+                DataGridView grid = w.Get<DataGridView>("dataGridView_markPoint");
+                // the time column in full view: a sideways scroll of Mono's grid at times waits forever on X
+                w.Run(() => grid.Columns["ID"].Width = 20);
+                MethodInfo key = typeof(DataGridView).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic);
+                Action<string> type = text => w.Run(() =>
+                {
+                    grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["Time(H:M:S.F)"];
+                    grid.BeginEdit(true);
+                    grid.EditingControl.Text = text;
+                    key.Invoke(grid, new object[] { Keys.Enter });
+                });
+                // entered from the first row, as after an open, which moves the list's position to the last mark first
+                type("");
+                Assert.Equal(new long[] { 200, 600 }, w.Get<List<long>>("markPoint"));
+                type("000:00:00.30");
+                Assert.Equal(new long[] { 200, 600, 400 }, w.Get<List<long>>("markPoint"));
+                Assert.Equal(3, w.Get<List<Label>>("marker").Count);
+                Assert.Equal(new object[] { 1, 2, 3 }, w.Run(() => grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => ((DataRowView)r.DataBoundItem)["ID"]).ToArray()));
+                Assert.Equal(3, w.Run(() => w.Get<DataView>("dataViewMarkPoint").Table.Rows.Count));
+
+                w.Call("label_save_Click", null, EventArgs.Empty);
+                w.WaitIdle();
+                Assert.Equal(new long[] { 200, 400, 600 }, Marks(a));
+            }
+        }
+
+        [Fact]
         public void ClosingTheFileWhileItLoadsEndsTheLoadsProgressDialog()
         {
             using (WindowHost w = new WindowHost(folder => Wav(folder, "a.wav", 40000)))
