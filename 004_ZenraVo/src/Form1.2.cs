@@ -725,9 +725,6 @@ namespace ZenraVo
         {
             if (_idx >= 0 && _idx < markPoint.Count)
             {
-                // The new row is taken away while a row goes, so that Mono's grid can't move its
-                // current cell onto it and leave a row of no mark in the list; it is put back below.
-                dataGridView_markPoint.AllowUserToAddRows = false;
                 for (int i = 0; i < dataViewMarkPoint.Table.Rows.Count; ++i)
                 {
                     DataRow row = dataViewMarkPoint.Table.Rows[i];

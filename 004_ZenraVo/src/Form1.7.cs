@@ -1,4 +1,4 @@
-﻿using System;
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
@@ -1091,7 +1091,6 @@ namespace ZenraVo
                 // 次の検査で取れないと、再生位置が異なるので、検査を実行
                 if(d.SelectedRows.Count != 0 &&
                    !d.SelectedRows[0].IsNewRow &&
-                   !(((DataRowView)d.SelectedRows[0].DataBoundItem).Row["ID"] is DBNull) &&
                    !d.CurrentCell.IsInEditMode
                 )
                 {

@@ -68,13 +68,7 @@ namespace ZenraVo
 			InitSplitContainer3and4();
 			splitContainer4_SizeChanged(splitContainer4, EventArgs.Empty);
 
-			// the mark list is filled unbound, as UserAddMark does: a row added to a bound empty
-			// list moves Mono's grid onto its new row, which then stays in the list as a row of no mark
-			int idWidth = dataGridView_markPoint.Columns["ID"].Width;
-			int timeWidth = dataGridView_markPoint.Columns["Time(H:M:S.F)"].Width;
-			dataGridView_markPoint.DataSource = null;
 			loadMarkPointSucceeded = LoadMarkPoint(_filename);
-			AttatchDataGridViewMarkPoint(idWidth, timeWidth);
 
 			SetFileControlsEnabled(true);
 			SetControlEnabled(ControlType.DivideOnCursor, loadMarkPointSucceeded);
