@@ -18,7 +18,7 @@ namespace ZenraVo.Tests
         static string Wav(string _folder, string _name, int _ms = 1000)
         {
             string path = Path.Combine(_folder, _name);
-            int frames = 44100 * _ms / 1000;
+            int frames = (int)(44100L * _ms / 1000);
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
             {
                 w.Write(Encoding.ASCII.GetBytes("RIFF"));
