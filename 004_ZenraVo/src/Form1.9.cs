@@ -575,7 +575,7 @@ namespace ZenraVo
 			{
 				return;
 			}
-			string time = (string)dataGridView_markPoint.CurrentCell.EditedFormattedValue;
+			string time = (string)e.FormattedValue;
 			e.Cancel = true;
 			dataGridView_markPoint.CancelEdit();
 			// the grid gives the focus to the closed edit box when a commit is cancelled, so it takes it back
