@@ -412,7 +412,7 @@ public partial class AudioPlayer : IDisposable
         }
         if (sourceKind != SourceKind.Mp3 || !mp3Source.GetDecoder().IsFinished())
         {
-            SeekToSample(RoundToFrame(GetPosition()));
+            SeekToSample(ToSample(PositionToBlock(GetPosition())));
         }
         return result;
     }
@@ -660,7 +660,13 @@ public partial class AudioPlayer : IDisposable
     public bool StopPlayback()
     {
         // Prefetch is stopped before the output thread so the output never waits on a prefetch
-        // that is still running. The output is disposed only after its thread has exited.
+        // that is still running. The output is disposed only after its thread has exited. A
+        // paused (suspended) output thread is resumed first, so that it can let go of the lock
+        // and end.
+        if (outputThread != null && (outputThread.ThreadState & (ThreadState.Suspended | ThreadState.SuspendRequested)) != 0)
+        {
+            outputThread.Resume();
+        }
         StopPrefetch();
         outputStopRequested = true;
         if (outputThread != null)
@@ -691,8 +697,7 @@ public partial class AudioPlayer : IDisposable
             return false;
         }
         // Thread.Suspend halts the thread wherever it happens to be. Resume has to be called on
-        // the same thread object, and StopPlayback's wait loop will not end while the thread stays
-        // suspended.
+        // the same thread object; StopPlayback resumes it before it waits for the thread to end.
         outputThread.Suspend();
         return true;
     }
@@ -725,6 +730,10 @@ public partial class AudioPlayer : IDisposable
         prefetchStopRequested = true;
         if (prefetchThread != null)
         {
+            if ((prefetchThread.ThreadState & (ThreadState.Suspended | ThreadState.SuspendRequested)) != 0)
+            {
+                prefetchThread.Resume();
+            }
             while (prefetchThread.IsAlive)
             {
                 Thread.Sleep(1);

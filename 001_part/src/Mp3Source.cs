@@ -59,7 +59,7 @@ public class Mp3Source : BaseSource
             Marshal.FreeHGlobal((IntPtr)buffers);
             buffers = null;
         }
-        Release();
+        ReleaseSources();
     }
 
     public override bool Release()

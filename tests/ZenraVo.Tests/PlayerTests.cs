@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ZenraVo.Tests
@@ -378,6 +379,13 @@ namespace ZenraVo.Tests
                 Assert.True(p.Pause());
                 Status(p, PlayerStatus.READY, FileStatus.PAUSED);
                 Assert.Equal(0, p.GetCurrentTime());
+                // A resync keeps the position, on a frame edge; a stop ends the output threads that a pause suspended.
+                Assert.True(p.Seek(300));
+                Assert.True(p.TryResync());
+                Assert.Equal(p.RoundToFrame(300), p.GetCurrentTime());
+                Assert.True(p.Play());
+                Assert.True(p.PausePlayback() && p.PausePrefetch());
+                Assert.True(Task.Run(() => p.Stop()).Wait(5000), "the stop did not return");
             }
         }
 
