@@ -49,7 +49,8 @@ public partial class AudioTrack
 					{
 						long position = source.Position;
 						bool found = Encoding.ASCII.GetString(reader.ReadBytes(4)) == "ID32";
-						long next = position + 8L + reader.ReadUInt32();
+						long size = reader.ReadUInt32();
+						long next = position + 8L + size + (size & 1L);
 						if (found)
 						{
 							start = position;
@@ -77,6 +78,11 @@ public partial class AudioTrack
 					AudioTrack.CopyRange(source, target, 0L, start);
 					if (format == ContainerFormat.Wav)
 					{
+						// After an odd-sized last chunk with no pad byte, the pad byte is added.
+						if (start % 2L != 0L)
+						{
+							target.WriteByte(0);
+						}
 						target.Write(Encoding.ASCII.GetBytes("ID32"), 0, 4);
 						target.Write(ByteEncoder.ToBytes((uint)tag.Length), 0, 4);
 					}

@@ -50,7 +50,7 @@ public class FrameHeader : IDisposable {
                 this.size = ByteOrder.a(tmpS);
                 if (4u <= this.size) {
                     lookaheadBytes = reader.ReadBytes(4);
-                    reader.BaseStream.Position -= 4L;
+                    reader.BaseStream.Position -= lookaheadBytes.Length;
                 }
             }
         }

@@ -533,7 +533,7 @@ public class Id3Tag : IDisposable
 				}
 				file.BaseStream.Position += 3L;
 				uint size = Id3Tag.Synchsafe4ToUInt322(file.ReadBytes(4));
-				offset = size + 10u;
+				offset += size + 10u;
 				file.BaseStream.Position = offset;
 				found = true;
 			}
@@ -929,6 +929,11 @@ public class Id3Tag : IDisposable
 				sizeBytes[1] = (byte)(size >> 16);
 				sizeBytes[2] = (byte)(size >> 8);
 				sizeBytes[3] = (byte)size;
+				if (version == 4)
+				{
+					// A version 4 size is synchsafe, as ParseV2Frames reads it.
+					sizeBytes = this.UInt32ToSynchsafe4(size);
+				}
 				writer.Write(sizeBytes);
 				writer.Write(frame.i);
 				writer.Write(frame.j);

@@ -104,9 +104,9 @@ public class RiffReader : IDisposable
 								return result;
 							}
 							BinaryReader binaryReader = reader;
-							// Skips the chunk body by its declared size; any pad byte after an
-							// odd-sized body is not skipped.
-							binaryReader.BaseStream.Position = binaryReader.BaseStream.Position + (long)((ulong)num);
+							// Skips the chunk body by its declared size and the pad byte after an
+							// odd-sized body.
+							binaryReader.BaseStream.Position = binaryReader.BaseStream.Position + (long)((ulong)num) + (long)(num & 1u);
 						}
 						while (reader.BaseStream.Position < reader.BaseStream.Length);
 						result = false;
@@ -374,9 +374,8 @@ public partial class AudioTrack : IDisposable
 			num = 109;
 			Module1.GetShortPathName(directoryName, stringBuilder, (uint)stringBuilder.Capacity);
 			num = 110;
-			// folderName is always set to null here, and the short directory name built above is
-			// not used.
-			folderName = null;
+			// The folder is the short directory name below the root.
+			folderName = stringBuilder.ToString().Substring(pathRoot.Length);
 			num = 111;
 			result = pathRoot;
 		}
@@ -399,6 +398,7 @@ public partial class AudioTrack : IDisposable
 			this.FileName = Path.GetFileName(stringBuilder.ToString());
 			StringBuilder stringBuilder2 = new StringBuilder(1024);
 			Module1.GetShortPathName(Path.GetDirectoryName(path), stringBuilder2, (uint)stringBuilder2.Capacity);
+			this.FolderName = stringBuilder2.ToString().Substring(Path.GetPathRoot(path).Length);
 		}
 	}
 
@@ -578,6 +578,10 @@ public partial class AudioTrack : IDisposable
 			{
 				// A zero byte, or the last byte of the buffer, ends a run; runs of length zero are
 				// skipped, so consecutive zeros add nothing.
+				if (bytes[position] != 0)
+				{
+					length++;
+				}
 				if ((bytes[position] == 0 || position == count - 1) && length > 0)
 				{
 					byte[] part = new byte[length];
@@ -588,9 +592,9 @@ public partial class AudioTrack : IDisposable
 					start = length + start + 1;
 					length = 0;
 				}
-				else
+				else if (bytes[position] == 0)
 				{
-					length++;
+					start++;
 				}
 				position++;
 				count = bytes.Length;
@@ -612,11 +616,10 @@ public partial class AudioTrack : IDisposable
 	public static ushort ParseUShort(TagValue value, ushort defaultValue)
 	{
 		ushort result = defaultValue;
-		// Parsing runs only when g reports false; if TryParse fails the result becomes 0, not the
-		// default.
-		if (!value.g())
+		// Parsing runs only when g reports false; if TryParse fails the result is the default.
+		if (!value.g() && !ushort.TryParse(value.c(), out result))
 		{
-			ushort.TryParse(value.c(), out result);
+			result = defaultValue;
 		}
 		return result;
 	}
@@ -624,10 +627,10 @@ public partial class AudioTrack : IDisposable
 	public static double ParseDouble(TagValue value, double defaultValue)
 	{
 		double result = defaultValue;
-		// As in ParseUShort, a failed TryParse leaves 0 rather than the default.
-		if (!value.g())
+		// As in ParseUShort, a failed TryParse gives the default.
+		if (!value.g() && !double.TryParse(value.c(), out result))
 		{
-			double.TryParse(value.c(), out result);
+			result = defaultValue;
 		}
 		return result;
 	}

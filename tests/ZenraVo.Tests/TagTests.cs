@@ -107,6 +107,19 @@ namespace ZenraVo.Tests
                 Assert.Equal(2004, track.Year);
                 Assert.Equal(new long[] { 1500, 42000 }, Marks(track));
             }
+
+            // A track made from the path of a file in a folder finds it by the root, folder and file names.
+            string sub = Path.Combine(dir, "sub");
+            Directory.CreateDirectory(sub);
+            string inSub = Path.Combine(sub, "a.mp3");
+            File.WriteAllBytes(inSub, Cat(SongTag, Audio));
+            Assert.Equal(new long[] { 1500, 42000 }, Marks(new AudioTrack(inSub)));
+            string folder = null;
+            string file = null;
+            string root = AudioTrack.ToShortPath(inSub, ref folder, ref file);
+            Assert.Equal(inSub, Path.Combine(root, folder, file));
+            // Zero-terminated text: each run between zeros, the last one with no zero after it too.
+            Assert.Equal("abcd", AudioTrack.ReadZeroTerminated(AudioTrack.CreateTag("\0ab\0\0cd")));
         }
 
         [Fact]
