@@ -736,7 +736,7 @@ namespace ZenraVo
                 dataGridView_markPoint.AllowUserToAddRows
                     = (dataViewMarkPoint.Table.Rows.Count < 30) ? true : false;
 
-                return false;
+                return true;
             }
             return false;
         }

@@ -658,8 +658,9 @@ namespace ZenraVo
 
 
 		/// <summary>
-		/// Runs off the UI thread. It waits for the player to go idle, then uses Invoke because
-		/// form methods must run on the thread that created the form.
+		/// Runs off the UI thread. It waits for the player to go idle, then uses BeginInvoke because
+		/// form methods must run on the thread that created the form, and that thread may be
+		/// waiting in AbortAutoOpen for this one to end. An abort ends the wait and opens nothing.
 		/// </summary>
 		private static void AutoOpenProc(object _param)
 		{
@@ -669,7 +670,11 @@ namespace ZenraVo
 				do
 				{
 					Thread.Sleep(1);
-				} while (form.player.IsBusy());
+				} while (form.player.IsBusy() && !form.autoOpenAbort);
+			}
+			if (form.autoOpenAbort)
+			{
+				return;
 			}
 
 			int type = form.progressCallbackOperationType;
@@ -677,13 +682,13 @@ namespace ZenraVo
 			if ((type & 1) != 0)	// if open
 			{
 				Form1.OpenDelegate open = new Form1.OpenDelegate(form.Open);
-				form.Invoke(open);
+				form.BeginInvoke(open);
 			}
 			else if ((type & 2) != 0)	// if open as
 			{
 				Form1.OpenAsDelegate open = new Form1.OpenAsDelegate(form.Open);
 				object[] param = { form.autoOpenFilename };
-				form.Invoke(open, param);
+				form.BeginInvoke(open, param);
 			}
 		}
 
@@ -727,7 +732,7 @@ namespace ZenraVo
 
 		/// <summary>
 		/// Same pattern as AutoOpenProc: wait for the player to go idle, then close the form on the
-		/// UI thread.
+		/// UI thread, unless aborted.
 		/// </summary>
 		private static void AutoCloseProc(object _param)
 		{
@@ -737,11 +742,15 @@ namespace ZenraVo
 				do
 				{
 					Thread.Sleep(1);
-				} while (form.player.IsBusy());
+				} while (form.player.IsBusy() && !form.autoCloseAbort);
+			}
+			if (form.autoCloseAbort)
+			{
+				return;
 			}
 			Form1.CloseDelegate close = new Form1.CloseDelegate(form.Close);
 
-			form.Invoke(close);
+			form.BeginInvoke(close);
 		}
 
 

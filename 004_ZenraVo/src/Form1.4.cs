@@ -392,7 +392,11 @@ namespace ZenraVo
         /// </summary>
         private void InitFont()
         {
-            float dpi = this.CreateGraphics().DpiX;
+            float dpi;
+            using (System.Drawing.Graphics graphics = this.CreateGraphics())
+            {
+                dpi = graphics.DpiX;
+            }
 
             this.Font = new System.Drawing.Font("Arial", (float)(BASE_DPI * 9.0 / dpi));
 

@@ -203,6 +203,17 @@ namespace ZenraVo.Tests
                 Assert.True((bool)w.End(close));
                 Assert.Equal(new long[] { 0, 200, 600 }, Marks(a));
                 Assert.Empty(w.Get<List<long>>("markPoint"));
+
+                // A follow-up open or close asked for again while the first one still waits runs, with no hang.
+                w.Set("autoOpenFilename", b);
+                foreach (var follow in new[] { new { Method = "AutoOpen", Type = 2, File = "b.wav" }, new { Method = "AutoClose", Type = 4, File = "" } })
+                {
+                    MethodInfo method = typeof(Form1).GetMethod(follow.Method, BindingFlags.Instance | BindingFlags.NonPublic);
+                    w.Set("progressCallbackOperationType", follow.Type);
+                    w.End(w.Form.BeginInvoke(new Action(() => { method.Invoke(w.Form, null); Thread.Sleep(200); method.Invoke(w.Form, null); })));
+                    w.WaitUntil(() => w.Get<Label>("label_filename").Text == follow.File, follow.Method + " runs");
+                    w.WaitIdle();
+                }
             }
         }
 
