@@ -469,8 +469,8 @@ public class ChartRenderer : IDisposable
                 // A layer is drawn only if its flag shares one of the low three bits with
                 // layerMask. That is the same test that decided whether points were collected for
                 // it. Points are added in pairs, so a list is either empty or has at least two
-                // points.
-                if (((int)layers[m] & layerMask & 1) != 0 || ((int)layers[m] & layerMask & 2) != 0 || ((int)layers[m] & layerMask & 4) != 0)
+                // points; an empty one (a range past the last entry) draws nothing.
+                if ((((int)layers[m] & layerMask & 1) != 0 || ((int)layers[m] & layerMask & 2) != 0 || ((int)layers[m] & layerMask & 4) != 0) && points[m].Count > 0)
                 {
                     Graphics graphics3 = Graphics.FromImage(layerBitmaps[m]);
                     graphics3.DrawLines(linePen, points[m].ToArray());

@@ -30,7 +30,6 @@ public class LevelMeter : IDisposable
     private Bitmap bitmap = null;
     public LevelMeter(int width, int height)
     {
-        Initialize(width, height);
         floorDb = -48;
         greenFraction = 0.8;
         level = 0.0;
@@ -42,10 +41,13 @@ public class LevelMeter : IDisposable
         peakHoldSeconds = 0.7;
         peakHoldElapsed = 0.0;
         lastTick = Environment.TickCount;
+        // Drawn once the settings that the drawing reads are set.
+        Initialize(width, height);
     }
     /// <summary>
     /// Replaces the bitmap and lock object. Returns false if the bitmap cannot be created, for
-    /// example with a non-positive size.
+    /// example with a non-positive size. SetInputLevel and DrawMeter hold the lock object they
+    /// took, so a replacement while they run does not make them exit another one.
     /// </summary>
     public Boolean Initialize(int width, int height)
     {
@@ -90,7 +92,8 @@ public class LevelMeter : IDisposable
     /// </summary>
     public Boolean SetInputLevel(float input)
     {
-        Monitor.Enter(syncRoot);
+        object sync = syncRoot;
+        Monitor.Enter(sync);
         double scaled = ToMeterScale(input / ((double)inputScale));
         if (level < scaled)
         {
@@ -102,7 +105,7 @@ public class LevelMeter : IDisposable
             peak = scaled;
             peakHoldElapsed = 0;
         }
-        Monitor.Exit(syncRoot);
+        Monitor.Exit(sync);
         return true;
     }
     /// <summary>
@@ -114,7 +117,11 @@ public class LevelMeter : IDisposable
         Boolean result = false;
         try
         {
+            object sync = syncRoot;
+            // The decay runs under the lock, so that a rise fed meanwhile is not overwritten.
+            Monitor.Enter(sync);
             ApplyDecay();
+            Monitor.Exit(sync);
             Graphics graphics = Graphics.FromImage(bitmap);
             Color lowTop = Color.Yellow;
             Color lowBottom = Color.Green;
@@ -132,16 +139,16 @@ public class LevelMeter : IDisposable
             lowBrush.Dispose();
             highBrush.Dispose();
             Brush overlayBrush = (new SolidBrush(Color.FromArgb((unchecked((int)0xA8000000)))));
-            Monitor.Enter(syncRoot);
+            Monitor.Enter(sync);
             int levelHeight = (int)(bitmap.Height * level);
-            Monitor.Exit(syncRoot);
+            Monitor.Exit(sync);
             Rectangle overlayArea = (new Rectangle(0, 0, bitmap.Width, bitmap.Height - levelHeight));
             graphics.FillRectangle(overlayBrush, overlayArea);
             overlayBrush.Dispose();
             Brush peakBrush = (new SolidBrush(Color.FromArgb(peakArgb)));
-            Monitor.Enter(syncRoot);
+            Monitor.Enter(sync);
             int peakHeight = (int)(bitmap.Height * peak);
-            Monitor.Exit(syncRoot);
+            Monitor.Exit(sync);
             // The line is 3 pixels tall from the peak downward. At peak 0 it starts on the bottom
             // row and is clipped.
             Rectangle peakArea = (new Rectangle(0, bitmap.Height - peakHeight, bitmap.Width, 3));
