@@ -88,6 +88,10 @@ public class ButtonTooltip : System.IDisposable {
         button.EnabledChanged += new System.EventHandler(HandleEnabledChanged);
     }
     protected virtual void Dispose2(bool disposing) {
+        if (disposing && toolTip != null) {
+            toolTip.Dispose();
+            toolTip = null;
+        }
     }
     public void Dispose() {
         Dispose2(true);
