@@ -439,7 +439,7 @@ namespace ZenraVo.Tests
                     Assert.Equal(path == wav ? DDJPlayer.QUABETROTimeMode.VDRTIME : DDJPlayer.QUABETROTimeMode.DMPTIME, p.GetMarkPointTimeMode());
                     AudioTrack marks = new AudioTrack();
                     Assert.True(marks.LoadFromPath(path));
-                    // As Form1.3.cs LoadMarkPoint: the mark's seconds by the time base, over the block length, clamped to the blocks.
+                    // As Form1.Helpers.cs LoadMarkPoint: the mark's seconds by the time base, over the block length, clamped to the blocks.
                     long[] loaded = Enumerable.Range(0, marks.GetCount()).Select(i =>
                     {
                         double time = p.GetMarkPointTimeMode() == DDJPlayer.QUABETROTimeMode.VDRTIME ? p.GetStartTime() : p.GetQuabetroTime();

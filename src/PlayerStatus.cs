@@ -44,15 +44,3 @@ public enum AudioFormat
     WAVE = 1,
     MP3 = 2
 }
-
-namespace DDJPlayer
-{
-    /// <summary>
-    /// How the marks of a file count time: VDRTIME for a wave recording, DMPTIME for an mp3.
-    /// </summary>
-    public enum QUABETROTimeMode
-    {
-        VDRTIME = 0,
-        DMPTIME = 1
-    }
-}
