@@ -101,7 +101,7 @@ public partial class AudioTrack
 		}
 		catch (Exception ex)
 		{
-			Module1.c(ex, "[AudioTrack::SaveToPath]");
+			Module1.LogError(ex, "[AudioTrack::SaveToPath]");
 			return false;
 		}
 		finally

@@ -36,7 +36,7 @@ public class RiffReader : IDisposable
 			}
 			catch (Exception ex)
 			{
-				Module1.a(ex, "BELVELIOContets.dll [RiffTag::Load]");
+				Module1.LogError(ex, "BELVELIOContets.dll [RiffTag::Load]");
 				result = false;
 				return result;
 			}
@@ -91,9 +91,9 @@ public class RiffReader : IDisposable
 							byte[] array2 = reader.ReadBytes(4);
 							byte[] array3 = reader.ReadBytes(4);
 							// The four size bytes are first packed big-endian, then passed through
-							// ByteOrder.a before use as the chunk length.
+							// ByteOrder.Reverse before use as the chunk length.
 							uint num = (((uint)array3[0] << 8 | (uint)array3[1]) << 8 | (uint)array3[2]) << 8 | (uint)array3[3];
-							num = ByteOrder.a(num);
+							num = ByteOrder.Reverse(num);
 							// A chunk id of "ID32" stops the scan and reads the tag from the
 							// current position, just past the chunk header.
 							bool flag5 = array2[0] == 73 && array2[1] == 68 && array2[2] == 51 && array2[3] == 50;
@@ -242,7 +242,7 @@ public partial class AudioTrack : IDisposable
 		}
 		catch (Exception ex)
 		{
-			Module1.c(ex, "BELVELIOContets.dll [Content::Load]");
+			Module1.LogError(ex, "BELVELIOContets.dll [Content::Load]");
 		}
 		finally
 		{
@@ -269,7 +269,7 @@ public partial class AudioTrack : IDisposable
 		}
 		catch (Exception ex)
 		{
-			Module1.c(ex, "BELVELIOContets.dll [Content::Load]");
+			Module1.LogError(ex, "BELVELIOContets.dll [Content::Load]");
 		}
 		finally
 		{
@@ -352,7 +352,7 @@ public partial class AudioTrack : IDisposable
 			bool flag2 = !File.Exists(path);
 			if (flag2)
 			{
-				Logger.a().a("not exist path: " + path);
+				Logger.GetInstance().Write("not exist path: " + path);
 				result = "";
 				return result;
 			}
@@ -381,8 +381,8 @@ public partial class AudioTrack : IDisposable
 		}
 		catch (Exception ex)
 		{
-			Logger.a().a("ExMsg: " + ex.Message);
-			Logger.a().a("errorCode: " + num);
+			Logger.GetInstance().Write("ExMsg: " + ex.Message);
+			Logger.GetInstance().Write("errorCode: " + num);
 			result = "";
 		}
 		return result;

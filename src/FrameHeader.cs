@@ -26,7 +26,7 @@ public class FrameHeader : IDisposable {
         if (id != null) {
             writer.Write(id);
             if (data != null) {
-                ByteOrder.a(this.size);
+                ByteOrder.Reverse(this.size);
             }
             uint sizeToWrite;
             if (data != null) {
@@ -47,7 +47,7 @@ public class FrameHeader : IDisposable {
                 byte[] sz = reader.ReadBytes(4);
                 uint tmpS = (((uint)sz[0] << 8 | sz[1]) << 8 | sz[2]) << 8 | sz[3];
                 this.size = tmpS;
-                this.size = ByteOrder.a(tmpS);
+                this.size = ByteOrder.Reverse(tmpS);
                 if (4u <= this.size) {
                     lookaheadBytes = reader.ReadBytes(4);
                     reader.BaseStream.Position -= lookaheadBytes.Length;

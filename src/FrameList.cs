@@ -121,7 +121,7 @@ public class FrameList : List<EncodingLookup>
 			{
 				size = (size & 0x7Fu) | (size << 1 & 0x7F00u) | (size << 2 & 0x7F0000u) | (size << 3 & 0x7F000000u);
 			}
-			writer.Write(ByteOrder.a(size));
+			writer.Write(ByteOrder.Reverse(size));
 			writer.Write(frame.i);
 			writer.Write(frame.j);
 			if ((frame.j & 128) != 0 && frame.h != null)

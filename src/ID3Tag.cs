@@ -504,7 +504,7 @@ public class Id3Tag : IDisposable
 		}
 		catch (Exception ex)
 		{
-			Module1.b(ex, "DDJContets.dll" + " [ID3Tag::AnalysisID3TagV1]");
+			Module1.LogError(ex, "DDJContets.dll" + " [ID3Tag::AnalysisID3TagV1]");
 		}
 		return false;
 	}
@@ -541,7 +541,7 @@ public class Id3Tag : IDisposable
 		}
 		catch (Exception ex)
 		{
-			Module1.b(ex, "DDJContets.dll" + " [ID3Tag::AnalysisID3Tag]");
+			Module1.LogError(ex, "DDJContets.dll" + " [ID3Tag::AnalysisID3Tag]");
 		}
 		finally
 		{
@@ -615,7 +615,7 @@ public class Id3Tag : IDisposable
 			}
 			catch (Exception ex)
 			{
-				Module1.b(ex, "DDJContets.dll" + " [ID3Tag::LoadV1]");
+				Module1.LogError(ex, "DDJContets.dll" + " [ID3Tag::LoadV1]");
 			}
 			finally
 			{
@@ -700,7 +700,7 @@ public class Id3Tag : IDisposable
 				string message = "DDJContets.dll" + " [ID3Tag::LoadV2]\n";
 				message += "FileName = ";
 				message += fileName;
-				Module1.b(ex, message);
+				Module1.LogError(ex, message);
 			}
 			finally
 			{
@@ -859,7 +859,7 @@ public class Id3Tag : IDisposable
 			message += errorCode.ToString();
 			message += " : DataSize = ";
 			message += dataSize.ToString();
-			Module1.b(ex, message);
+			Module1.LogError(ex, message);
 			if (errorCode == 12)
 			{
 				throw new Exception("Frame size is ZERO.");
@@ -963,7 +963,7 @@ public class Id3Tag : IDisposable
 		}
 		catch (Exception ex)
 		{
-			Module1.b(ex, "DDJContets.dll" + " [ID3Tag::WriteTagV2]");
+			Module1.LogError(ex, "DDJContets.dll" + " [ID3Tag::WriteTagV2]");
 		}
 	}
 

@@ -1,15 +1,15 @@
 /// <summary>
-/// The error log of the parts: a() gives the one logger, a(text) writes a line of it to the standard
-/// error stream.
+/// The error log of the parts: GetInstance() gives the one logger, Write(text) writes a line of it
+/// to the standard error stream.
 /// </summary>
 public class Logger {
     private static readonly Logger instance = new Logger();
 
-    public static Logger a() {
+    public static Logger GetInstance() {
         return instance;
     }
 
-    public void a(string text) {
+    public void Write(string text) {
         System.Console.Error.WriteLine(text);
     }
 }

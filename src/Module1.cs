@@ -6,34 +6,26 @@ public static class Module1 {
     /// <summary>
     /// Scratch buffer of UTF-16 units that TextFrameDecoder fills while it converts a UTF-8 frame.
     /// </summary>
-    public static unsafe ushort* aq;
+    public static unsafe ushort* utf16Buffer;
 
     /// <summary>
-    /// Allocates size bytes of unmanaged memory; a(void*) frees it.
+    /// Allocates size bytes of unmanaged memory; Free frees it.
     /// </summary>
-    public static unsafe void* ek(uint size) {
+    public static unsafe void* Allocate(uint size) {
         return (void*)System.Runtime.InteropServices.Marshal.AllocHGlobal((System.IntPtr)size);
     }
 
-    public static unsafe void a(void* memory) {
+    public static unsafe void Free(void* memory) {
         if (memory != null) {
             System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)memory);
         }
     }
 
     /// <summary>
-    /// Writes an exception to the error log with the place it was caught (a, b and c alike).
+    /// Writes an exception to the error log with the place it was caught.
     /// </summary>
-    public static void a(System.Exception exception, string place) {
-        Logger.a().a(place + ": " + exception.Message);
-    }
-
-    public static void b(System.Exception exception, string place) {
-        a(exception, place);
-    }
-
-    public static void c(System.Exception exception, string place) {
-        a(exception, place);
+    public static void LogError(System.Exception exception, string place) {
+        Logger.GetInstance().Write(place + ": " + exception.Message);
     }
 
     /// <summary>

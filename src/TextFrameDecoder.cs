@@ -16,7 +16,7 @@ public partial class TextFrameDecoder {
                 } else {
                     size = uint.MaxValue;
                 }
-                Module1.aq = (ushort*)Module1.ek(size);
+                Module1.utf16Buffer = (ushort*)Module1.Allocate(size);
                 switch (*frame) {
                 case 0:
                     frame = frame + 1;
@@ -76,7 +76,7 @@ public partial class TextFrameDecoder {
             } catch (System.Exception) {
             }
         } finally {
-            Module1.a((void*)Module1.aq);
+            Module1.Free((void*)Module1.utf16Buffer);
         }
         return 1;
     }
@@ -98,14 +98,14 @@ public partial class TextFrameDecoder {
         return written;
     }
     private static unsafe ushort ConvertUtf8(byte* output, byte* source, ushort length) {
-        ushort units = (ushort)Utf8ToUtf16(Module1.aq, length * 3, (sbyte*)source, (int)length);
-        byte* bytes = (byte*)Module1.aq;
+        ushort units = (ushort)Utf8ToUtf16(Module1.utf16Buffer, length * 3, (sbyte*)source, (int)length);
+        byte* bytes = (byte*)Module1.utf16Buffer;
         for (int index = 0; index < units; index++) {
             byte low = bytes[index * 2];
             bytes[index * 2] = bytes[index * 2 + 1];
             bytes[index * 2 + 1] = low;
         }
-        return NarrowUtf16(output, (byte*)Module1.aq, units);
+        return NarrowUtf16(output, (byte*)Module1.utf16Buffer, units);
     }
     private static unsafe int Utf8ToUtf16(ushort* output, int capacity, sbyte* source, int length) {
         return System.Text.Encoding.UTF8.GetChars((byte*)source, length, (char*)output, capacity);
