@@ -669,11 +669,11 @@ public class SlotTable
     /// </summary>
     public static uint CalculateFrameSizeAt(ushort slot, uint milliseconds)
     {
-        if (slot >= (uint)SlotTable.SlotKinds.Length)
+        if (slot >= SlotTable.SlotKinds.Length)
         {
             return 0U;
         }
-        return (uint)(SlotTable.SampleRates[(int)slot] / 588u * milliseconds / 1000.0);
+        return (uint)(SlotTable.SampleRates[slot] / 588u * milliseconds / 1000.0);
     }
 
     /// <summary>
@@ -686,43 +686,43 @@ public class SlotTable
         // reserved slots too, but those only match a rate of 0.
         if (kind == CountKind.FrameSlot)
         {
-            int num = 13;
+            int slot = 13;
             // In padded mode the bitrate is ignored, so 44100 gives 60 and 48000 gives 90.
             if (padded)
             {
-                while (num < 120)
+                while (slot < 120)
                 {
-                    if (sampleRate == SlotTable.SampleRates[num] && SlotTable.PaddedSlots[num])
+                    if (sampleRate == SlotTable.SampleRates[slot] && SlotTable.PaddedSlots[slot])
                     {
-                        return (ushort)num;
+                        return (ushort)slot;
                     }
-                    num++;
+                    slot++;
                 }
             }
             else
             {
                 // In unpadded mode, a bitrate of 0 matches the padded slot of that rate. For
                 // example, 32000 with bitrate 0 returns 30.
-                while (num < 120)
+                while (slot < 120)
                 {
-                    if (sampleRate == SlotTable.SampleRates[num] && bitrate == SlotTable.Bitrates[num])
+                    if (sampleRate == SlotTable.SampleRates[slot] && bitrate == SlotTable.Bitrates[slot])
                     {
-                        return (ushort)num;
+                        return (ushort)slot;
                     }
-                    num++;
+                    slot++;
                 }
             }
         }
         else if (kind == CountKind.SampleRateSlot)
         {
-            int num = 0;
-            while (num < 13)
+            int slot = 0;
+            while (slot < 13)
             {
-                if (sampleRate == SlotTable.SampleRates[num])
+                if (sampleRate == SlotTable.SampleRates[slot])
                 {
-                    return (ushort)num;
+                    return (ushort)slot;
                 }
-                num++;
+                slot++;
             }
         }
         // Also reached for ReservedSlot and any other kind.
@@ -734,9 +734,9 @@ public class SlotTable
     /// </summary>
     public static CountKind GetSlotKind(ushort slot)
     {
-        if (slot < (ushort)SlotTable.SlotKinds.Length)
+        if (slot < SlotTable.SlotKinds.Length)
         {
-            return SlotTable.SlotKinds[(int)slot];
+            return SlotTable.SlotKinds[slot];
         }
         return CountKind.ReservedSlot;
     }
@@ -746,9 +746,9 @@ public class SlotTable
     /// </summary>
     public static uint GetSampleRate(ushort slot)
     {
-        if (slot < (ushort)SlotTable.SlotKinds.Length)
+        if (slot < SlotTable.SlotKinds.Length)
         {
-            return SlotTable.SampleRates[(int)slot];
+            return SlotTable.SampleRates[slot];
         }
         return 0U;
     }
@@ -759,9 +759,9 @@ public class SlotTable
     /// </summary>
     public static ushort GetBitrate(ushort slot)
     {
-        if (slot < (ushort)SlotTable.SlotKinds.Length)
+        if (slot < SlotTable.SlotKinds.Length)
         {
-            return SlotTable.Bitrates[(int)slot];
+            return SlotTable.Bitrates[slot];
         }
         return 0;
     }
@@ -772,7 +772,7 @@ public class SlotTable
     /// </summary>
     public static bool IsPaddedSlot(ushort slot)
     {
-        return slot < (ushort)SlotTable.SlotKinds.Length && SlotTable.PaddedSlots[(int)slot];
+        return slot < SlotTable.SlotKinds.Length && SlotTable.PaddedSlots[slot];
     }
 
     /// <summary>
@@ -780,7 +780,7 @@ public class SlotTable
     /// </summary>
     public static bool IsEnabledSlot(ushort slot)
     {
-        return slot < (ushort)SlotTable.SlotKinds.Length && SlotTable.EnabledSlots[(int)slot];
+        return slot < SlotTable.SlotKinds.Length && SlotTable.EnabledSlots[slot];
     }
 
     /// <summary>
@@ -790,13 +790,12 @@ public class SlotTable
     public static bool IsValidSlot(ushort slot)
     {
         bool result;
-        if (slot < (ushort)SlotTable.SlotKinds.Length && SlotTable.SlotKinds[(int)slot] == CountKind.FrameSlot)
+        if (slot < SlotTable.SlotKinds.Length && SlotTable.SlotKinds[slot] == CountKind.FrameSlot)
         {
             // A padded frame slot is valid even though its bitrate is 0.
-            bool flag = SlotTable.PaddedSlots[(int)slot];
             // The lower bound is 40, so the 32 entries (31, 61, 91) are invalid, while 320 (45,
             // 75, 105) is accepted.
-            result = (flag || (40 <= SlotTable.Bitrates[(int)slot] && SlotTable.Bitrates[(int)slot] <= 320));
+            result = (SlotTable.PaddedSlots[slot] || (40 <= SlotTable.Bitrates[slot] && SlotTable.Bitrates[slot] <= 320));
         }
         else
         {
