@@ -10,24 +10,24 @@ public class ByteEncoder
     /// </summary>
     public static byte[] ToBytes(short value)
     {
-        byte[] array = new byte[2];
-        for (int i = 0; i < array.Length; i++)
+        byte[] bytes = new byte[2];
+        for (int i = 0; i < bytes.Length; i++)
         {
-            array[i] = (byte)value;
-            value = (short)((int)value >> 8);
+            bytes[i] = (byte)value;
+            value = (short)(value >> 8);
         }
-        return array;
+        return bytes;
     }
 
     public static byte[] ToBytes(ushort value)
     {
-        byte[] array = new byte[2];
-        for (int i = 0; i < array.Length; i++)
+        byte[] bytes = new byte[2];
+        for (int i = 0; i < bytes.Length; i++)
         {
-            array[i] = (byte)value;
-            value = (ushort)((uint)value >> 8);
+            bytes[i] = (byte)value;
+            value = (ushort)(value >> 8);
         }
-        return array;
+        return bytes;
     }
 
     /// <summary>
@@ -35,23 +35,23 @@ public class ByteEncoder
     /// </summary>
     public static byte[] ToBytes(int value)
     {
-        byte[] array = new byte[4];
-        for (int i = 0; i < array.Length; i++)
+        byte[] bytes = new byte[4];
+        for (int i = 0; i < bytes.Length; i++)
         {
-            array[i] = (byte)value;
+            bytes[i] = (byte)value;
             value >>= 8;
         }
-        return array;
+        return bytes;
     }
 
     public static byte[] ToBytes(uint value)
     {
-        byte[] array = new byte[4];
-        for (int i = 0; i < array.Length; i++)
+        byte[] bytes = new byte[4];
+        for (int i = 0; i < bytes.Length; i++)
         {
-            array[i] = (byte)value;
+            bytes[i] = (byte)value;
             value >>= 8;
         }
-        return array;
+        return bytes;
     }
 }
