@@ -4,7 +4,7 @@ public partial class TextFrameDecoder {
             *output = 0;
             return 0;
         }
-        length = (ushort)(length + 65535u);
+        length = (ushort)(length - 1u);
         byte* text;
         byte first;
         try {
@@ -76,7 +76,7 @@ public partial class TextFrameDecoder {
             } catch (System.Exception) {
             }
         } finally {
-            Module1.Free((void*)Module1.utf16Buffer);
+            Module1.Free(Module1.utf16Buffer);
         }
         return 1;
     }
@@ -98,7 +98,7 @@ public partial class TextFrameDecoder {
         return written;
     }
     private static unsafe ushort ConvertUtf8(byte* output, byte* source, ushort length) {
-        ushort units = (ushort)Utf8ToUtf16(Module1.utf16Buffer, length * 3, (sbyte*)source, (int)length);
+        ushort units = (ushort)Utf8ToUtf16(Module1.utf16Buffer, length * 3, (sbyte*)source, length);
         byte* bytes = (byte*)Module1.utf16Buffer;
         for (int index = 0; index < units; index++) {
             byte low = bytes[index * 2];
