@@ -87,14 +87,14 @@ public class ButtonTooltip : System.IDisposable {
         button.Paint += new System.Windows.Forms.PaintEventHandler(HandlePaint);
         button.EnabledChanged += new System.EventHandler(HandleEnabledChanged);
     }
-    protected virtual void Dispose2(bool disposing) {
+    protected virtual void Dispose(bool disposing) {
         if (disposing && toolTip != null) {
             toolTip.Dispose();
             toolTip = null;
         }
     }
     public void Dispose() {
-        Dispose2(true);
+        Dispose(true);
         System.GC.SuppressFinalize(this);
     }
 }
