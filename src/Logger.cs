@@ -1,5 +1,5 @@
 /// <summary>
-/// The error log of the parts: GetInstance() gives the one logger, Write(text) writes a line of it
+/// The error log: GetInstance() gives the one logger, Write(text) writes a line of it
 /// to the standard error stream.
 /// </summary>
 public class Logger {

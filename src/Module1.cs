@@ -1,5 +1,5 @@
 /// <summary>
-/// Shared state and helpers of the parts: a scratch buffer for text decoding and its allocation,
+/// Shared state and helpers: a scratch buffer for text decoding and its allocation,
 /// the error log and the short name of a path.
 /// </summary>
 public static class Module1 {
