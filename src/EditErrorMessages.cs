@@ -10,7 +10,7 @@ public class EditErrorMessages {
         case StepKind.Code3:
             return "The file is not accessible.\n";
         case StepKind.Code4:
-            return string.Concat(string.Concat(string.Concat("This music file is not editable. Followings may cause the result.\n", "The file is used on other applications.\n"), "The file is only readable.\n"), "The file is not accessible.\n");
+            return "This music file is not editable. Followings may cause the result.\n" + "The file is used on other applications.\n" + "The file is only readable.\n" + "The file is not accessible.\n";
         default:
             return "";
         }

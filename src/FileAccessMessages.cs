@@ -10,9 +10,9 @@ public class FileAccessMessages {
         case OptionCode.Code3:
             return "The file is not accessible.\n";
         case OptionCode.Code4:
-            return string.Concat(string.Concat("Failed to load the file. Followings may cause the result.\n", "The file is used on other applications.\n"), "The file is not accessible.\n");
+            return "Failed to load the file. Followings may cause the result.\n" + "The file is used on other applications.\n" + "The file is not accessible.\n";
         case OptionCode.Code5:
-            return string.Concat(string.Concat(string.Concat("Failed to save the file. Followings may cause the result.\n", "The file is used on other applications.\n"), "The file is only readable.\n"), "The file is not accessible.\n");
+            return "Failed to save the file. Followings may cause the result.\n" + "The file is used on other applications.\n" + "The file is only readable.\n" + "The file is not accessible.\n";
         case OptionCode.Code6:
             return "The file does not exist.";
         case OptionCode.Code7:
