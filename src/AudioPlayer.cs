@@ -842,7 +842,7 @@ public partial class AudioPlayer : IDisposable
         return _value - (long)(_value / _valuePerOneRound) * _valuePerOneRound;
     }
 
-    protected virtual void Dispose3(bool _disposing)
+    protected virtual void Dispose(bool _disposing)
     {
         if (_disposing)
         {
@@ -851,12 +851,12 @@ public partial class AudioPlayer : IDisposable
     }
 
     /// <summary>
-    /// Only the managed path is taken, and it closes the player. No finalizer is shown, but
+    /// Only the managed path is taken, and it closes the player. The class has no finalizer, but
     /// suppressing one is harmless.
     /// </summary>
     public void Dispose()
     {
-        this.Dispose3(true);
+        this.Dispose(true);
         GC.SuppressFinalize(this);
     }
 }

@@ -35,7 +35,7 @@ public class Mp3Source : BaseSource
         {
             if (!allocated)
             {
-                base.Dispose2(true);
+                base.Dispose(true);
             }
         }
     }
@@ -243,7 +243,7 @@ public class Mp3Source : BaseSource
     /// <summary>
     /// The base is disposed in finally so that it runs even if freeing the native buffers throws.
     /// </summary>
-    protected override void Dispose2(bool disposing)
+    protected override void Dispose(bool disposing)
     {
         if (disposing)
         {
@@ -253,12 +253,12 @@ public class Mp3Source : BaseSource
             }
             finally
             {
-                base.Dispose2(true);
+                base.Dispose(true);
             }
         }
         else
         {
-            base.Dispose2(false);
+            base.Dispose(false);
         }
     }
 }

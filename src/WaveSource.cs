@@ -189,12 +189,12 @@ public class WaveSource : BaseSource
         return true;
     }
 
-    protected override void Dispose2(bool disposing)
+    protected override void Dispose(bool disposing)
     {
         if (disposing)
         {
             ReleaseSources();
         }
-        base.Dispose2(disposing);
+        base.Dispose(disposing);
     }
 }
