@@ -486,7 +486,7 @@ public partial class AudioPlayer
         output = new AudioOutput();
         if (!output.Open(deviceNo, channels, sampleRate))
         {
-            ((IDisposable)output).Dispose();
+            output.Dispose();
             output = null;
             return false;
         }

@@ -145,7 +145,7 @@ public partial class AudioPlayer : IDisposable
             {
                 return false;
             }
-            ((IDisposable)mp3Source).Dispose();
+            mp3Source.Dispose();
             mp3Source = null;
         }
         if (waveSource != null)
@@ -154,7 +154,7 @@ public partial class AudioPlayer : IDisposable
             {
                 return false;
             }
-            ((IDisposable)waveSource).Dispose();
+            waveSource.Dispose();
             waveSource = null;
         }
         return true;
@@ -246,12 +246,12 @@ public partial class AudioPlayer : IDisposable
         }
         if (blockReader != null)
         {
-            ((IDisposable)blockReader).Dispose();
+            blockReader.Dispose();
             blockReader = null;
         }
         if (readDecoder != null)
         {
-            ((IDisposable)readDecoder).Dispose();
+            readDecoder.Dispose();
             readDecoder = null;
         }
         readTempName = null;
@@ -609,7 +609,7 @@ public partial class AudioPlayer : IDisposable
         {
             _ratio = 1f;
         }
-        int index = (int)((double)(float)(volumeSteps.Count - 1) * (double)_ratio + 0.5);
+        int index = (int)((volumeSteps.Count - 1) * (double)_ratio + 0.5);
         return SetVolume((float)Math.Pow(10d, volumeSteps[index] / 20d));
     }
 
@@ -621,7 +621,7 @@ public partial class AudioPlayer : IDisposable
     /// </summary>
     public int GetVolumeStep()
     {
-        double db = Math.Log10((double)GetVolume()) * 20d;
+        double db = Math.Log10(GetVolume()) * 20d;
         if (db < -60d)
         {
             return 0;
@@ -649,8 +649,7 @@ public partial class AudioPlayer : IDisposable
 
     public float GetVolumeFraction()
     {
-        double step = (float)GetVolumeStep();
-        return (float)(step / (float)(volumeSteps.Count - 1));
+        return (float)((double)GetVolumeStep() / (volumeSteps.Count - 1));
     }
 
     /// <summary>
@@ -679,7 +678,7 @@ public partial class AudioPlayer : IDisposable
         }
         if (output != null)
         {
-            ((IDisposable)output).Dispose();
+            output.Dispose();
             output = null;
         }
         outputState = 0;

@@ -72,12 +72,12 @@ public class Mp3Source : BaseSource
             this.Stop();
             if (tail != null)
             {
-                ((IDisposable)tail).Dispose();
+                tail.Dispose();
                 tail = null;
             }
             if (decoder != null)
             {
-                ((IDisposable)decoder).Dispose();
+                decoder.Dispose();
                 decoder = null;
             }
             released = true;
@@ -89,12 +89,12 @@ public class Mp3Source : BaseSource
     {
         if (tail != null)
         {
-            ((IDisposable)tail).Dispose();
+            tail.Dispose();
             tail = null;
         }
         if (decoder != null)
         {
-            ((IDisposable)decoder).Dispose();
+            decoder.Dispose();
             decoder = null;
         }
         return true;
@@ -225,7 +225,7 @@ public class Mp3Source : BaseSource
         // Multiplies before dividing so that sub-second precision is kept. For example, at 44100
         // Hz, 100 ms is 4410 samples. The remainder of 954 is more than 576, the half frame, so
         // the value rounds up to 4608.
-        long samples = (long)GetSampleRate() * _time / 1000L;
+        long samples = GetSampleRate() * _time / 1000L;
         long remainder = samples % 1152L;
         samples = samples - remainder;
         if (remainder > 576L)
