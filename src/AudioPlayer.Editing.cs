@@ -151,7 +151,7 @@ public partial class AudioPlayer
             }
             long[] bounds = new long[_cuts.Length + 2];
             Array.Copy(_cuts, 0, bounds, 1, _cuts.Length);
-            bounds[bounds.Length - 1] = endSample;
+            bounds[bounds.Length - 1] = endMilliseconds;
             string stem = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(source)), Path.GetFileNameWithoutExtension(source));
             for (int i = 0; i + 1 < bounds.Length && !divideInterrupted; i++)
             {
@@ -202,14 +202,14 @@ public partial class AudioPlayer
             FrameDecoder decoder = mp3.GetDecoder();
             int perFrame = decoder.GetSamplesPerFrame();
             from = decoder.GetFrameOffset((int)(mp3.ToFrameAligned(_start) / perFrame));
-            to = decoder.GetFrameOffset(_end >= endSample ? (int)decoder.GetFrameLength() : (int)(mp3.ToFrameAligned(_end) / perFrame));
+            to = decoder.GetFrameOffset(_end >= endMilliseconds ? (int)decoder.GetFrameLength() : (int)(mp3.ToFrameAligned(_end) / perFrame));
         }
         else
         {
             WaveSource wave = (WaveSource)_reading;
             ushort align = wave.GetBlockAlign();
             from = wave.GetDataOffset() + ToSample(_start) * align;
-            to = wave.GetDataOffset() + (_end >= endSample ? wave.GetLengthSamples() : ToSample(_end)) * align;
+            to = wave.GetDataOffset() + (_end >= endMilliseconds ? wave.GetLengthSamples() : ToSample(_end)) * align;
             header = WaveHeader(align, to - from);
         }
         using (FileStream input = new FileStream(_source, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))

@@ -15,7 +15,7 @@ public partial class AudioPlayer
     private const int FastStepMilliseconds = 500;
 
     // Steps taken by Forward or Rewind.
-    private int peakCount;
+    private int fastStepCount;
     // Milliseconds of readData filled by the read thread.
     private volatile int readCount;
     // Milliseconds of readData fed into the waveform by the buffer thread.
@@ -76,15 +76,15 @@ public partial class AudioPlayer
         channels = source.GetChannelCount();
         sampleRate = source.GetSampleRate();
         bitsPerSample = source.GetBitsPerSample();
-        startSample = 0L;
-        // The rate of one frame: 1/75 s of a wave, the frame of an mp3.
-        waveFrameSeconds = sampleRate / 75d;
+        startMilliseconds = 0L;
+        // The samples of one frame: 1/75 s of a wave, the frame of an mp3.
+        waveFrameSamples = sampleRate / 75d;
         if (wave)
         {
             waveSource = (WaveSource)source;
             sourceKind = SourceKind.Wave;
             averageBitrate = sampleRate * channels * bitsPerSample / 1000u;
-            endSample = ToMilliseconds(source.GetLengthSamples());
+            endMilliseconds = ToMilliseconds(source.GetLengthSamples());
         }
         else
         {
@@ -92,8 +92,8 @@ public partial class AudioPlayer
             sourceKind = SourceKind.Mp3;
             FrameDecoder decoder = mp3Source.GetDecoder();
             averageBitrate = decoder.GetBitrate();
-            mp3FrameSeconds = decoder.GetSamplesPerFrame();
-            endSample = ToMilliseconds(decoder.GetSampleCount());
+            mp3FrameSamples = decoder.GetSamplesPerFrame();
+            endMilliseconds = ToMilliseconds(decoder.GetSampleCount());
         }
         source.SetVolume(volume);
         meters = new LevelMeter[] { new LevelMeter(8, 200), new LevelMeter(8, 200) };
@@ -102,7 +102,7 @@ public partial class AudioPlayer
         context = SynchronizationContext.Current;
         status = PlayerStatus.Stopped;
 
-        readData = new long[endSample + 1];
+        readData = new long[endMilliseconds + 1];
         readCount = 0;
         readStopRequested = false;
         blockReader = new BlockReader(reading, BlockFrames);
@@ -187,8 +187,8 @@ public partial class AudioPlayer
     {
         int total = readData.Length;
         int mask = channels == 1 ? 5 : 7;
-        ChartRenderer gen = NewRenderer(total * 2L, mask);
-        renderer = gen;
+        ChartRenderer chart = NewRenderer(total * 2L, mask);
+        renderer = chart;
         float[] primary = new float[2048];
         float[] secondary = new float[2048];
         int reported = -1;
@@ -204,23 +204,23 @@ public partial class AudioPlayer
                 Thread.Sleep(5);
                 continue;
             }
-            Feed(gen, bufferCount, available, primary, secondary);
+            Feed(chart, bufferCount, available, primary, secondary);
             bufferCount = available;
             int percent = (int)((long)bufferCount * 100 / total);
             if (percent / 25 != reported / 25 && percent < 100)
             {
-                Render(gen, total * 2L, mask);
-                Post(createBitmapCallback, gen, gen, false);
+                Render(chart, total * 2L, mask);
+                Post(createBitmapCallback, chart, chart, false);
             }
             if (percent != reported)
             {
-                Post(progressCallback, gen, percent, false);
+                Post(progressCallback, chart, percent, false);
                 reported = percent;
             }
         }
-        Render(gen, total * 2L, mask);
-        Post(createBitmapCallback, gen, gen, true);
-        Post(progressCallback, gen, bufferStopRequested || readStopRequested ? 0 : 100, true);
+        Render(chart, total * 2L, mask);
+        Post(createBitmapCallback, chart, chart, true);
+        Post(progressCallback, chart, bufferStopRequested || readStopRequested ? 0 : 100, true);
     }
 
     /// <summary>
@@ -233,7 +233,7 @@ public partial class AudioPlayer
         return new ChartRenderer(_length, (int)(perColumn * rendererWidth), rendererWidth, rendererHeight, _mask);
     }
 
-    private void Feed(ChartRenderer _gen, int _from, int _to, float[] _primary, float[] _secondary)
+    private void Feed(ChartRenderer _chart, int _from, int _to, float[] _primary, float[] _secondary)
     {
         int count = 0;
         for (int ms = _from; ms < _to; ms++)
@@ -245,17 +245,17 @@ public partial class AudioPlayer
             _secondary[count + 1] = Unpack(packed, 3);
             count += 2;
         }
-        lock (_gen)
+        lock (_chart)
         {
-            _gen.AddBlock(_primary, _secondary, count);
+            _chart.AddBlock(_primary, _secondary, count);
         }
     }
 
-    private void Render(ChartRenderer _gen, long _length, int _mask)
+    private void Render(ChartRenderer _chart, long _length, int _mask)
     {
-        lock (_gen)
+        lock (_chart)
         {
-            _gen.ConfigureRange(0L, _length, rendererWidth, _mask);
+            _chart.ConfigureRange(0L, _length, rendererWidth, _mask);
         }
     }
 
@@ -308,17 +308,17 @@ public partial class AudioPlayer
         }
         int mask = channels == 1 ? 1 : 3;
         long span = Math.Min(_end, readData.Length) - _start;
-        ChartRenderer gen;
+        ChartRenderer chart;
         long length;
         if (span >= rendererWidth)
         {
             length = span * 2L;
-            gen = NewRenderer(length, mask);
+            chart = NewRenderer(length, mask);
             float[] primary = new float[2048];
             float[] secondary = new float[2048];
             for (long ms = _start; ms < _start + span; ms += primary.Length / 2)
             {
-                Feed(gen, (int)ms, (int)Math.Min(ms + primary.Length / 2, _start + span), primary, secondary);
+                Feed(chart, (int)ms, (int)Math.Min(ms + primary.Length / 2, _start + span), primary, secondary);
             }
         }
         else
@@ -332,7 +332,7 @@ public partial class AudioPlayer
                 {
                     return false;
                 }
-                gen = NewRenderer(length, mask);
+                chart = NewRenderer(length, mask);
                 float[] left = new float[BlockFrames];
                 float[] right = new float[BlockFrames];
                 for (long done = 0L; done < length; )
@@ -343,7 +343,7 @@ public partial class AudioPlayer
                         break;
                     }
                     frames = (int)Math.Min(frames, length - done);
-                    gen.AddBlock(left, right, frames);
+                    chart.AddBlock(left, right, frames);
                     done += frames;
                 }
             }
@@ -352,9 +352,9 @@ public partial class AudioPlayer
                 reader.Dispose();
             }
         }
-        gen.ConfigureRange(0L, length, rendererWidth, mask);
+        chart.ConfigureRange(0L, length, rendererWidth, mask);
         ChartRenderer old = rangeRenderer;
-        rangeRenderer = gen;
+        rangeRenderer = chart;
         if (old != null)
         {
             lock (old)
@@ -364,7 +364,7 @@ public partial class AudioPlayer
         }
         if (drawBitmapCallback != null)
         {
-            drawBitmapCallback.DynamicInvoke(gen, true);
+            drawBitmapCallback.DynamicInvoke(chart, true);
         }
         return true;
     }
@@ -529,16 +529,16 @@ public partial class AudioPlayer
     /// </summary>
     private void ReleaseViews()
     {
-        ChartRenderer[] gens = { renderer, rangeRenderer };
+        ChartRenderer[] charts = { renderer, rangeRenderer };
         renderer = null;
         rangeRenderer = null;
-        foreach (ChartRenderer gen in gens)
+        foreach (ChartRenderer chart in charts)
         {
-            if (gen != null)
+            if (chart != null)
             {
-                lock (gen)
+                lock (chart)
                 {
-                    gen.Dispose();
+                    chart.Dispose();
                 }
             }
         }
@@ -642,7 +642,7 @@ public partial class AudioPlayer
         StopPlaybackThread();
         EndOutput();
         fastDirection = _direction;
-        peakCount = 0;
+        fastStepCount = 0;
         stopRequested = false;
         status = PlayerStatus.PAUSE;
         playbackWorker = new Thread(PlaybackProc);
@@ -659,8 +659,8 @@ public partial class AudioPlayer
             lock (sync)
             {
                 long target = ToMilliseconds(GetPosition()) + fastDirection * FastStepMilliseconds;
-                SeekToSample(ToSample(Math.Max(0L, Math.Min(target, endSample))));
-                peakCount++;
+                SeekToSample(ToSample(Math.Max(0L, Math.Min(target, endMilliseconds))));
+                fastStepCount++;
             }
         }
     }
@@ -679,7 +679,7 @@ public partial class AudioPlayer
         bool moved;
         lock (sync)
         {
-            moved = SeekToSample(ToSample(Math.Max(0L, Math.Min(_milliseconds, endSample))));
+            moved = SeekToSample(ToSample(Math.Max(0L, Math.Min(_milliseconds, endMilliseconds))));
         }
         if (playing)
         {
@@ -694,7 +694,7 @@ public partial class AudioPlayer
     public bool Jump(long _distance)
     {
         long target = GetCurrentTime() + _distance;
-        if (sourceKind == SourceKind.None || target < 0L || target > endSample)
+        if (sourceKind == SourceKind.None || target < 0L || target > endMilliseconds)
         {
             return false;
         }
@@ -714,7 +714,7 @@ public partial class AudioPlayer
     /// </summary>
     public long GetDuration()
     {
-        return endSample;
+        return endMilliseconds;
     }
 
     /// <summary>
@@ -830,7 +830,7 @@ public partial class AudioPlayer
 
     public long GetWaveBlockCount()
     {
-        return endSample;
+        return endMilliseconds;
     }
 
     /// <summary>

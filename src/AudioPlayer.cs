@@ -14,10 +14,10 @@ public partial class AudioPlayer : IDisposable
     private uint sampleRate;
     private uint averageBitrate;
     private ushort bitsPerSample;
-    private long startSample;
-    private long endSample;
-    private double waveFrameSeconds;
-    private double mp3FrameSeconds;
+    private long startMilliseconds;
+    private long endMilliseconds;
+    private double waveFrameSamples;
+    private double mp3FrameSamples;
     private SourceKind sourceKind;
     private string sourcePath;
     private Thread playbackWorker;
@@ -68,17 +68,17 @@ public partial class AudioPlayer : IDisposable
         sampleRate = 0u;
         averageBitrate = 0u;
         bitsPerSample = 0;
-        startSample = 0L;
-        endSample = 0L;
-        waveFrameSeconds = 0d;
-        mp3FrameSeconds = 0d;
+        startMilliseconds = 0L;
+        endMilliseconds = 0L;
+        waveFrameSamples = 0d;
+        mp3FrameSamples = 0d;
         sourceKind = SourceKind.None;
         sourcePath = null;
         playbackWorker = null;
         peakData = null;
         peakTempFile = null;
         peakTempName = null;
-        peakCount = 0;
+        fastStepCount = 0;
         stopRequested = false;
         readThread = null;
         blockReader = null;
@@ -133,8 +133,8 @@ public partial class AudioPlayer : IDisposable
         ReleaseViews();
         sourcePath = null;
         sourceKind = SourceKind.None;
-        endSample = 0L;
-        startSample = 0L;
+        endMilliseconds = 0L;
+        startMilliseconds = 0L;
         bitsPerSample = 0;
         averageBitrate = 0u;
         sampleRate = 0u;
@@ -205,7 +205,7 @@ public partial class AudioPlayer : IDisposable
             peakTempFile = null;
         }
         peakData = null;
-        peakCount = 0;
+        fastStepCount = 0;
         return true;
     }
 
@@ -214,9 +214,9 @@ public partial class AudioPlayer : IDisposable
         return playbackWorker != null && playbackWorker.IsAlive;
     }
 
-    public void SetStopRequested(bool _flag)
+    public void SetStopRequested(bool _requested)
     {
-        stopRequested = _flag;
+        stopRequested = _requested;
     }
 
     public SourceKind GetSourceKind()
@@ -270,9 +270,9 @@ public partial class AudioPlayer : IDisposable
         return readThread != null && readThread.IsAlive;
     }
 
-    public void SetReadStopRequested(bool _flag)
+    public void SetReadStopRequested(bool _requested)
     {
-        readStopRequested = _flag;
+        readStopRequested = _requested;
     }
 
     /// <summary>
@@ -308,9 +308,9 @@ public partial class AudioPlayer : IDisposable
         return bufferThread != null && bufferThread.IsAlive;
     }
 
-    public void SetBufferStopRequested(bool _flag)
+    public void SetBufferStopRequested(bool _requested)
     {
-        bufferStopRequested = _flag;
+        bufferStopRequested = _requested;
     }
 
     public ushort GetChannels()
@@ -333,24 +333,24 @@ public partial class AudioPlayer : IDisposable
         return bitsPerSample;
     }
 
-    public long GetStartSample()
+    public long GetStartMilliseconds()
     {
-        return startSample;
+        return startMilliseconds;
     }
 
-    public long GetEndSample()
+    public long GetEndMilliseconds()
     {
-        return endSample;
+        return endMilliseconds;
     }
 
-    public double GetWaveFrameSeconds()
+    public double GetWaveFrameSamples()
     {
-        return waveFrameSeconds;
+        return waveFrameSamples;
     }
 
-    public double GetMp3FrameSeconds()
+    public double GetMp3FrameSamples()
     {
-        return mp3FrameSeconds;
+        return mp3FrameSamples;
     }
 
     public bool HasReachedEnd()
@@ -418,10 +418,9 @@ public partial class AudioPlayer : IDisposable
     }
 
     /// <summary>
-    /// This calls Open on the source rather than only querying it, so the call has that side
-    /// effect. For MP3, Open resets priority and seeks to sample 0.
+    /// Calls Open on the source, which resets its priority and seeks to sample 0.
     /// </summary>
-    public bool IsOpened()
+    public bool OpenSource()
     {
         bool result = false;
         if (sourceKind == SourceKind.Wave)
@@ -503,24 +502,24 @@ public partial class AudioPlayer : IDisposable
     /// <summary>
     /// Converts a millisecond time to samples, rounds to the nearest frame, and converts back to
     /// milliseconds. The frame length comes from the per-kind frame field. A time at or after
-    /// endSample, the end of the file, returns endSample unchanged, and with no source the result
+    /// endMilliseconds, the end of the file, returns endMilliseconds unchanged, and with no source the result
     /// is 0. Example: at 44100 Hz with a frame of 1152, 100 ms is 4410 samples. The remainder is
     /// 954, which is more than 576, so the value rounds up to 4608 samples, giving 104 ms.
     /// </summary>
     public long RoundToFrame(long _time)
     {
-        if (_time >= endSample)
+        if (_time >= endMilliseconds)
         {
-            return endSample;
+            return endMilliseconds;
         }
         double frame;
         if (sourceKind == SourceKind.Wave)
         {
-            frame = waveFrameSeconds;
+            frame = waveFrameSamples;
         }
         else if (sourceKind == SourceKind.Mp3)
         {
-            frame = mp3FrameSeconds;
+            frame = mp3FrameSamples;
         }
         else
         {
@@ -836,9 +835,9 @@ public partial class AudioPlayer : IDisposable
     /// Returns the remainder after truncating toward zero, so a negative value gives a negative
     /// remainder.
     /// </summary>
-    double FMod(double _value, double _valuePerOneRound)
+    double FMod(double _value, double _divisor)
     {
-        return _value - (long)(_value / _valuePerOneRound) * _valuePerOneRound;
+        return _value - (long)(_value / _divisor) * _divisor;
     }
 
     protected virtual void Dispose(bool _disposing)
