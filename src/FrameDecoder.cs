@@ -63,7 +63,7 @@ public class FrameDecoder : IDisposable
     {
         long position = 0L;
         BinaryReader reader = new BinaryReader(stream);
-        // Id3Tag leaves the reader at the start again; offset is past every ID3v2 tag there.
+        // Id3Tag leaves the reader at the start again; position is past every ID3v2 tag there.
         Id3Tag.TryGetTagSize(reader, ref position);
         byte[] header = new byte[4];
         long kbpsTotal = 0L;

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Threading;
 
 /// <summary>
-/// Stand-in for the sound device and its driver, which are not rebuilt here. It reports one output
-/// device, takes the PCM that AudioOutput hands it at the real-time rate of its format and makes no
-/// sound, so that the play position moves as it would on a device.
+/// The sound device and its driver as a silent device: it reports one output device, takes the PCM
+/// that AudioOutput hands it at the real-time rate of its format and makes no sound, so that the
+/// play position moves as it would on a device.
 /// </summary>
 public static class NativeAudio
 {
