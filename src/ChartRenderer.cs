@@ -66,11 +66,10 @@ public class ChartRenderer : IDisposable
             fractionalStep = step - wholeStep;
             // Layers are added in the fixed order Bit0, Bit1, Bit2, skipping unselected bits. A
             // bitmap's index follows its layer's position in this list, not its bit.
-            List<LevelFlags> list = new List<LevelFlags>();
-            layers = list;
+            layers = new List<LevelFlags>();
             if ((layerMask & 1) != 0)
             {
-                list.Add(LevelFlags.Bit0);
+                layers.Add(LevelFlags.Bit0);
             }
             if ((layerMask & 2) != 0)
             {
@@ -133,8 +132,8 @@ public class ChartRenderer : IDisposable
             {
                 if (primaryLevels[j] != null)
                 {
-                    IDisposable disposable2 = primaryLevels[j] as IDisposable;
-                    disposable2?.Dispose();
+                    IDisposable disposable = primaryLevels[j] as IDisposable;
+                    disposable?.Dispose();
                     primaryLevels[j] = null;
                 }
             }
@@ -161,8 +160,8 @@ public class ChartRenderer : IDisposable
         }
         if (layers != null)
         {
-            IDisposable disposable3 = layers as IDisposable;
-            disposable3?.Dispose();
+            IDisposable disposable = layers as IDisposable;
+            disposable?.Dispose();
             layers = null;
         }
         fractionalStep = 0.0;
@@ -295,26 +294,24 @@ public class ChartRenderer : IDisposable
                         case LevelFlags.Bit0:
                             if ((layerMask & 1) != 0)
                             {
-                                Graphics graphics2 = Graphics.FromImage(layerBitmaps[layerIndex]);
-                                Color transparent2 = Color.Transparent;
-                                graphics2.Clear(transparent2);
-                                if (graphics2 != null)
+                                Graphics graphics = Graphics.FromImage(layerBitmaps[layerIndex]);
+                                graphics.Clear(Color.Transparent);
+                                if (graphics != null)
                                 {
-                                    ((IDisposable)graphics2).Dispose();
-                                    graphics2 = null;
+                                    graphics.Dispose();
+                                    graphics = null;
                                 }
                             }
                             break;
                         case LevelFlags.Bit1:
                             if ((layerMask & 2) != 0)
                             {
-                                Graphics graphics4 = Graphics.FromImage(layerBitmaps[layerIndex]);
-                                Color transparent4 = Color.Transparent;
-                                graphics4.Clear(transparent4);
-                                if (graphics4 != null)
+                                Graphics graphics = Graphics.FromImage(layerBitmaps[layerIndex]);
+                                graphics.Clear(Color.Transparent);
+                                if (graphics != null)
                                 {
-                                    ((IDisposable)graphics4).Dispose();
-                                    graphics4 = null;
+                                    graphics.Dispose();
+                                    graphics = null;
                                 }
                             }
                             break;
@@ -322,11 +319,10 @@ public class ChartRenderer : IDisposable
                             if ((layerMask & 4) != 0)
                             {
                                 Graphics graphics = Graphics.FromImage(layerBitmaps[layerIndex]);
-                                Color transparent = Color.Transparent;
-                                graphics.Clear(transparent);
+                                graphics.Clear(Color.Transparent);
                                 if (graphics != null)
                                 {
-                                    ((IDisposable)graphics).Dispose();
+                                    graphics.Dispose();
                                     graphics = null;
                                 }
                             }
@@ -339,20 +335,20 @@ public class ChartRenderer : IDisposable
             // is 0, the column division below throws, and Render returns false.
             int samplesPerColumn = blockSize / width;
             int[] lastColumns = new int[layers.Count];
-            for (int j = 0; j < layers.Count; j++)
+            for (int layerIndex = 0; layerIndex < layers.Count; layerIndex++)
             {
                 // -1 matches no column, so the first entry seen always starts a new point pair.
-                lastColumns[j] = -1;
+                lastColumns[layerIndex] = -1;
             }
-            for (int k = first; k <= last && k < primaryLevels[0].Count; k++)
+            for (int entryIndex = first; entryIndex <= last && entryIndex < primaryLevels[0].Count; entryIndex++)
             {
-                for (int l = 0; l < layers.Count; l++)
+                for (int layerIndex = 0; layerIndex < layers.Count; layerIndex++)
                 {
                     // A cleared render puts entry "first" at column 0. Otherwise columns count
-                    // from entry 0. With first 100 and 8 per column, k = 100..107 land in column 0
-                    // when clearing, and k = 100 lands in column 12 when not.
-                    int column = (!clear) ? (k / samplesPerColumn) : ((k - first) / samplesPerColumn);
-                    switch (layers[l])
+                    // from entry 0. With first 100 and 8 per column, entries 100..107 land in column
+                    // 0 when clearing, and entry 100 lands in column 12 when not.
+                    int column = (!clear) ? (entryIndex / samplesPerColumn) : ((entryIndex - first) / samplesPerColumn);
+                    switch (layers[layerIndex])
                     {
                         case LevelFlags.Bit0:
                             if ((layerMask & 1) != 0)
@@ -362,134 +358,128 @@ public class ChartRenderer : IDisposable
                                 // the smallest y and the bottom keeps the largest. DrawLines then
                                 // joins each column's bottom to the next column's top, which gives
                                 // the jagged trace.
-                                if (column == lastColumns[l] && points[l].Count >= 2)
+                                if (column == lastColumns[layerIndex] && points[layerIndex].Count >= 2)
                                 {
-                                    int topIndex = points[l].Count - 2;
+                                    int topIndex = points[layerIndex].Count - 2;
                                     double center = centerY;
                                     // Index 0 is drawn upward from the center and index 1
                                     // downward. With centerY 100, a level of 0.5 gives y 50 and
                                     // -0.5 gives y 150. A level of 1 reaches y 0.
-                                    int y = (int)(center - primaryLevels[0][k] * center);
-                                    if (y < points[l][topIndex].Y)
+                                    int y = (int)(center - primaryLevels[0][entryIndex] * center);
+                                    if (y < points[layerIndex][topIndex].Y)
                                     {
-                                        points[l][topIndex] = new Point(column, y);
+                                        points[layerIndex][topIndex] = new Point(column, y);
                                     }
                                     center = centerY;
-                                    y = (int)(center - primaryLevels[1][k] * center);
+                                    y = (int)(center - primaryLevels[1][entryIndex] * center);
                                     int bottomIndex = topIndex + 1;
-                                    if (y > points[l][bottomIndex].Y)
+                                    if (y > points[layerIndex][bottomIndex].Y)
                                     {
-                                        points[l][bottomIndex] = new Point(column, y);
+                                        points[layerIndex][bottomIndex] = new Point(column, y);
                                     }
                                 }
                                 else
                                 {
                                     double center = centerY;
-                                    Point item = new Point(column, (int)(center - primaryLevels[0][k] * center));
-                                    points[l].Add(item);
+                                    points[layerIndex].Add(new Point(column, (int)(center - primaryLevels[0][entryIndex] * center)));
                                     center = centerY;
-                                    item = new Point(column, (int)(center - primaryLevels[1][k] * center));
-                                    points[l].Add(item);
-                                    lastColumns[l] = column;
+                                    points[layerIndex].Add(new Point(column, (int)(center - primaryLevels[1][entryIndex] * center)));
+                                    lastColumns[layerIndex] = column;
                                 }
                             }
                             break;
                         case LevelFlags.Bit1:
                             if ((layerMask & 2) != 0)
                             {
-                                if (column == lastColumns[l] && points[l].Count >= 2)
+                                if (column == lastColumns[layerIndex] && points[layerIndex].Count >= 2)
                                 {
-                                    int topIndex = points[l].Count - 2;
+                                    int topIndex = points[layerIndex].Count - 2;
                                     double center = centerY;
-                                    int y = (int)(center - secondaryLevels[0][k] * center);
-                                    if (y < points[l][topIndex].Y)
+                                    int y = (int)(center - secondaryLevels[0][entryIndex] * center);
+                                    if (y < points[layerIndex][topIndex].Y)
                                     {
-                                        points[l][topIndex] = new Point(column, y);
+                                        points[layerIndex][topIndex] = new Point(column, y);
                                     }
                                     center = centerY;
-                                    y = (int)(center - secondaryLevels[1][k] * center);
+                                    y = (int)(center - secondaryLevels[1][entryIndex] * center);
                                     int bottomIndex = topIndex + 1;
-                                    if (y > points[l][bottomIndex].Y)
+                                    if (y > points[layerIndex][bottomIndex].Y)
                                     {
-                                        points[l][bottomIndex] = new Point(column, y);
+                                        points[layerIndex][bottomIndex] = new Point(column, y);
                                     }
                                 }
                                 else
                                 {
                                     double center = centerY;
-                                    Point item2 = new Point(column, (int)(center - secondaryLevels[0][k] * center));
-                                    points[l].Add(item2);
+                                    points[layerIndex].Add(new Point(column, (int)(center - secondaryLevels[0][entryIndex] * center)));
                                     center = centerY;
-                                    item2 = new Point(column, (int)(center - secondaryLevels[1][k] * center));
-                                    points[l].Add(item2);
-                                    lastColumns[l] = column;
+                                    points[layerIndex].Add(new Point(column, (int)(center - secondaryLevels[1][entryIndex] * center)));
+                                    lastColumns[layerIndex] = column;
                                 }
                             }
                             break;
                         case LevelFlags.Bit2:
                             if ((layerMask & 4) != 0)
                             {
-                                if (column == lastColumns[l] && points[l].Count >= 2)
+                                if (column == lastColumns[layerIndex] && points[layerIndex].Count >= 2)
                                 {
-                                    int topIndex = points[l].Count - 2;
+                                    int topIndex = points[layerIndex].Count - 2;
                                     double center = centerY;
                                     // The combined layer takes the higher upper level and the
                                     // lower lower level, so its outline covers both the primary
                                     // and the secondary traces.
-                                    int y = (int)(center - Max(primaryLevels[0][k], secondaryLevels[0][k]) * center);
-                                    if (y < points[l][topIndex].Y)
+                                    int y = (int)(center - Max(primaryLevels[0][entryIndex], secondaryLevels[0][entryIndex]) * center);
+                                    if (y < points[layerIndex][topIndex].Y)
                                     {
-                                        points[l][topIndex] = new Point(column, y);
+                                        points[layerIndex][topIndex] = new Point(column, y);
                                     }
                                     center = centerY;
-                                    y = (int)(center - Min(primaryLevels[1][k], secondaryLevels[1][k]) * center);
+                                    y = (int)(center - Min(primaryLevels[1][entryIndex], secondaryLevels[1][entryIndex]) * center);
                                     int bottomIndex = topIndex + 1;
-                                    if (y > points[l][bottomIndex].Y)
+                                    if (y > points[layerIndex][bottomIndex].Y)
                                     {
-                                        points[l][bottomIndex] = new Point(column, y);
+                                        points[layerIndex][bottomIndex] = new Point(column, y);
                                     }
                                 }
                                 else
                                 {
                                     double center = centerY;
-                                    Point item3 = new Point(column, (int)(center - Max(primaryLevels[0][k], secondaryLevels[0][k]) * center));
-                                    points[l].Add(item3);
+                                    points[layerIndex].Add(new Point(column, (int)(center - Max(primaryLevels[0][entryIndex], secondaryLevels[0][entryIndex]) * center)));
                                     center = centerY;
-                                    item3 = new Point(column, (int)(center - Min(primaryLevels[1][k], secondaryLevels[1][k]) * center));
-                                    points[l].Add(item3);
-                                    lastColumns[l] = column;
+                                    points[layerIndex].Add(new Point(column, (int)(center - Min(primaryLevels[1][entryIndex], secondaryLevels[1][entryIndex]) * center)));
+                                    lastColumns[layerIndex] = column;
                                 }
                             }
                             break;
                     }
                 }
             }
-            for (int m = 0; m < layers.Count; m++)
+            for (int layerIndex = 0; layerIndex < layers.Count; layerIndex++)
             {
                 // A layer is drawn only if its flag shares one of the low three bits with
                 // layerMask. That is the same test that decided whether points were collected for
                 // it. Points are added in pairs, so a list is either empty or has at least two
                 // points; an empty one (a range past the last entry) draws nothing.
-                if ((((int)layers[m] & layerMask & 1) != 0 || ((int)layers[m] & layerMask & 2) != 0 || ((int)layers[m] & layerMask & 4) != 0) && points[m].Count > 0)
+                if ((((int)layers[layerIndex] & layerMask & 1) != 0 || ((int)layers[layerIndex] & layerMask & 2) != 0 || ((int)layers[layerIndex] & layerMask & 4) != 0) && points[layerIndex].Count > 0)
                 {
-                    Graphics graphics3 = Graphics.FromImage(layerBitmaps[m]);
-                    graphics3.DrawLines(linePen, points[m].ToArray());
-                    if (graphics3 != null)
+                    Graphics graphics = Graphics.FromImage(layerBitmaps[layerIndex]);
+                    graphics.DrawLines(linePen, points[layerIndex].ToArray());
+                    if (graphics != null)
                     {
-                        ((IDisposable)graphics3).Dispose();
-                        graphics3 = null;
+                        graphics.Dispose();
+                        graphics = null;
                     }
                 }
             }
             if (points != null)
             {
-                for (int n = 0; n < points.Length; n++)
+                for (int layerIndex = 0; layerIndex < points.Length; layerIndex++)
                 {
-                    if (points[n] != null)
+                    if (points[layerIndex] != null)
                     {
-                        IDisposable disposable = points[n] as IDisposable;
+                        IDisposable disposable = points[layerIndex] as IDisposable;
                         disposable?.Dispose();
-                        points[n] = null;
+                        points[layerIndex] = null;
                     }
                 }
                 points = null;
