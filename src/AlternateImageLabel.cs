@@ -10,7 +10,7 @@ public class AlternateImageLabel : StatefulImageLabel
 	/// <summary>
 	/// Used in place of DisabledImageIndex while disabled and alternate.
 	/// </summary>
-	protected int AlternatePaintIndex = 0;
+	protected int AlternateDisabledIndex = 0;
 
 	protected int AlternateHoverIndex = 0;
 
@@ -21,12 +21,12 @@ public class AlternateImageLabel : StatefulImageLabel
 	protected int AlternateMouseUpIndex = 0;
 
 	public AlternateImageLabel(Label label, int enabledIndex, int disabledIndex, int hoverIndex, int leaveIndex, int mouseDownIndex, int mouseUpIndex, string toolTipText, int alternateEnabledIndex, int
-		alternatePaintIndex, int alternateHoverIndex, int alternateLeaveIndex, int alternateMouseDownIndex, int alternateMouseUpIndex)
+		alternateDisabledIndex, int alternateHoverIndex, int alternateLeaveIndex, int alternateMouseDownIndex, int alternateMouseUpIndex)
 		: base(label, enabledIndex, disabledIndex, hoverIndex, leaveIndex, mouseDownIndex, mouseUpIndex, toolTipText)
 	{
 		IsAlternate = false;
 		AlternateEnabledIndex = alternateEnabledIndex;
-		AlternatePaintIndex = alternatePaintIndex;
+		AlternateDisabledIndex = alternateDisabledIndex;
 		AlternateHoverIndex = alternateHoverIndex;
 		AlternateLeaveIndex = alternateLeaveIndex;
 		AlternateMouseDownIndex = alternateMouseDownIndex;
@@ -107,9 +107,9 @@ public class AlternateImageLabel : StatefulImageLabel
 		}
 		if (ToolTipText != null && ToolTipText != string.Empty)
 		{
-			ToolTip toolTip2 = new ToolTip();
-			ToolTipControl = toolTip2;
-			toolTip2.SetToolTip(ImageLabel, ToolTipText);
+			ToolTip newToolTip = new ToolTip();
+			ToolTipControl = newToolTip;
+			newToolTip.SetToolTip(ImageLabel, ToolTipText);
 		}
 	}
 
@@ -140,7 +140,7 @@ public class AlternateImageLabel : StatefulImageLabel
 	{
 		if (!ImageLabel.Enabled)
 		{
-			int index = ((!IsAlternate) ? DisabledImageIndex : AlternatePaintIndex);
+			int index = ((!IsAlternate) ? DisabledImageIndex : AlternateDisabledIndex);
 			// The index is not range-checked. It must be valid for whichever set is active while
 			// disabled.
 			e.Graphics.DrawImage(ImageLabel.ImageList.Images[index], 0, 0);

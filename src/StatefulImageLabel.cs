@@ -131,9 +131,9 @@ public class StatefulImageLabel : IDisposable
 		// A null or empty text shows no tooltip.
 		if (ToolTipText != null && ToolTipText != string.Empty)
 		{
-			ToolTip toolTip2 = new ToolTip();
-			ToolTipControl = toolTip2;
-			toolTip2.SetToolTip(ImageLabel, ToolTipText);
+			ToolTip newToolTip = new ToolTip();
+			ToolTipControl = newToolTip;
+			newToolTip.SetToolTip(ImageLabel, ToolTipText);
 		}
 	}
 
