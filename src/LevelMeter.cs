@@ -138,7 +138,7 @@ public class LevelMeter : IDisposable
             graphics.FillRectangle(highBrush, highArea);
             lowBrush.Dispose();
             highBrush.Dispose();
-            Brush overlayBrush = (new SolidBrush(Color.FromArgb((unchecked((int)0xA8000000)))));
+            Brush overlayBrush = (new SolidBrush(Color.FromArgb(OverlayArgb)));
             Monitor.Enter(sync);
             int levelHeight = (int)(bitmap.Height * level);
             Monitor.Exit(sync);
