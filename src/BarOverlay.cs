@@ -88,8 +88,8 @@ public partial class BarOverlay : OverlayBase
 			}
 			// Centres the marker on position. For example, position 10 and width 3 give left 9,
 			// covering 9 to 11.
-			Rectangle rect2 = new Rectangle(position - (width + 1) / 2 + 1, 0, width, HostControl.Height);
-			e.Graphics.FillRectangle(solidBrush, rect2);
+			Rectangle markerRect = new Rectangle(position - (width + 1) / 2 + 1, 0, width, HostControl.Height);
+			e.Graphics.FillRectangle(solidBrush, markerRect);
 			if (solidBrush != null)
 			{
 				solidBrush.Dispose();
@@ -97,12 +97,12 @@ public partial class BarOverlay : OverlayBase
 		}
 		if (SelectionColor != Color.Empty && SelectionVisible)
 		{
-			SolidBrush solidBrush2 = new SolidBrush(SelectionColor);
-			Rectangle rect3 = new Rectangle(SelectionStart, 0, SelectionWidth, HostControl.Height);
-			e.Graphics.FillRectangle(solidBrush2, rect3);
-			if (solidBrush2 != null)
+			SolidBrush selectionBrush = new SolidBrush(SelectionColor);
+			Rectangle selectionRect = new Rectangle(SelectionStart, 0, SelectionWidth, HostControl.Height);
+			e.Graphics.FillRectangle(selectionBrush, selectionRect);
+			if (selectionBrush != null)
 			{
-				solidBrush2.Dispose();
+				selectionBrush.Dispose();
 			}
 		}
 		Monitor.Enter(SyncRoot);
@@ -111,18 +111,17 @@ public partial class BarOverlay : OverlayBase
 			if (UnflaggedColor != Color.Empty)
 			{
 				int j = 0;
-				long[] array = Values;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < Values.Length; i++)
 				{
 					// Value i pairs with flag i. The loop stops once the flags run out.
 					if (j >= Flags.Length)
 					{
 						break;
 					}
-					if (array[i] >= 0)
+					if (Values[i] >= 0)
 					{
 						Color color = ((!Flags[j]) ? UnflaggedColor : FlaggedColor);
-						SolidBrush solidBrush3 = new SolidBrush(color);
+						SolidBrush tickBrush = new SolidBrush(color);
 						// Scales a value to pixels. For example, width 400, value 250 and total
 						// 1000 give x = 100.
 						int x = ((!(TotalLength <= 0)) ? ((int)((long)HostControl.Width * Values[j] / TotalLength)) : 0);
@@ -136,12 +135,12 @@ public partial class BarOverlay : OverlayBase
 								// visible.
 								left = HostControl.Width - 1;
 							}
-							Rectangle rect4 = new Rectangle(left, 0, BarWidth, HostControl.Height);
-							e.Graphics.FillRectangle(solidBrush3, rect4);
+							Rectangle tickRect = new Rectangle(left, 0, BarWidth, HostControl.Height);
+							e.Graphics.FillRectangle(tickBrush, tickRect);
 						}
-						if (solidBrush3 != null)
+						if (tickBrush != null)
 						{
-							solidBrush3.Dispose();
+							tickBrush.Dispose();
 						}
 					}
 					j++;
@@ -160,14 +159,13 @@ public partial class BarOverlay : OverlayBase
 			if (UnflaggedColor != Color.Empty)
 			{
 				int j = 0;
-				long[] array = Values;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < Values.Length; i++)
 				{
 					if (j >= Flags.Length)
 					{
 						break;
 					}
-					if (array[i] >= 0)
+					if (Values[i] >= 0)
 					{
 						Color color = ((!Flags[j]) ? UnflaggedColor : FlaggedColor);
 						SolidBrush solidBrush = new SolidBrush(color);

@@ -111,17 +111,17 @@ public class MarkerOverlay : ZoomBase
 		}
 		if (MarkerColor != Color.Empty)
 		{
-			SolidBrush solidBrush2 = new SolidBrush(MarkerColor);
+			SolidBrush markerBrush = new SolidBrush(MarkerColor);
 			int windowWidth = HostControl.Width / ZoomFactor;
 			if (windowWidth == 0)
 			{
 				windowWidth = 1;
 			}
-			Rectangle rect2 = new Rectangle(1 - (windowWidth + 1) / 2 + Offset, 0, windowWidth, HostControl.Height);
-			e.Graphics.FillRectangle(solidBrush2, rect2);
-			if (solidBrush2 != null)
+			Rectangle markerRect = new Rectangle(1 - (windowWidth + 1) / 2 + Offset, 0, windowWidth, HostControl.Height);
+			e.Graphics.FillRectangle(markerBrush, markerRect);
+			if (markerBrush != null)
 			{
-				solidBrush2.Dispose();
+				markerBrush.Dispose();
 			}
 		}
 	}
