@@ -209,12 +209,12 @@ public class OverlayBase : IDisposable
 		UpdateSelection();
 		if (SelectionColor != Color.Empty && SelectionVisible)
 		{
-			SolidBrush solidBrush = new SolidBrush(SelectionColor);
-			Rectangle rect2 = new Rectangle(SelectionStart, 0, SelectionWidth, HostControl.Height);
-			e.Graphics.FillRectangle(solidBrush, rect2);
-			if (solidBrush != null)
+			SolidBrush selectionBrush = new SolidBrush(SelectionColor);
+			Rectangle selectionRect = new Rectangle(SelectionStart, 0, SelectionWidth, HostControl.Height);
+			e.Graphics.FillRectangle(selectionBrush, selectionRect);
+			if (selectionBrush != null)
 			{
-				solidBrush.Dispose();
+				selectionBrush.Dispose();
 			}
 		}
 	}
