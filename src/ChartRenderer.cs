@@ -370,7 +370,6 @@ public class ChartRenderer : IDisposable
                                     {
                                         points[layerIndex][topIndex] = new Point(column, y);
                                     }
-                                    center = centerY;
                                     y = (int)(center - primaryLevels[1][entryIndex] * center);
                                     int bottomIndex = topIndex + 1;
                                     if (y > points[layerIndex][bottomIndex].Y)
@@ -382,7 +381,6 @@ public class ChartRenderer : IDisposable
                                 {
                                     double center = centerY;
                                     points[layerIndex].Add(new Point(column, (int)(center - primaryLevels[0][entryIndex] * center)));
-                                    center = centerY;
                                     points[layerIndex].Add(new Point(column, (int)(center - primaryLevels[1][entryIndex] * center)));
                                     lastColumns[layerIndex] = column;
                                 }
@@ -400,7 +398,6 @@ public class ChartRenderer : IDisposable
                                     {
                                         points[layerIndex][topIndex] = new Point(column, y);
                                     }
-                                    center = centerY;
                                     y = (int)(center - secondaryLevels[1][entryIndex] * center);
                                     int bottomIndex = topIndex + 1;
                                     if (y > points[layerIndex][bottomIndex].Y)
@@ -412,7 +409,6 @@ public class ChartRenderer : IDisposable
                                 {
                                     double center = centerY;
                                     points[layerIndex].Add(new Point(column, (int)(center - secondaryLevels[0][entryIndex] * center)));
-                                    center = centerY;
                                     points[layerIndex].Add(new Point(column, (int)(center - secondaryLevels[1][entryIndex] * center)));
                                     lastColumns[layerIndex] = column;
                                 }
@@ -433,7 +429,6 @@ public class ChartRenderer : IDisposable
                                     {
                                         points[layerIndex][topIndex] = new Point(column, y);
                                     }
-                                    center = centerY;
                                     y = (int)(center - Min(primaryLevels[1][entryIndex], secondaryLevels[1][entryIndex]) * center);
                                     int bottomIndex = topIndex + 1;
                                     if (y > points[layerIndex][bottomIndex].Y)
@@ -445,7 +440,6 @@ public class ChartRenderer : IDisposable
                                 {
                                     double center = centerY;
                                     points[layerIndex].Add(new Point(column, (int)(center - Max(primaryLevels[0][entryIndex], secondaryLevels[0][entryIndex]) * center)));
-                                    center = centerY;
                                     points[layerIndex].Add(new Point(column, (int)(center - Min(primaryLevels[1][entryIndex], secondaryLevels[1][entryIndex]) * center)));
                                     lastColumns[layerIndex] = column;
                                 }
