@@ -272,14 +272,14 @@ public partial class AudioTrack
 	{
 		TagValue value = this.ReadFrame(TagKind.Genre, isV1);
 		this.genre = new TagValue();
-		this.genre.a(value.f());
+		this.genre.SetEncoding(value.GetEncoding());
 		if (!isV1)
 		{
-			this.genre.a(GenreTable.DecodeGenreBytes(value.d(), value.f()));
+			this.genre.SetText(GenreTable.DecodeGenreBytes(value.GetBytes(), value.GetEncoding()));
 		}
-		else if (!value.g() && value.d()[0] <= GenreTable.LastGenreIndex)
+		else if (!value.IsEmpty() && value.GetBytes()[0] <= GenreTable.LastGenreIndex)
 		{
-			this.genre.a(GenreTable.Genres[value.d()[0]]);
+			this.genre.SetText(GenreTable.Genres[value.GetBytes()[0]]);
 		}
 	}
 
@@ -383,7 +383,7 @@ public partial class AudioTrack
 		Id3Tag tag = this.GetTag();
 		for (int n = this.offsets.Count; n < 30; n++)
 		{
-			if (!tag[n].g())
+			if (!tag[n].IsEmpty())
 			{
 				tag[n] = new TagValue();
 			}

@@ -525,8 +525,8 @@ public partial class AudioTrack : IDisposable
 
 	public string ReadTag(TagKind kind, TagValue value)
 	{
-		// g reports an empty value, and then an empty string is returned.
-		if (value.g())
+		// IsEmpty reports an empty value, and then an empty string is returned.
+		if (value.IsEmpty())
 		{
 			return "";
 		}
@@ -541,16 +541,16 @@ public partial class AudioTrack : IDisposable
 				encoding = EncodingLookup.a((int)tag.GetFrameFlags(kind));
 			}
 		}
-		value.a(encoding);
-		return value.c();
+		value.SetEncoding(encoding);
+		return value.GetText();
 	}
 
 	public static string ReadString(TagValue value)
 	{
 		string result;
-		if (!value.g())
+		if (!value.IsEmpty())
 		{
-			result = value.c();
+			result = value.GetText();
 		}
 		else
 		{
@@ -562,15 +562,15 @@ public partial class AudioTrack : IDisposable
 	public static string ReadZeroTerminated(TagValue value)
 	{
 		string result = null;
-		// A non-zero result from i means the value is not read, and an empty string is returned.
-		if (value.i(null) != 0)
+		// A non-zero result from CheckReadable means the value is not read, and an empty string is returned.
+		if (value.CheckReadable(null) != 0)
 		{
 			return "";
 		}
 		int start = 0;
 		int length = 0;
 		int position = 0;
-		byte[] bytes = value.d();
+		byte[] bytes = value.GetBytes();
 		int count = bytes.Length;
 		if (0 < count)
 		{
@@ -609,15 +609,15 @@ public partial class AudioTrack : IDisposable
 	public static TagValue CreateTag(string text)
 	{
 		TagValue value = new TagValue();
-		value.a(text);
+		value.SetText(text);
 		return value;
 	}
 
 	public static ushort ParseUShort(TagValue value, ushort defaultValue)
 	{
 		ushort result = defaultValue;
-		// Parsing runs only when g reports false; if TryParse fails the result is the default.
-		if (!value.g() && !ushort.TryParse(value.c(), out result))
+		// Parsing runs only when IsEmpty reports false; if TryParse fails the result is the default.
+		if (!value.IsEmpty() && !ushort.TryParse(value.GetText(), out result))
 		{
 			result = defaultValue;
 		}
@@ -628,7 +628,7 @@ public partial class AudioTrack : IDisposable
 	{
 		double result = defaultValue;
 		// As in ParseUShort, a failed TryParse gives the default.
-		if (!value.g() && !double.TryParse(value.c(), out result))
+		if (!value.IsEmpty() && !double.TryParse(value.GetText(), out result))
 		{
 			result = defaultValue;
 		}
@@ -705,7 +705,7 @@ public partial class AudioTrack : IDisposable
 		this.c();
 		// The older-tag fill runs only when at least one main field is still empty, where an empty
 		// track number counts only if the year is also unset.
-		if (this.title.g() || this.artist.g() || this.album.g() || this.genre.g() || (this.trackNumber.g() && this.year == -1))
+		if (this.title.IsEmpty() || this.artist.IsEmpty() || this.album.IsEmpty() || this.genre.IsEmpty() || (this.trackNumber.IsEmpty() && this.year == -1))
 		{
 			// Only a revision 2 tag falls back to the revision 1 block at the end of the same
 			// file.
@@ -717,39 +717,39 @@ public partial class AudioTrack : IDisposable
 					Id3Tag v1Tag = new Id3Tag();
 					if (v1Tag.LoadV1Tag(fileInfo.FullName))
 					{
-						if (this.title.g() && !v1Tag.GetFrameText(TagKind.Title).g())
+						if (this.title.IsEmpty() && !v1Tag.GetFrameText(TagKind.Title).IsEmpty())
 						{
 							TagValue v1Title = v1Tag.GetFrameText(TagKind.Title);
 							this.id3Tag.SetFrameText(TagKind.Title, v1Title);
 							this.g(true);
 						}
-						if (this.artist.g() && !v1Tag.GetFrameText(TagKind.Artist).g())
+						if (this.artist.IsEmpty() && !v1Tag.GetFrameText(TagKind.Artist).IsEmpty())
 						{
 							TagValue v1Artist = v1Tag.GetFrameText(TagKind.Artist);
 							this.id3Tag.SetFrameText(TagKind.Artist, v1Artist);
 							this.f(true);
 						}
-						if (this.album.g() && !v1Tag.GetFrameText(TagKind.Album).g())
+						if (this.album.IsEmpty() && !v1Tag.GetFrameText(TagKind.Album).IsEmpty())
 						{
 							TagValue v1Album = v1Tag.GetFrameText(TagKind.Album);
 							this.id3Tag.SetFrameText(TagKind.Album, v1Album);
 							this.e(true);
 						}
-						if (this.genre.g() && !v1Tag.GetFrameText(TagKind.Genre).g())
+						if (this.genre.IsEmpty() && !v1Tag.GetFrameText(TagKind.Genre).IsEmpty())
 						{
 							// The first byte of the older genre field is an index into
 							// GenreTable.Genres; only indexes up to GenreTable.LastGenreIndex are used.
-							ushort genreIndex = v1Tag.GetFrameText(TagKind.Genre).d()[0];
+							ushort genreIndex = v1Tag.GetFrameText(TagKind.Genre).GetBytes()[0];
 							if (genreIndex < GenreTable.LastGenreIndex + 1)
 							{
 								TagValue v1Genre = v1Tag.GetFrameText(TagKind.Genre);
-								this.genre.a(v1Genre.f());
-								this.genre.a(GenreTable.Genres[(int)genreIndex]);
+								this.genre.SetEncoding(v1Genre.GetEncoding());
+								this.genre.SetText(GenreTable.Genres[(int)genreIndex]);
 							}
 						}
 						// The track number is filled only while the year is unset, the same
 						// condition as the outer check.
-						if (this.trackNumber.g() && this.year == -1 && !v1Tag.GetFrameText(TagKind.TrackNumber).g())
+						if (this.trackNumber.IsEmpty() && this.year == -1 && !v1Tag.GetFrameText(TagKind.TrackNumber).IsEmpty())
 						{
 							TagValue v1TrackNumber = v1Tag.GetFrameText(TagKind.TrackNumber);
 							this.id3Tag.SetFrameText(TagKind.TrackNumber, v1TrackNumber);

@@ -131,31 +131,31 @@ public class Id3Tag : IDisposable
 				TagValue album = this.GetFrameText(TagKind.Album);
 				TagValue year = this.GetFrameText(TagKind.TrackNumber);
 				TagValue genre = this.GetFrameText(TagKind.Genre);
-				Array.Copy(title.d(), 0, bytes, offset + 3, Math.Min(title.b(), 30));
-				Array.Copy(artist.d(), 0, bytes, offset + 33, Math.Min(artist.b(), 30));
-				Array.Copy(album.d(), 0, bytes, offset + 63, Math.Min(album.b(), 30));
-				Array.Copy(year.d(), 0, bytes, offset + 93, Math.Min(year.b(), 4));
-				if (genre.b() == 0)
+				Array.Copy(title.GetBytes(), 0, bytes, offset + 3, Math.Min(title.GetLength(), 30));
+				Array.Copy(artist.GetBytes(), 0, bytes, offset + 33, Math.Min(artist.GetLength(), 30));
+				Array.Copy(album.GetBytes(), 0, bytes, offset + 63, Math.Min(album.GetLength(), 30));
+				Array.Copy(year.GetBytes(), 0, bytes, offset + 93, Math.Min(year.GetLength(), 4));
+				if (genre.GetLength() == 0)
 				{
 					bytes[offset + 127] = byte.MaxValue;
 				}
 				else
 				{
-					Array.Copy(genre.d(), 0, bytes, offset + 127, Math.Min(genre.b(), 1));
+					Array.Copy(genre.GetBytes(), 0, bytes, offset + 127, Math.Min(genre.GetLength(), 1));
 				}
-				for (int n = title.b(); n < 30; n++)
+				for (int n = title.GetLength(); n < 30; n++)
 				{
 					bytes[offset + 3 + n] = 0;
 				}
-				for (int n = artist.b(); n < 30; n++)
+				for (int n = artist.GetLength(); n < 30; n++)
 				{
 					bytes[offset + 33 + n] = 0;
 				}
-				for (int n = album.b(); n < 30; n++)
+				for (int n = album.GetLength(); n < 30; n++)
 				{
 					bytes[offset + 63 + n] = 0;
 				}
-				for (int n = year.b(); n < 4; n++)
+				for (int n = year.GetLength(); n < 4; n++)
 				{
 					bytes[offset + 93 + n] = 0;
 				}
@@ -171,7 +171,7 @@ public class Id3Tag : IDisposable
 		TagValue value = new TagValue();
 		if (encoding != null)
 		{
-			value.a(encoding);
+			value.SetEncoding(encoding);
 		}
 		FrameList list = this.frames;
 		if (list == null || list.Count == 0)
@@ -183,7 +183,7 @@ public class Id3Tag : IDisposable
 			EncodingLookup frame = this.frames[i];
 			if (frame.cq == kind)
 			{
-				value.d(frame.f);
+				value.SetBytes(frame.f);
 				return value;
 			}
 		}
@@ -203,7 +203,7 @@ public class Id3Tag : IDisposable
 			EncodingLookup frame = this.frames[i];
 			if (frame.cq == kind && frame.m == index)
 			{
-				value.d(frame.f);
+				value.SetBytes(frame.f);
 				return value;
 			}
 		}
@@ -223,7 +223,7 @@ public class Id3Tag : IDisposable
 			EncodingLookup frame = this.frames[i];
 			if (frame.cq == kind)
 			{
-				value.d(frame.f);
+				value.SetBytes(frame.f);
 				return value;
 			}
 		}
@@ -241,21 +241,21 @@ public class Id3Tag : IDisposable
 		{
 			if (this.frames[i].cq == kind)
 			{
-				this.frames[i].f = value.d();
+				this.frames[i].f = value.GetBytes();
 				return;
 			}
 		}
 		byte[] frameId = this.frames.a(kind);
 		if (frameId != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, frameId, value.d());
+			EncodingLookup frame = new EncodingLookup(kind, frameId, value.GetBytes());
 			frame.cr = (uint)this.frames.Count;
 			this.frames.Add(frame);
 		}
 		byte[] extra = this.frames.b(kind);
 		if (extra != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.d());
+			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.GetBytes());
 			frame.cr = (uint)this.frames.Count;
 			frame.e = extra;
 			this.frames.Add(frame);
@@ -273,14 +273,14 @@ public class Id3Tag : IDisposable
 		{
 			if (this.frames[i].cq == kind && this.frames[i].m == index)
 			{
-				this.frames[i].f = value.d();
+				this.frames[i].f = value.GetBytes();
 				return;
 			}
 		}
 		byte[] frameId = this.frames.a(kind);
 		if (frameId != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, frameId, value.d());
+			EncodingLookup frame = new EncodingLookup(kind, frameId, value.GetBytes());
 			frame.cr = (uint)this.frames.Count;
 			frame.m = index;
 			this.frames.Add(frame);
@@ -288,7 +288,7 @@ public class Id3Tag : IDisposable
 		byte[] extra = this.frames.a(kind, index);
 		if (extra != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.d());
+			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.GetBytes());
 			frame.cr = (uint)this.frames.Count;
 			frame.m = index;
 			frame.e = extra;

@@ -2,7 +2,7 @@ using System.Text;
 
 /// <summary>
 /// A tag field: its raw bytes and the encoding of its text. An empty value holds no bytes
-/// (d() gives an empty array, never null), and a frame given an empty value is not written.
+/// (GetBytes() gives an empty array, never null), and a frame given an empty value is not written.
 /// </summary>
 public class TagValue
 {
@@ -13,7 +13,7 @@ public class TagValue
 	/// <summary>
 	/// Sets the encoding the bytes are read and written in.
 	/// </summary>
-	public void a(Encoding encoding)
+	public void SetEncoding(Encoding encoding)
 	{
 		this.encoding = encoding;
 	}
@@ -21,7 +21,7 @@ public class TagValue
 	/// <summary>
 	/// Sets the bytes to text in the value's encoding.
 	/// </summary>
-	public void a(string text)
+	public void SetText(string text)
 	{
 		this.bytes = this.encoding.GetBytes(text);
 	}
@@ -29,7 +29,7 @@ public class TagValue
 	/// <summary>
 	/// The number of bytes.
 	/// </summary>
-	public int b()
+	public int GetLength()
 	{
 		return this.bytes.Length;
 	}
@@ -37,7 +37,7 @@ public class TagValue
 	/// <summary>
 	/// The text up to its first zero: a UTF-16 byte order mark is followed, and dropped.
 	/// </summary>
-	public string c()
+	public string GetText()
 	{
 		Encoding encoding = this.encoding;
 		if (encoding is UnicodeEncoding && this.bytes.Length >= 2 && this.bytes[0] == 0xFE && this.bytes[1] == 0xFF)
@@ -49,17 +49,17 @@ public class TagValue
 		return end < 0 ? text : text.Substring(0, end);
 	}
 
-	public byte[] d()
+	public byte[] GetBytes()
 	{
 		return this.bytes;
 	}
 
-	public void d(byte[] bytes)
+	public void SetBytes(byte[] bytes)
 	{
 		this.bytes = bytes ?? new byte[0];
 	}
 
-	public Encoding f()
+	public Encoding GetEncoding()
 	{
 		return this.encoding;
 	}
@@ -67,7 +67,7 @@ public class TagValue
 	/// <summary>
 	/// True when the value is empty (holds no bytes).
 	/// </summary>
-	public bool g()
+	public bool IsEmpty()
 	{
 		return this.bytes.Length == 0;
 	}
@@ -76,12 +76,12 @@ public class TagValue
 	/// Checks that the value can be read, in encoding when one is given (it is kept then):
 	/// 0 when it holds bytes, 1 when it is empty.
 	/// </summary>
-	public int i(Encoding encoding)
+	public int CheckReadable(Encoding encoding)
 	{
 		if (encoding != null)
 		{
 			this.encoding = encoding;
 		}
-		return this.g() ? 1 : 0;
+		return this.IsEmpty() ? 1 : 0;
 	}
 }

@@ -179,7 +179,7 @@ namespace ZenraVo.Tests
             Assert.True(EndsWith(File.ReadAllBytes(old), Cat(Audio, v1)));
             AudioTrack saved = Load(old);
             Assert.Equal(new long[] { 900 }, Marks(saved));
-            Assert.Equal(3, saved.Title.b());
+            Assert.Equal(3, saved.Title.GetLength());
 
             // A chunk cut short reads as no tag, and a save puts one whole chunk in its place.
             byte[] wav = Riff(Fmt, Data, Chunk("ID32", SongTag));
