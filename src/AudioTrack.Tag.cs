@@ -178,7 +178,7 @@ public partial class AudioTrack
 	/// first. True for a wav or mp3 that can be read, with or without a tag; a tag that can't be read
 	/// is taken as no tag.
 	/// </summary>
-	private bool g(string path)
+	private bool LoadTagFile(string path)
 	{
 		this.id3Tag = null;
 		this.riffReader = null;
@@ -217,7 +217,7 @@ public partial class AudioTrack
 	/// <summary>
 	/// Applies the loaded tag of the file at path to the fields.
 	/// </summary>
-	private void c(string path)
+	private void ApplyFileTag(string path)
 	{
 		if (this.Source == SourceType.Riff)
 		{
@@ -232,7 +232,7 @@ public partial class AudioTrack
 	/// <summary>
 	/// Applies the loaded tag of the track's file under root to the fields.
 	/// </summary>
-	private void d(string root)
+	private void ApplyTrackTag(string root)
 	{
 		if (this.Source == SourceType.Riff)
 		{
@@ -244,22 +244,22 @@ public partial class AudioTrack
 		}
 	}
 
-	private bool o(string path)
+	private bool FileExists(string path)
 	{
 		return File.Exists(path);
 	}
 
-	private void g(bool isV1)
+	private void ReadTitle(bool isV1)
 	{
 		this.title = this.ReadFrame(TagKind.Title, isV1);
 	}
 
-	private void f(bool isV1)
+	private void ReadArtist(bool isV1)
 	{
 		this.artist = this.ReadFrame(TagKind.Artist, isV1);
 	}
 
-	private void e(bool isV1)
+	private void ReadAlbum(bool isV1)
 	{
 		this.album = this.ReadFrame(TagKind.Album, isV1);
 	}
@@ -268,7 +268,7 @@ public partial class AudioTrack
 	/// Reads the genre as its name: a v1 genre is a byte that indexes GenreTable.Genres, a v2 genre may
 	/// be a number in parentheses, "(17)".
 	/// </summary>
-	private void c(bool isV1)
+	private void ReadGenre(bool isV1)
 	{
 		TagValue value = this.ReadFrame(TagKind.Genre, isV1);
 		this.genre = new TagValue();
@@ -286,7 +286,7 @@ public partial class AudioTrack
 	/// <summary>
 	/// Reads TagKind.TrackNumber, which holds the year text (the YEAR field of a v1 block).
 	/// </summary>
-	private void d(bool isV1)
+	private void ReadTrackNumber(bool isV1)
 	{
 		this.trackNumber = this.ReadFrame(TagKind.TrackNumber, isV1);
 	}
@@ -294,7 +294,7 @@ public partial class AudioTrack
 	/// <summary>
 	/// Reads the marks, the decimal milliseconds of the indexed Copyright frames 0-29, into offsets.
 	/// </summary>
-	private void k()
+	private void ReadMarks()
 	{
 		this.offsets.Clear();
 		Id3Tag tag = this.GetTag();
@@ -311,7 +311,7 @@ public partial class AudioTrack
 	/// <summary>
 	/// Sets the year from the year text; an empty or unreadable text leaves none (-1).
 	/// </summary>
-	private void c()
+	private void ReadYear()
 	{
 		this.Year = (short)AudioTrack.ParseUShort(this.trackNumber, 65535);
 	}
@@ -320,32 +320,32 @@ public partial class AudioTrack
 	/// Starts the tag again as a v2 tag of that version and revision (a v1 block can't hold the marks);
 	/// the writers that follow put the fields read from it back.
 	/// </summary>
-	private void a(int version, int revision)
+	private void InitializeV2Tag(int version, int revision)
 	{
 		this.GetTag().Initialize(2, version, revision);
 	}
 
-	private void p()
+	private void WriteTitle()
 	{
 		this.GetTag().SetFrameText(TagKind.Title, AudioTrack.ReadString(this.title));
 	}
 
-	private void o()
+	private void WriteArtist()
 	{
 		this.GetTag().SetFrameText(TagKind.Artist, AudioTrack.ReadString(this.artist));
 	}
 
-	private void n()
+	private void WriteAlbum()
 	{
 		this.GetTag().SetFrameText(TagKind.Album, AudioTrack.ReadString(this.album));
 	}
 
-	private void l()
+	private void WriteGenre()
 	{
 		this.GetTag().SetFrameText(TagKind.Genre, AudioTrack.ReadString(this.genre));
 	}
 
-	private void m()
+	private void WriteTrackNumber()
 	{
 		this.GetTag().SetFrameText(TagKind.TrackNumber, AudioTrack.ReadString(this.trackNumber));
 	}
@@ -353,7 +353,7 @@ public partial class AudioTrack
 	/// <summary>
 	/// Writes the year, when one is set, as the year text.
 	/// </summary>
-	private void j()
+	private void WriteYear()
 	{
 		if (this.year != -1)
 		{
@@ -366,7 +366,7 @@ public partial class AudioTrack
 	/// 8-byte prefix "MARK" and the index in four digits, and whose value is the decimal milliseconds;
 	/// the zero before the value ends the description, the one after it ends the value.
 	/// </summary>
-	private void f()
+	private void WriteMarks()
 	{
 		Id3Tag tag = this.GetTag();
 		for (int n = 0; n < this.offsets.Count; n++)
@@ -378,7 +378,7 @@ public partial class AudioTrack
 	/// <summary>
 	/// Empties the mark frames past the marks (left from a longer list); an empty frame is not written.
 	/// </summary>
-	private void b()
+	private void ClearUnusedMarks()
 	{
 		Id3Tag tag = this.GetTag();
 		for (int n = this.offsets.Count; n < 30; n++)
@@ -394,7 +394,7 @@ public partial class AudioTrack
 	/// Pads the marks with a zero-filled frame, so that the marks and the padding take the same room
 	/// whatever the marks (AddZeroedFrame); the padding of an earlier save (index -1) is emptied first.
 	/// </summary>
-	private void a()
+	private void WriteMarkPadding()
 	{
 		Id3Tag tag = this.GetTag();
 		tag.SetFrameTextByIndex(TagKind.Copyright, -1, new TagValue());

@@ -157,7 +157,7 @@ public partial class AudioTrack : IDisposable
 		bool flag2 = this.LoadContent(text);
 		if (flag2)
 		{
-			this.d(text);
+			this.ApplyTrackTag(text);
 		}
 	}
 
@@ -170,7 +170,7 @@ public partial class AudioTrack : IDisposable
 		bool flag2 = flag;
 		if (flag2)
 		{
-			this.d(pathRoot);
+			this.ApplyTrackTag(pathRoot);
 		}
 	}
 
@@ -235,7 +235,7 @@ public partial class AudioTrack : IDisposable
 			bool flag2 = flag;
 			if (flag2)
 			{
-				this.d(root);
+				this.ApplyTrackTag(root);
 				result = true;
 				return result;
 			}
@@ -258,11 +258,11 @@ public partial class AudioTrack : IDisposable
 		bool result;
 		try
 		{
-			bool flag = this.g(path);
+			bool flag = this.LoadTagFile(path);
 			bool flag2 = flag;
 			if (flag2)
 			{
-				this.c(path);
+				this.ApplyFileTag(path);
 				result = true;
 				return result;
 			}
@@ -309,7 +309,7 @@ public partial class AudioTrack : IDisposable
 		if (flag)
 		{
 			string text = Path.Combine(Path.Combine(root, this.FolderName), this.FileName);
-			result = this.o(text);
+			result = this.FileExists(text);
 		}
 		else
 		{
@@ -643,7 +643,7 @@ public partial class AudioTrack : IDisposable
 		// Trailing NUL characters are trimmed from each part so that fixed-length names combine
 		// into a usable path.
 		string path = Path.Combine(root.TrimEnd(rootTrim), Path.Combine(this.FolderName.TrimEnd(folderTrim), this.FileName.TrimEnd(fileTrim)));
-		return this.g(path);
+		return this.LoadTagFile(path);
 	}
 
 	private bool ReadId3Tag(BinaryReader reader)
@@ -696,13 +696,13 @@ public partial class AudioTrack : IDisposable
 			return;
 		}
 		bool isV1 = tag.GetRevision() == 1;
-		this.g(isV1);
-		this.f(isV1);
-		this.e(isV1);
-		this.c(isV1);
-		this.d(isV1);
-		this.k();
-		this.c();
+		this.ReadTitle(isV1);
+		this.ReadArtist(isV1);
+		this.ReadAlbum(isV1);
+		this.ReadGenre(isV1);
+		this.ReadTrackNumber(isV1);
+		this.ReadMarks();
+		this.ReadYear();
 		// The older-tag fill runs only when at least one main field is still empty, where an empty
 		// track number counts only if the year is also unset.
 		if (this.title.IsEmpty() || this.artist.IsEmpty() || this.album.IsEmpty() || this.genre.IsEmpty() || (this.trackNumber.IsEmpty() && this.year == -1))
@@ -721,19 +721,19 @@ public partial class AudioTrack : IDisposable
 						{
 							TagValue v1Title = v1Tag.GetFrameText(TagKind.Title);
 							this.id3Tag.SetFrameText(TagKind.Title, v1Title);
-							this.g(true);
+							this.ReadTitle(true);
 						}
 						if (this.artist.IsEmpty() && !v1Tag.GetFrameText(TagKind.Artist).IsEmpty())
 						{
 							TagValue v1Artist = v1Tag.GetFrameText(TagKind.Artist);
 							this.id3Tag.SetFrameText(TagKind.Artist, v1Artist);
-							this.f(true);
+							this.ReadArtist(true);
 						}
 						if (this.album.IsEmpty() && !v1Tag.GetFrameText(TagKind.Album).IsEmpty())
 						{
 							TagValue v1Album = v1Tag.GetFrameText(TagKind.Album);
 							this.id3Tag.SetFrameText(TagKind.Album, v1Album);
-							this.e(true);
+							this.ReadAlbum(true);
 						}
 						if (this.genre.IsEmpty() && !v1Tag.GetFrameText(TagKind.Genre).IsEmpty())
 						{
@@ -753,7 +753,7 @@ public partial class AudioTrack : IDisposable
 						{
 							TagValue v1TrackNumber = v1Tag.GetFrameText(TagKind.TrackNumber);
 							this.id3Tag.SetFrameText(TagKind.TrackNumber, v1TrackNumber);
-							this.d(true);
+							this.ReadTrackNumber(true);
 						}
 					}
 				}
@@ -768,13 +768,13 @@ public partial class AudioTrack : IDisposable
 		if (riff.Content != null)
 		{
 			bool isV1 = riff.Content.GetRevision() == 1;
-			this.g(isV1);
-			this.f(isV1);
-			this.e(isV1);
-			this.c(isV1);
-			this.d(isV1);
-			this.k();
-			this.c();
+			this.ReadTitle(isV1);
+			this.ReadArtist(isV1);
+			this.ReadAlbum(isV1);
+			this.ReadGenre(isV1);
+			this.ReadTrackNumber(isV1);
+			this.ReadMarks();
+			this.ReadYear();
 		}
 	}
 
@@ -799,21 +799,21 @@ public partial class AudioTrack : IDisposable
 			tag.Initialize(2, 3, 0);
 			this.Source = SourceType.Id3;
 		}
-		// A revision 1 tag is raised to a newer revision with a(3, 0) before the fields are
+		// A revision 1 tag is raised to a newer revision with InitializeV2Tag(3, 0) before the fields are
 		// written.
 		if (this.id3Tag.GetRevision() == 1)
 		{
-			this.a(3, 0);
+			this.InitializeV2Tag(3, 0);
 		}
-		this.p();
-		this.o();
-		this.n();
-		this.l();
-		this.m();
-		this.j();
-		this.f();
-		this.b();
-		this.a();
+		this.WriteTitle();
+		this.WriteArtist();
+		this.WriteAlbum();
+		this.WriteGenre();
+		this.WriteTrackNumber();
+		this.WriteYear();
+		this.WriteMarks();
+		this.ClearUnusedMarks();
+		this.WriteMarkPadding();
 	}
 
 	private void PrepareRiffTag()
@@ -826,17 +826,17 @@ public partial class AudioTrack : IDisposable
 		}
 		if (this.riffReader.Content.GetRevision() == 1)
 		{
-			this.a(3, 0);
+			this.InitializeV2Tag(3, 0);
 		}
-		this.p();
-		this.o();
-		this.n();
-		this.l();
-		this.m();
-		this.j();
-		this.f();
-		this.b();
-		this.a();
+		this.WriteTitle();
+		this.WriteArtist();
+		this.WriteAlbum();
+		this.WriteGenre();
+		this.WriteTrackNumber();
+		this.WriteYear();
+		this.WriteMarks();
+		this.ClearUnusedMarks();
+		this.WriteMarkPadding();
 	}
 
 	private void SaveWorker(object state)
