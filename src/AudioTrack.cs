@@ -538,7 +538,7 @@ public partial class AudioTrack : IDisposable
 			{
 				// For an ID3 source the text encoding follows the frame flags of that tag kind;
 				// otherwise the system default encoding is used.
-				encoding = EncodingLookup.a((int)tag.GetFrameFlags(kind));
+				encoding = EncodingLookup.GetEncoding(tag.GetFrameFlags(kind));
 			}
 		}
 		value.SetEncoding(encoding);

@@ -85,13 +85,13 @@ public class EncodingLookup
 	{
 		this.cq = kind;
 		this.cs = id;
-		this.f = EncodingLookup.a(0).GetBytes(text);
+		this.f = EncodingLookup.GetEncoding(0).GetBytes(text);
 	}
 
 	/// <summary>
 	/// The Encoding of a text encoding byte; any byte not known (255: no frame) gives the system encoding.
 	/// </summary>
-	public static Encoding a(int code)
+	public static Encoding GetEncoding(int code)
 	{
 		switch (code)
 		{
@@ -105,15 +105,15 @@ public class EncodingLookup
 		return Encoding.Default;
 	}
 
-	public static Encoding b(EncodingLookup frame)
+	public static Encoding GetFrameEncoding(EncodingLookup frame)
 	{
-		return EncodingLookup.a(frame.d);
+		return EncodingLookup.GetEncoding(frame.d);
 	}
 
 	/// <summary>
 	/// The kind of a frame id of any v2 version (FrameList.Ids); Unknown for any other id.
 	/// </summary>
-	public static TagKind a(byte[] id)
+	public static TagKind KindOfId(byte[] id)
 	{
 		string name = Encoding.ASCII.GetString(id);
 		for (int row = 0; row < FrameList.Kinds.Length; row++)
@@ -129,7 +129,7 @@ public class EncodingLookup
 		return TagKind.Unknown;
 	}
 
-	public static bool a(byte[] id, string name)
+	public static bool IsId(byte[] id, string name)
 	{
 		return Encoding.ASCII.GetString(id) == name;
 	}
@@ -138,7 +138,7 @@ public class EncodingLookup
 	/// The kind named by a TXXX frame's prefix (e): "MARK" and an index below 30 is the mark of that
 	/// index (Copyright, the index set in m), "TAGK" and a number is that kind; any other is Unknown.
 	/// </summary>
-	public static TagKind a(EncodingLookup frame)
+	public static TagKind KindOfPrefix(EncodingLookup frame)
 	{
 		string prefix = Encoding.ASCII.GetString(frame.e);
 		int number;

@@ -27,7 +27,7 @@ public class FrameList : List<EncodingLookup>
 	};
 
 	/// <summary>
-	/// The prefix of the padding frame (FrameList.b()).
+	/// The prefix of the padding frame (FrameList.GetPaddingPrefix()).
 	/// </summary>
 	private const string PaddingPrefix = "MARKFILL";
 
@@ -47,7 +47,7 @@ public class FrameList : List<EncodingLookup>
 	/// <summary>
 	/// The frame id of kind in this version; null in a v1 block and for a kind with no frame of its own.
 	/// </summary>
-	public byte[] a(TagKind kind)
+	public byte[] GetFrameId(TagKind kind)
 	{
 		int row = Array.IndexOf(FrameList.Kinds, kind);
 		if (this.cu != 2 || this.cv < 2 || this.cv > 4 || row < 0)
@@ -59,11 +59,11 @@ public class FrameList : List<EncodingLookup>
 
 	/// <summary>
 	/// The 8-byte prefix ("TAGK" and the kind's number in four digits) of a kind kept in a TXXX frame:
-	/// a kind with no frame of its own, but Unknown and Copyright (the marks, see a(kind, index)).
+	/// a kind with no frame of its own, but Unknown and Copyright (the marks, see GetIndexPrefix).
 	/// </summary>
-	public byte[] b(TagKind kind)
+	public byte[] GetKindPrefix(TagKind kind)
 	{
-		if (this.cu != 2 || this.a(kind) != null || kind == TagKind.Unknown || kind == TagKind.Copyright)
+		if (this.cu != 2 || this.GetFrameId(kind) != null || kind == TagKind.Unknown || kind == TagKind.Copyright)
 		{
 			return null;
 		}
@@ -74,7 +74,7 @@ public class FrameList : List<EncodingLookup>
 	/// The 8-byte prefix of an indexed frame: the mark of index 0-29 is "MARK" and the index in four
 	/// digits; null for any other kind or index.
 	/// </summary>
-	public byte[] a(TagKind kind, int index)
+	public byte[] GetIndexPrefix(TagKind kind, int index)
 	{
 		if (kind != TagKind.Copyright || index < 0 || index >= 30)
 		{
@@ -86,7 +86,7 @@ public class FrameList : List<EncodingLookup>
 	/// <summary>
 	/// The prefix of the padding frame that AddZeroedFrame puts after the marks.
 	/// </summary>
-	public byte[] b()
+	public byte[] GetPaddingPrefix()
 	{
 		return Encoding.ASCII.GetBytes(FrameList.PaddingPrefix);
 	}
@@ -94,7 +94,7 @@ public class FrameList : List<EncodingLookup>
 	/// <summary>
 	/// True when the data of a TXXX frame is padding (ParseV2Frames then reads no frame from it).
 	/// </summary>
-	public bool a(byte[] data)
+	public bool IsPadding(byte[] data)
 	{
 		return data.Length >= 8 && Encoding.ASCII.GetString(data, 0, 8) == FrameList.PaddingPrefix;
 	}
@@ -104,7 +104,7 @@ public class FrameList : List<EncodingLookup>
 	/// v2.4), the two flag bytes and the bytes they announce (v2.3 and v2.4), the encoding byte, the
 	/// prefix and the data. Null for a frame with no data, which is left out of the tag.
 	/// </summary>
-	public byte[] b(int i)
+	public byte[] GetFrameBytes(int i)
 	{
 		EncodingLookup frame = this[i];
 		if (frame.cs == null || frame.f == null || frame.f.Length == 0)

@@ -245,17 +245,17 @@ public class Id3Tag : IDisposable
 				return;
 			}
 		}
-		byte[] frameId = this.frames.a(kind);
+		byte[] frameId = this.frames.GetFrameId(kind);
 		if (frameId != null)
 		{
 			EncodingLookup frame = new EncodingLookup(kind, frameId, value.GetBytes());
 			frame.cr = (uint)this.frames.Count;
 			this.frames.Add(frame);
 		}
-		byte[] extra = this.frames.b(kind);
+		byte[] extra = this.frames.GetKindPrefix(kind);
 		if (extra != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.GetBytes());
+			EncodingLookup frame = new EncodingLookup(kind, this.frames.GetFrameId(TagKind.Lyrics), value.GetBytes());
 			frame.cr = (uint)this.frames.Count;
 			frame.e = extra;
 			this.frames.Add(frame);
@@ -277,7 +277,7 @@ public class Id3Tag : IDisposable
 				return;
 			}
 		}
-		byte[] frameId = this.frames.a(kind);
+		byte[] frameId = this.frames.GetFrameId(kind);
 		if (frameId != null)
 		{
 			EncodingLookup frame = new EncodingLookup(kind, frameId, value.GetBytes());
@@ -285,10 +285,10 @@ public class Id3Tag : IDisposable
 			frame.m = index;
 			this.frames.Add(frame);
 		}
-		byte[] extra = this.frames.a(kind, index);
+		byte[] extra = this.frames.GetIndexPrefix(kind, index);
 		if (extra != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.GetBytes());
+			EncodingLookup frame = new EncodingLookup(kind, this.frames.GetFrameId(TagKind.Lyrics), value.GetBytes());
 			frame.cr = (uint)this.frames.Count;
 			frame.m = index;
 			frame.e = extra;
@@ -308,7 +308,7 @@ public class Id3Tag : IDisposable
 			EncodingLookup frame = this.frames[i];
 			if (frame.cq == kind)
 			{
-				Encoding encoding = EncodingLookup.b(frame);
+				Encoding encoding = EncodingLookup.GetFrameEncoding(frame);
 				if (text == "")
 				{
 					frame.f = null;
@@ -318,7 +318,7 @@ public class Id3Tag : IDisposable
 				return;
 			}
 		}
-		byte[] frameId = this.frames.a(kind);
+		byte[] frameId = this.frames.GetFrameId(kind);
 		if (frameId != null)
 		{
 			EncodingLookup frame = new EncodingLookup(kind, frameId, text);
@@ -327,10 +327,10 @@ public class Id3Tag : IDisposable
 		}
 		else
 		{
-			byte[] extra = this.frames.b(kind);
+			byte[] extra = this.frames.GetKindPrefix(kind);
 			if (extra != null)
 			{
-				EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), text);
+				EncodingLookup frame = new EncodingLookup(kind, this.frames.GetFrameId(TagKind.Lyrics), text);
 				frame.cr = (uint)this.frames.Count;
 				frame.e = extra;
 				this.frames.Add(frame);
@@ -362,9 +362,9 @@ public class Id3Tag : IDisposable
 			{
 				padding[i] = 0;
 			}
-			EncodingLookup frame = new EncodingLookup(TagKind.Copyright, this.frames.a(TagKind.Lyrics), padding);
+			EncodingLookup frame = new EncodingLookup(TagKind.Copyright, this.frames.GetFrameId(TagKind.Lyrics), padding);
 			frame.cr = (uint)this.frames.Count;
-			frame.e = this.frames.b();
+			frame.e = this.frames.GetPaddingPrefix();
 			this.frames.Add(frame);
 		}
 	}
@@ -384,7 +384,7 @@ public class Id3Tag : IDisposable
 		tag[9] = 0;
 		for (int i = 0; i < this.frames.Count; i++)
 		{
-			byte[] frameBytes = this.frames.b(i);
+			byte[] frameBytes = this.frames.GetFrameBytes(i);
 			if (frameBytes != null)
 			{
 				int oldLength = tag.Length;
@@ -823,10 +823,10 @@ public class Id3Tag : IDisposable
 					position++;
 				}
 				errorCode = 13;
-				frame.cq = EncodingLookup.a(frame.cs);
-				if (EncodingLookup.a(frame.cs, userTextIds[this.majorVersion]))
+				frame.cq = EncodingLookup.KindOfId(frame.cs);
+				if (EncodingLookup.IsId(frame.cs, userTextIds[this.majorVersion]))
 				{
-					if (this.frames.a(frame.f))
+					if (this.frames.IsPadding(frame.f))
 					{
 						continue;
 					}
@@ -847,7 +847,7 @@ public class Id3Tag : IDisposable
 					}
 					Array.Copy(source, padding + 8, rest, 0, rest.Length - padding);
 					frame.f = rest;
-					frame.cq = EncodingLookup.a(frame);
+					frame.cq = EncodingLookup.KindOfPrefix(frame);
 				}
 				this.frames.Add(frame);
 			}
