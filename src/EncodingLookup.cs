@@ -10,62 +10,62 @@ public class EncodingLookup
 	/// <summary>
 	/// The kind of the frame.
 	/// </summary>
-	public TagKind cq;
+	public TagKind Kind;
 
 	/// <summary>
 	/// The frame's place in its tag when it was added.
 	/// </summary>
-	public uint cr;
+	public uint Order;
 
 	/// <summary>
 	/// The frame id ("TIT2", or "NAME" and the like for the fields of a v1 block).
 	/// </summary>
-	public byte[] cs;
+	public byte[] Id;
 
 	/// <summary>
 	/// The text encoding byte, the first byte of the frame's data (0 system encoding, 1 UTF-16,
 	/// 2 UTF-16 big-endian, 3 UTF-8).
 	/// </summary>
-	public byte d;
+	public byte TextEncoding;
 
 	/// <summary>
-	/// The 8-byte prefix of a TXXX frame (its description), written before f; null for other frames.
+	/// The 8-byte prefix of a TXXX frame (its description), written before Data; null for other frames.
 	/// </summary>
-	public byte[] e;
+	public byte[] Prefix;
 
 	/// <summary>
 	/// The data after the encoding byte (and after the prefix of a TXXX frame).
 	/// </summary>
-	public byte[] f;
+	public byte[] Data;
 
 	/// <summary>
 	/// The size bytes as read.
 	/// </summary>
-	public byte[] g;
+	public byte[] SizeBytes;
 
 	/// <summary>
-	/// The bytes read after the flags when j has bit 0x80.
+	/// The bytes read after the flags when FormatFlags has bit 0x80.
 	/// </summary>
-	public byte[] h;
+	public byte[] DecompressedSize;
 
 	/// <summary>
 	/// The two flag bytes of a v2.3/v2.4 frame.
 	/// </summary>
-	public byte i;
+	public byte StatusFlags;
 
-	public byte j;
+	public byte FormatFlags;
 
 	/// <summary>
-	/// The bytes read after the flags when j has bit 0x40 (k) and bit 0x20 (l).
+	/// The bytes read after the flags when FormatFlags has bit 0x40 (EncryptionMethod) and bit 0x20 (GroupId).
 	/// </summary>
-	public byte k;
+	public byte EncryptionMethod;
 
-	public byte l;
+	public byte GroupId;
 
 	/// <summary>
 	/// The index of an indexed frame (a mark); -1 for any other frame.
 	/// </summary>
-	public int m = -1;
+	public int Index = -1;
 
 	public EncodingLookup()
 	{
@@ -73,9 +73,9 @@ public class EncodingLookup
 
 	public EncodingLookup(TagKind kind, byte[] id, byte[] data)
 	{
-		this.cq = kind;
-		this.cs = id;
-		this.f = data;
+		this.Kind = kind;
+		this.Id = id;
+		this.Data = data;
 	}
 
 	/// <summary>
@@ -83,9 +83,9 @@ public class EncodingLookup
 	/// </summary>
 	public EncodingLookup(TagKind kind, byte[] id, string text)
 	{
-		this.cq = kind;
-		this.cs = id;
-		this.f = EncodingLookup.GetEncoding(0).GetBytes(text);
+		this.Kind = kind;
+		this.Id = id;
+		this.Data = EncodingLookup.GetEncoding(0).GetBytes(text);
 	}
 
 	/// <summary>
@@ -107,7 +107,7 @@ public class EncodingLookup
 
 	public static Encoding GetFrameEncoding(EncodingLookup frame)
 	{
-		return EncodingLookup.GetEncoding(frame.d);
+		return EncodingLookup.GetEncoding(frame.TextEncoding);
 	}
 
 	/// <summary>
@@ -135,12 +135,12 @@ public class EncodingLookup
 	}
 
 	/// <summary>
-	/// The kind named by a TXXX frame's prefix (e): "MARK" and an index below 30 is the mark of that
-	/// index (Copyright, the index set in m), "TAGK" and a number is that kind; any other is Unknown.
+	/// The kind named by a TXXX frame's Prefix: "MARK" and an index below 30 is the mark of that
+	/// index (Copyright, with Index set to it), "TAGK" and a number is that kind; any other is Unknown.
 	/// </summary>
 	public static TagKind KindOfPrefix(EncodingLookup frame)
 	{
-		string prefix = Encoding.ASCII.GetString(frame.e);
+		string prefix = Encoding.ASCII.GetString(frame.Prefix);
 		int number;
 		if (!int.TryParse(prefix.Substring(4), NumberStyles.None, CultureInfo.InvariantCulture, out number))
 		{
@@ -148,7 +148,7 @@ public class EncodingLookup
 		}
 		if (prefix.StartsWith("MARK", StringComparison.Ordinal) && number < 30)
 		{
-			frame.m = number;
+			frame.Index = number;
 			return TagKind.Copyright;
 		}
 		if (prefix.StartsWith("TAGK", StringComparison.Ordinal) && number != (int)TagKind.Copyright && Enum.IsDefined(typeof(TagKind), number))

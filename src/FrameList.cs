@@ -4,8 +4,8 @@ using System.IO;
 using System.Text;
 
 /// <summary>
-/// The frames of one tag, with the tag's kind (cu: 1 = v1 block, 2 = v2 tag), major version (cv)
-/// and revision (c), and the ids and TXXX prefixes that each kind takes in that version.
+/// The frames of one tag, with the tag's kind (Kind: 1 = v1 block, 2 = v2 tag), major version (Version)
+/// and revision (Revision), and the ids and TXXX prefixes that each kind takes in that version.
 /// </summary>
 public class FrameList : List<EncodingLookup>
 {
@@ -31,17 +31,17 @@ public class FrameList : List<EncodingLookup>
 	/// </summary>
 	private const string PaddingPrefix = "MARKFILL";
 
-	public int cu;
+	public int Kind;
 
-	public int cv;
+	public int Version;
 
-	public int c;
+	public int Revision;
 
 	public FrameList(int kind, int version, int revision)
 	{
-		this.cu = kind;
-		this.cv = version;
-		this.c = revision;
+		this.Kind = kind;
+		this.Version = version;
+		this.Revision = revision;
 	}
 
 	/// <summary>
@@ -50,11 +50,11 @@ public class FrameList : List<EncodingLookup>
 	public byte[] GetFrameId(TagKind kind)
 	{
 		int row = Array.IndexOf(FrameList.Kinds, kind);
-		if (this.cu != 2 || this.cv < 2 || this.cv > 4 || row < 0)
+		if (this.Kind != 2 || this.Version < 2 || this.Version > 4 || row < 0)
 		{
 			return null;
 		}
-		return Encoding.ASCII.GetBytes(FrameList.Ids[row, this.cv - 2]);
+		return Encoding.ASCII.GetBytes(FrameList.Ids[row, this.Version - 2]);
 	}
 
 	/// <summary>
@@ -63,7 +63,7 @@ public class FrameList : List<EncodingLookup>
 	/// </summary>
 	public byte[] GetKindPrefix(TagKind kind)
 	{
-		if (this.cu != 2 || this.GetFrameId(kind) != null || kind == TagKind.Unknown || kind == TagKind.Copyright)
+		if (this.Kind != 2 || this.GetFrameId(kind) != null || kind == TagKind.Unknown || kind == TagKind.Copyright)
 		{
 			return null;
 		}
@@ -107,46 +107,46 @@ public class FrameList : List<EncodingLookup>
 	public byte[] GetFrameBytes(int i)
 	{
 		EncodingLookup frame = this[i];
-		if (frame.cs == null || frame.f == null || frame.f.Length == 0)
+		if (frame.Id == null || frame.Data == null || frame.Data.Length == 0)
 		{
 			return null;
 		}
-		uint size = (uint)((frame.e != null ? frame.e.Length : 0) + frame.f.Length + 1);
+		uint size = (uint)((frame.Prefix != null ? frame.Prefix.Length : 0) + frame.Data.Length + 1);
 		MemoryStream stream = new MemoryStream();
 		BinaryWriter writer = new BinaryWriter(stream);
-		writer.Write(frame.cs);
-		if (this.cv > 2)
+		writer.Write(frame.Id);
+		if (this.Version > 2)
 		{
-			if (this.cv == 4)
+			if (this.Version == 4)
 			{
 				size = (size & 0x7Fu) | (size << 1 & 0x7F00u) | (size << 2 & 0x7F0000u) | (size << 3 & 0x7F000000u);
 			}
 			writer.Write(ByteOrder.Reverse(size));
-			writer.Write(frame.i);
-			writer.Write(frame.j);
-			if ((frame.j & 128) != 0 && frame.h != null)
+			writer.Write(frame.StatusFlags);
+			writer.Write(frame.FormatFlags);
+			if ((frame.FormatFlags & 128) != 0 && frame.DecompressedSize != null)
 			{
-				writer.Write(frame.h);
+				writer.Write(frame.DecompressedSize);
 			}
-			if ((frame.j & 64) != 0)
+			if ((frame.FormatFlags & 64) != 0)
 			{
-				writer.Write(frame.k);
+				writer.Write(frame.EncryptionMethod);
 			}
-			if ((frame.j & 32) != 0)
+			if ((frame.FormatFlags & 32) != 0)
 			{
-				writer.Write(frame.l);
+				writer.Write(frame.GroupId);
 			}
 		}
 		else
 		{
 			writer.Write(new byte[] { (byte)(size >> 16), (byte)(size >> 8), (byte)size });
 		}
-		writer.Write(frame.d);
-		if (frame.e != null)
+		writer.Write(frame.TextEncoding);
+		if (frame.Prefix != null)
 		{
-			writer.Write(frame.e);
+			writer.Write(frame.Prefix);
 		}
-		writer.Write(frame.f);
+		writer.Write(frame.Data);
 		return stream.ToArray();
 	}
 }

@@ -181,9 +181,9 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
-				value.SetBytes(frame.f);
+				value.SetBytes(frame.Data);
 				return value;
 			}
 		}
@@ -201,9 +201,9 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind && frame.m == index)
+			if (frame.Kind == kind && frame.Index == index)
 			{
-				value.SetBytes(frame.f);
+				value.SetBytes(frame.Data);
 				return value;
 			}
 		}
@@ -221,9 +221,9 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
-				value.SetBytes(frame.f);
+				value.SetBytes(frame.Data);
 				return value;
 			}
 		}
@@ -239,9 +239,9 @@ public class Id3Tag : IDisposable
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
-			if (this.frames[i].cq == kind)
+			if (this.frames[i].Kind == kind)
 			{
-				this.frames[i].f = value.GetBytes();
+				this.frames[i].Data = value.GetBytes();
 				return;
 			}
 		}
@@ -249,15 +249,15 @@ public class Id3Tag : IDisposable
 		if (frameId != null)
 		{
 			EncodingLookup frame = new EncodingLookup(kind, frameId, value.GetBytes());
-			frame.cr = (uint)this.frames.Count;
+			frame.Order = (uint)this.frames.Count;
 			this.frames.Add(frame);
 		}
 		byte[] extra = this.frames.GetKindPrefix(kind);
 		if (extra != null)
 		{
 			EncodingLookup frame = new EncodingLookup(kind, this.frames.GetFrameId(TagKind.Lyrics), value.GetBytes());
-			frame.cr = (uint)this.frames.Count;
-			frame.e = extra;
+			frame.Order = (uint)this.frames.Count;
+			frame.Prefix = extra;
 			this.frames.Add(frame);
 		}
 	}
@@ -271,9 +271,9 @@ public class Id3Tag : IDisposable
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
-			if (this.frames[i].cq == kind && this.frames[i].m == index)
+			if (this.frames[i].Kind == kind && this.frames[i].Index == index)
 			{
-				this.frames[i].f = value.GetBytes();
+				this.frames[i].Data = value.GetBytes();
 				return;
 			}
 		}
@@ -281,17 +281,17 @@ public class Id3Tag : IDisposable
 		if (frameId != null)
 		{
 			EncodingLookup frame = new EncodingLookup(kind, frameId, value.GetBytes());
-			frame.cr = (uint)this.frames.Count;
-			frame.m = index;
+			frame.Order = (uint)this.frames.Count;
+			frame.Index = index;
 			this.frames.Add(frame);
 		}
 		byte[] extra = this.frames.GetIndexPrefix(kind, index);
 		if (extra != null)
 		{
 			EncodingLookup frame = new EncodingLookup(kind, this.frames.GetFrameId(TagKind.Lyrics), value.GetBytes());
-			frame.cr = (uint)this.frames.Count;
-			frame.m = index;
-			frame.e = extra;
+			frame.Order = (uint)this.frames.Count;
+			frame.Index = index;
+			frame.Prefix = extra;
 			this.frames.Add(frame);
 		}
 	}
@@ -306,15 +306,15 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
 				Encoding encoding = EncodingLookup.GetFrameEncoding(frame);
 				if (text == "")
 				{
-					frame.f = null;
+					frame.Data = null;
 					return;
 				}
-				frame.f = encoding.GetBytes(text);
+				frame.Data = encoding.GetBytes(text);
 				return;
 			}
 		}
@@ -322,7 +322,7 @@ public class Id3Tag : IDisposable
 		if (frameId != null)
 		{
 			EncodingLookup frame = new EncodingLookup(kind, frameId, text);
-			frame.cr = (uint)this.frames.Count;
+			frame.Order = (uint)this.frames.Count;
 			this.frames.Add(frame);
 		}
 		else
@@ -331,8 +331,8 @@ public class Id3Tag : IDisposable
 			if (extra != null)
 			{
 				EncodingLookup frame = new EncodingLookup(kind, this.frames.GetFrameId(TagKind.Lyrics), text);
-				frame.cr = (uint)this.frames.Count;
-				frame.e = extra;
+				frame.Order = (uint)this.frames.Count;
+				frame.Prefix = extra;
 				this.frames.Add(frame);
 			}
 		}
@@ -345,7 +345,7 @@ public class Id3Tag : IDisposable
 			return;
 		}
 		int count = values.Length;
-		if (count >= 0 && count <= 30 && this.frames != null && (uint)(this.frames.cu - 2) <= 2u)
+		if (count >= 0 && count <= 30 && this.frames != null && this.frames.Kind >= 2 && this.frames.Kind <= 4)
 		{
 			int size = 870;
 			for (int i = 0; i < values.Length; i++)
@@ -363,8 +363,8 @@ public class Id3Tag : IDisposable
 				padding[i] = 0;
 			}
 			EncodingLookup frame = new EncodingLookup(TagKind.Copyright, this.frames.GetFrameId(TagKind.Lyrics), padding);
-			frame.cr = (uint)this.frames.Count;
-			frame.e = this.frames.GetPaddingPrefix();
+			frame.Order = (uint)this.frames.Count;
+			frame.Prefix = this.frames.GetPaddingPrefix();
 			this.frames.Add(frame);
 		}
 	}
@@ -375,7 +375,7 @@ public class Id3Tag : IDisposable
 		tag[0] = 73;
 		tag[1] = 68;
 		tag[2] = 51;
-		tag[3] = (byte)this.frames.cv;
+		tag[3] = (byte)this.frames.Version;
 		tag[4] = 0;
 		tag[5] = 0;
 		tag[6] = 0;
@@ -403,9 +403,9 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
-				return frame.d;
+				return frame.TextEncoding;
 			}
 		}
 		return 255;
@@ -416,9 +416,9 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind && frame.m == index)
+			if (frame.Kind == kind && frame.Index == index)
 			{
-				frame.d = flags;
+				frame.TextEncoding = flags;
 				return;
 			}
 		}
@@ -429,9 +429,9 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
-				frame.d = flags;
+				frame.TextEncoding = flags;
 				return;
 			}
 		}
@@ -439,17 +439,17 @@ public class Id3Tag : IDisposable
 
 	public int GetRevision()
 	{
-		return this.frames.cu;
+		return this.frames.Kind;
 	}
 
 	public int GetMajorVersion()
 	{
-		return this.frames.cv;
+		return this.frames.Version;
 	}
 
 	public int GetHeaderFlags()
 	{
-		return this.frames.c;
+		return this.frames.Revision;
 	}
 
 	public EncodingLookup GetFrame(TagKind kind)
@@ -461,7 +461,7 @@ public class Id3Tag : IDisposable
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
-			if (this.frames[i].cq == kind)
+			if (this.frames[i].Kind == kind)
 			{
 				return this.frames[i];
 			}
@@ -630,20 +630,19 @@ public class Id3Tag : IDisposable
 		if (data.Length != 0)
 		{
 			EncodingLookup frame = new EncodingLookup();
-			frame.cr = (uint)this.frames.Count;
-			frame.cs = frameId;
-			frame.i = 0;
-			frame.j = 0;
-			frame.k = 0;
-			frame.l = 0;
-			frame.d = 0;
+			frame.Order = (uint)this.frames.Count;
+			frame.Id = frameId;
+			frame.StatusFlags = 0;
+			frame.FormatFlags = 0;
+			frame.EncryptionMethod = 0;
+			frame.GroupId = 0;
+			frame.TextEncoding = 0;
 			byte[] buffer = new byte[data.Length + 1];
-			frame.f = buffer;
+			frame.Data = buffer;
 			Array.Copy(data, 0, buffer, 0, data.Length);
-			byte[] frameData = frame.f;
-			frameData[frameData.Length - 1] = 0;
-			frame.g = this.UInt32ToSynchsafe4((uint)(frame.f.Length + 1));
-			frame.cq = kind;
+			frame.Data[frame.Data.Length - 1] = 0;
+			frame.SizeBytes = this.UInt32ToSynchsafe4((uint)(frame.Data.Length + 1));
+			frame.Kind = kind;
 			this.frames.Add(frame);
 		}
 	}
@@ -756,56 +755,56 @@ public class Id3Tag : IDisposable
 			while (position < tagSize && bytes[position] != 0)
 			{
 				EncodingLookup frame = new EncodingLookup();
-				frame.cs = new byte[unit];
-				frame.g = new byte[unit];
-				frame.cr = (uint)this.frames.Count;
+				frame.Id = new byte[unit];
+				frame.SizeBytes = new byte[unit];
+				frame.Order = (uint)this.frames.Count;
 				for (uint n = 0u; n < unit; n++)
 				{
-					frame.cs[n] = bytes[position];
+					frame.Id[n] = bytes[position];
 					position++;
 				}
 				for (uint n = 0u; n < unit; n++)
 				{
-					frame.g[n] = bytes[position];
+					frame.SizeBytes[n] = bytes[position];
 					position++;
 				}
 				if (this.majorVersion > 2)
 				{
-					frame.i = bytes[position];
+					frame.StatusFlags = bytes[position];
 					position++;
-					frame.j = bytes[position];
+					frame.FormatFlags = bytes[position];
 					position++;
-					if ((frame.j & 128) != 0)
+					if ((frame.FormatFlags & 128) != 0)
 					{
-						frame.h = new byte[unit];
+						frame.DecompressedSize = new byte[unit];
 						for (uint n = 0u; n < unit; n++)
 						{
-							frame.h[n] = bytes[position];
+							frame.DecompressedSize[n] = bytes[position];
 							position++;
 						}
 					}
-					if ((frame.j & 64) != 0)
+					if ((frame.FormatFlags & 64) != 0)
 					{
-						frame.k = bytes[position];
+						frame.EncryptionMethod = bytes[position];
 						position++;
 					}
-					if ((frame.j & 32) != 0)
+					if ((frame.FormatFlags & 32) != 0)
 					{
-						frame.l = bytes[position];
+						frame.GroupId = bytes[position];
 						position++;
 					}
 				}
-				frame.d = bytes[position];
+				frame.TextEncoding = bytes[position];
 				position++;
 				errorCode = 12;
 				uint size;
 				if (this.majorVersion != 4)
 				{
-					size = this.BytesToUInt32(frame.g, (int)unit);
+					size = this.BytesToUInt32(frame.SizeBytes, (int)unit);
 				}
 				else
 				{
-					size = Id3Tag.DecodeSynchsafeSize(frame.g, (int)unit);
+					size = Id3Tag.DecodeSynchsafeSize(frame.SizeBytes, (int)unit);
 				}
 				dataSize = size;
 				if (size == 0u)
@@ -816,28 +815,28 @@ public class Id3Tag : IDisposable
 				{
 					throw new IndexOutOfRangeException();
 				}
-				frame.f = new byte[size - 1u];
+				frame.Data = new byte[size - 1u];
 				for (uint n = 0u; n < size - 1u; n++)
 				{
-					frame.f[n] = bytes[position];
+					frame.Data[n] = bytes[position];
 					position++;
 				}
 				errorCode = 13;
-				frame.cq = EncodingLookup.KindOfId(frame.cs);
-				if (EncodingLookup.IsId(frame.cs, userTextIds[this.majorVersion]))
+				frame.Kind = EncodingLookup.KindOfId(frame.Id);
+				if (EncodingLookup.IsId(frame.Id, userTextIds[this.majorVersion]))
 				{
-					if (this.frames.IsPadding(frame.f))
+					if (this.frames.IsPadding(frame.Data))
 					{
 						continue;
 					}
-					if (frame.f.Length < 8)
+					if (frame.Data.Length < 8)
 					{
 						continue;
 					}
 					byte[] prefix = new byte[8];
-					frame.e = prefix;
-					Array.Copy(frame.f, 0, prefix, 0, 8);
-					byte[] source = frame.f;
+					frame.Prefix = prefix;
+					Array.Copy(frame.Data, 0, prefix, 0, 8);
+					byte[] source = frame.Data;
 					int sourceLength = source.Length;
 					byte[] rest = new byte[sourceLength - 8];
 					int padding = 0;
@@ -846,8 +845,8 @@ public class Id3Tag : IDisposable
 						padding++;
 					}
 					Array.Copy(source, padding + 8, rest, 0, rest.Length - padding);
-					frame.f = rest;
-					frame.cq = EncodingLookup.KindOfPrefix(frame);
+					frame.Data = rest;
+					frame.Kind = EncodingLookup.KindOfPrefix(frame);
 				}
 				this.frames.Add(frame);
 			}
@@ -906,21 +905,21 @@ public class Id3Tag : IDisposable
 		};
 		try
 		{
-			if (frame.f == null)
+			if (frame.Data == null)
 			{
 				return;
 			}
-			writer.Write(frame.cs);
+			writer.Write(frame.Id);
 			int extraLength;
-			if (frame.e != null)
+			if (frame.Prefix != null)
 			{
-				extraLength = frame.e.Length;
+				extraLength = frame.Prefix.Length;
 			}
 			else
 			{
 				extraLength = 0;
 			}
-			uint size = (uint)(extraLength + frame.f.GetLength(0) + 1);
+			uint size = (uint)(extraLength + frame.Data.GetLength(0) + 1);
 			byte version = this.majorVersion;
 			if (version > 2)
 			{
@@ -935,14 +934,14 @@ public class Id3Tag : IDisposable
 					sizeBytes = this.UInt32ToSynchsafe4(size);
 				}
 				writer.Write(sizeBytes);
-				writer.Write(frame.i);
-				writer.Write(frame.j);
-				writer.Write(frame.d);
-				if (frame.e != null)
+				writer.Write(frame.StatusFlags);
+				writer.Write(frame.FormatFlags);
+				writer.Write(frame.TextEncoding);
+				if (frame.Prefix != null)
 				{
-					writer.Write(frame.e);
+					writer.Write(frame.Prefix);
 				}
-				writer.Write(frame.f);
+				writer.Write(frame.Data);
 				this.writtenLength = (int)idLengths[this.majorVersion] * 2 + this.writtenLength + 2 + (int)size;
 			}
 			else
@@ -952,12 +951,12 @@ public class Id3Tag : IDisposable
 				sizeBytes[1] = (byte)(size >> 8);
 				sizeBytes[2] = (byte)size;
 				writer.Write(sizeBytes);
-				writer.Write(frame.d);
-				if (frame.e != null)
+				writer.Write(frame.TextEncoding);
+				if (frame.Prefix != null)
 				{
-					writer.Write(frame.e);
+					writer.Write(frame.Prefix);
 				}
-				writer.Write(frame.f);
+				writer.Write(frame.Data);
 				this.writtenLength = (int)idLengths[this.majorVersion] * 2 + this.writtenLength + (int)size;
 			}
 		}
