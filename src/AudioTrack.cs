@@ -51,28 +51,25 @@ public class RiffReader : IDisposable
 
 	public bool ReadChunks(BinaryReader reader)
 	{
-		bool result = reader == null;
-		if (result)
+		bool result;
+		if (reader == null)
 		{
 			result = false;
 		}
 		else
 		{
-			bool flag = reader.BaseStream.Length < 12L;
-			if (flag)
+			if (reader.BaseStream.Length < 12L)
 			{
 				result = false;
 			}
 			else
 			{
-				byte[] array = reader.ReadBytes(12);
+				byte[] header = reader.ReadBytes(12);
 				// The 12-byte header must read "RIFF" at bytes 0-3 and "WAVE" at bytes 8-11; bytes
 				// 4-7 hold the RIFF size and are not checked.
-				bool flag2 = array[0] == 82 && array[1] == 73 && array[2] == 70 && array[3] == 70 && array[8] == 87 && array[9] == 65 && array[10] == 86 && array[11] == 69;
-				if (flag2)
+				if (header[0] == 82 && header[1] == 73 && header[2] == 70 && header[3] == 70 && header[8] == 87 && header[9] == 65 && header[10] == 86 && header[11] == 69)
 				{
-					bool flag3 = reader.BaseStream.Position >= reader.BaseStream.Length;
-					if (flag3)
+					if (reader.BaseStream.Position >= reader.BaseStream.Length)
 					{
 						result = false;
 					}
@@ -82,31 +79,28 @@ public class RiffReader : IDisposable
 						{
 							// Fewer than 8 bytes left cannot hold a chunk id and size, so the scan
 							// ends with no tag found.
-							bool flag4 = reader.BaseStream.Length - reader.BaseStream.Position < 8L;
-							if (flag4)
+							if (reader.BaseStream.Length - reader.BaseStream.Position < 8L)
 							{
 								result = false;
 								return result;
 							}
-							byte[] array2 = reader.ReadBytes(4);
-							byte[] array3 = reader.ReadBytes(4);
+							byte[] chunkId = reader.ReadBytes(4);
+							byte[] sizeBytes = reader.ReadBytes(4);
 							// The four size bytes are first packed big-endian, then passed through
 							// ByteOrder.Reverse before use as the chunk length.
-							uint num = (((uint)array3[0] << 8 | (uint)array3[1]) << 8 | (uint)array3[2]) << 8 | (uint)array3[3];
-							num = ByteOrder.Reverse(num);
+							uint size = (((uint)sizeBytes[0] << 8 | sizeBytes[1]) << 8 | sizeBytes[2]) << 8 | sizeBytes[3];
+							size = ByteOrder.Reverse(size);
 							// A chunk id of "ID32" stops the scan and reads the tag from the
 							// current position, just past the chunk header.
-							bool flag5 = array2[0] == 73 && array2[1] == 68 && array2[2] == 51 && array2[3] == 50;
-							if (flag5)
+							if (chunkId[0] == 73 && chunkId[1] == 68 && chunkId[2] == 51 && chunkId[3] == 50)
 							{
 								this.ReadId3Chunk(reader);
 								result = true;
 								return result;
 							}
-							BinaryReader binaryReader = reader;
 							// Skips the chunk body by its declared size and the pad byte after an
 							// odd-sized body.
-							binaryReader.BaseStream.Position = binaryReader.BaseStream.Position + (long)((ulong)num) + (long)(num & 1u);
+							reader.BaseStream.Position = reader.BaseStream.Position + size + (size & 1u);
 						}
 						while (reader.BaseStream.Position < reader.BaseStream.Length);
 						result = false;
@@ -151,13 +145,12 @@ public partial class AudioTrack : IDisposable
 		// Reset runs first so that every field has its default before the path is applied.
 		this.Reset();
 		// Only the path root is passed on; folder and file name come from the short-name step.
-		string text = Path.GetPathRoot(path);
+		string pathRoot = Path.GetPathRoot(path);
 		this.SetShortFileName(path);
 		this.mode = mode;
-		bool flag2 = this.LoadContent(text);
-		if (flag2)
+		if (this.LoadContent(pathRoot))
 		{
-			this.ApplyTrackTag(text);
+			this.ApplyTrackTag(pathRoot);
 		}
 	}
 
@@ -166,9 +159,7 @@ public partial class AudioTrack : IDisposable
 		this.Reset();
 		string pathRoot = Path.GetPathRoot(path);
 		this.SetShortFileName(path);
-		bool flag = this.LoadContent(pathRoot);
-		bool flag2 = flag;
-		if (flag2)
+		if (this.LoadContent(pathRoot))
 		{
 			this.ApplyTrackTag(pathRoot);
 		}
@@ -231,9 +222,7 @@ public partial class AudioTrack : IDisposable
 		bool result;
 		try
 		{
-			bool flag = this.LoadFromRoot(root);
-			bool flag2 = flag;
-			if (flag2)
+			if (this.LoadFromRoot(root))
 			{
 				this.ApplyTrackTag(root);
 				result = true;
@@ -258,9 +247,7 @@ public partial class AudioTrack : IDisposable
 		bool result;
 		try
 		{
-			bool flag = this.LoadTagFile(path);
-			bool flag2 = flag;
-			if (flag2)
+			if (this.LoadTagFile(path))
 			{
 				this.ApplyFileTag(path);
 				result = true;
@@ -305,11 +292,10 @@ public partial class AudioTrack : IDisposable
 		bool result;
 		// The folder name may be empty but not null; an empty root or file name gives false
 		// without touching the disk.
-		bool flag = root != null && this.FolderName != null && this.FileName != null && !(root == "") && !(this.FileName == "");
-		if (flag)
+		if (root != null && this.FolderName != null && this.FileName != null && !(root == "") && !(this.FileName == ""))
 		{
-			string text = Path.Combine(Path.Combine(root, this.FolderName), this.FileName);
-			result = this.FileExists(text);
+			string path = Path.Combine(Path.Combine(root, this.FolderName), this.FileName);
+			result = this.FileExists(path);
 		}
 		else
 		{
@@ -337,52 +323,50 @@ public partial class AudioTrack : IDisposable
 
 	public static string ToShortPath(string path, ref string folderName, ref string fileName)
 	{
-		// num records the last step reached and is written to the log when an exception occurs.
-		int num = 100;
+		// step records the last step reached and is written to the log when an exception occurs.
+		int step = 100;
 		string result;
 		try
 		{
-			bool flag = path == "";
-			if (flag)
+			if (path == "")
 			{
 				result = "";
 				return result;
 			}
-			num = 101;
-			bool flag2 = !File.Exists(path);
-			if (flag2)
+			step = 101;
+			if (!File.Exists(path))
 			{
 				Logger.GetInstance().Write("not exist path: " + path);
 				result = "";
 				return result;
 			}
-			num = 102;
+			step = 102;
 			string pathRoot = Path.GetPathRoot(path);
-			num = 103;
-			num = 104;
+			step = 103;
+			step = 104;
 			StringBuilder stringBuilder = new StringBuilder(1024);
-			num = 105;
+			step = 105;
 			// The buffer holds 1024 characters; the short path is written into it and only the
 			// file name part is kept.
 			Module1.GetShortPathName(path, stringBuilder, (uint)stringBuilder.Capacity);
-			num = 106;
+			step = 106;
 			fileName = Path.GetFileName(stringBuilder.ToString());
-			num = 107;
+			step = 107;
 			stringBuilder = new StringBuilder(1024);
-			num = 108;
+			step = 108;
 			string directoryName = Path.GetDirectoryName(path);
-			num = 109;
+			step = 109;
 			Module1.GetShortPathName(directoryName, stringBuilder, (uint)stringBuilder.Capacity);
-			num = 110;
+			step = 110;
 			// The folder is the short directory name below the root.
 			folderName = stringBuilder.ToString().Substring(pathRoot.Length);
-			num = 111;
+			step = 111;
 			result = pathRoot;
 		}
 		catch (Exception ex)
 		{
 			Logger.GetInstance().Write("ExMsg: " + ex.Message);
-			Logger.GetInstance().Write("errorCode: " + num);
+			Logger.GetInstance().Write("errorCode: " + step);
 			result = "";
 		}
 		return result;
@@ -390,8 +374,7 @@ public partial class AudioTrack : IDisposable
 
 	private void SetShortFileName(string path)
 	{
-		bool flag = path != "" && File.Exists(path);
-		if (flag)
+		if (path != "" && File.Exists(path))
 		{
 			StringBuilder stringBuilder = new StringBuilder(1024);
 			Module1.GetShortPathName(path, stringBuilder, (uint)stringBuilder.Capacity);
@@ -744,7 +727,7 @@ public partial class AudioTrack : IDisposable
 							{
 								TagValue v1Genre = v1Tag.GetFrameText(TagKind.Genre);
 								this.genre.SetEncoding(v1Genre.GetEncoding());
-								this.genre.SetText(GenreTable.Genres[(int)genreIndex]);
+								this.genre.SetText(GenreTable.Genres[genreIndex]);
 							}
 						}
 						// The track number is filled only while the year is unset, the same
@@ -1016,9 +999,8 @@ public class TrackList : List<AudioTrack>, IDisposable
 
 	public AudioTrack FindByTrackId(ushort trackId)
 	{
-		bool flag = this.Count > 0 && trackId != 65535;
 		AudioTrack result;
-		if (flag)
+		if (this.Count > 0 && trackId != 65535)
 		{
 			// The search key is kept in a static field read by the predicate, so concurrent
 			// searches on any TrackList can interfere.
@@ -1034,9 +1016,8 @@ public class TrackList : List<AudioTrack>, IDisposable
 
 	public AudioTrack FindByFileName(string folderName, string fileName)
 	{
-		bool flag = this.Count > 0 && fileName != null && fileName.Length > 0;
 		AudioTrack result;
-		if (flag)
+		if (this.Count > 0 && fileName != null && fileName.Length > 0)
 		{
 			TrackList.searchFolderName = folderName;
 			TrackList.searchFileName = fileName;
@@ -1051,24 +1032,22 @@ public class TrackList : List<AudioTrack>, IDisposable
 
 	public string[] BuildFullPaths(string root)
 	{
-		int num = 0;
-		string[] array = new string[0];
-		num = 0;
-		bool flag = 0 < this.Count;
-		if (flag)
+		int i = 0;
+		string[] paths = new string[0];
+		if (0 < this.Count)
 		{
 			do
 			{
-				int num2 = array.Length;
+				int length = paths.Length;
 				// The array grows by one element per track, so building n paths costs O(n squared)
 				// copies.
-				Array.Resize<string>(ref array, num2 + 1);
-				array[num2] = Path.Combine(root, Path.Combine(this[num].FolderName, this[num].FileName));
-				num++;
+				Array.Resize<string>(ref paths, length + 1);
+				paths[length] = Path.Combine(root, Path.Combine(this[i].FolderName, this[i].FileName));
+				i++;
 			}
-			while (num < this.Count);
+			while (i < this.Count);
 		}
-		return array;
+		return paths;
 	}
 
 	private static bool MatchesTrackId(AudioTrack track)
