@@ -74,13 +74,12 @@ public class Id3Tag : IDisposable
 			return false;
 		}
 		byte[] marker = reader.ReadBytes(3);
-		byte first = marker[0];
-		if (first == 73 && marker[1] == 68 && marker[2] == 51)
+		if (marker[0] == 73 && marker[1] == 68 && marker[2] == 51)
 		{
 			this.ReadV2Header(reader);
 			return true;
 		}
-		if (first == 84 && marker[1] == 65 && marker[2] == 71)
+		if (marker[0] == 84 && marker[1] == 65 && marker[2] == 71)
 		{
 			this.ReadV1Body(reader);
 			return true;
@@ -173,8 +172,7 @@ public class Id3Tag : IDisposable
 		{
 			value.SetEncoding(encoding);
 		}
-		FrameList list = this.frames;
-		if (list == null || list.Count == 0)
+		if (this.frames == null || this.frames.Count == 0)
 		{
 			return value;
 		}
@@ -193,8 +191,7 @@ public class Id3Tag : IDisposable
 	public TagValue GetFrameByIndex(TagKind kind, int index)
 	{
 		TagValue value = new TagValue();
-		FrameList list = this.frames;
-		if (list == null || list.Count == 0)
+		if (this.frames == null || this.frames.Count == 0)
 		{
 			return value;
 		}
@@ -213,8 +210,7 @@ public class Id3Tag : IDisposable
 	public TagValue GetFrameText(TagKind kind)
 	{
 		TagValue value = new TagValue();
-		FrameList list = this.frames;
-		if (list == null || list.Count == 0)
+		if (this.frames == null || this.frames.Count == 0)
 		{
 			return value;
 		}
@@ -232,8 +228,7 @@ public class Id3Tag : IDisposable
 
 	public void SetFrameText(TagKind kind, TagValue value)
 	{
-		FrameList list = this.frames;
-		if (list == null)
+		if (this.frames == null)
 		{
 			return;
 		}
@@ -264,8 +259,7 @@ public class Id3Tag : IDisposable
 
 	public void SetFrameTextByIndex(TagKind kind, int index, TagValue value)
 	{
-		FrameList list = this.frames;
-		if (list == null)
+		if (this.frames == null)
 		{
 			return;
 		}
@@ -298,8 +292,7 @@ public class Id3Tag : IDisposable
 
 	public void SetFrameText(TagKind kind, string text)
 	{
-		FrameList list = this.frames;
-		if (list == null)
+		if (this.frames == null)
 		{
 			return;
 		}
@@ -454,8 +447,7 @@ public class Id3Tag : IDisposable
 
 	public EncodingLookup GetFrame(TagKind kind)
 	{
-		FrameList list = this.frames;
-		if (list == null)
+		if (this.frames == null)
 		{
 			return null;
 		}
@@ -474,10 +466,9 @@ public class Id3Tag : IDisposable
 		this.modified = false;
 		this.writtenLength = 0;
 		this.majorVersion = (byte)version;
-		FrameList list = this.frames;
-		if (list != null)
+		if (this.frames != null)
 		{
-			list.Clear();
+			this.frames.Clear();
 		}
 		this.frames = new FrameList(kind, version, revision);
 	}
@@ -532,7 +523,7 @@ public class Id3Tag : IDisposable
 					break;
 				}
 				file.BaseStream.Position += 3L;
-				uint size = Id3Tag.Synchsafe4ToUInt322(file.ReadBytes(4));
+				uint size = Id3Tag.Synchsafe4ToUInt32(file.ReadBytes(4));
 				offset += size + 10u;
 				file.BaseStream.Position = offset;
 				found = true;
@@ -663,15 +654,15 @@ public class Id3Tag : IDisposable
 		{
 			this.majorVersion = 4;
 		}
-		this.frames = new FrameList(2, (int)this.majorVersion, (int)revision);
+		this.frames = new FrameList(2, this.majorVersion, revision);
 		this.headerFlags = file.ReadByte();
-		uint size = Id3Tag.Synchsafe4ToUInt322(file.ReadBytes(4));
+		uint size = Id3Tag.Synchsafe4ToUInt32(file.ReadBytes(4));
 		long available = file.BaseStream.Length - file.BaseStream.Position;
 		if (available < 0L)
 		{
 			available = 0L;
 		}
-		this.ParseV2Frames(file.ReadBytes((int)Math.Min((long)size, available)));
+		this.ParseV2Frames(file.ReadBytes((int)Math.Min(size, available)));
 		this.deleteFlag = this.GetFrame(TagKind.Comment) != null;
 	}
 
@@ -975,14 +966,14 @@ public class Id3Tag : IDisposable
 		switch (length)
 		{
 		case 3:
-			return Id3Tag.Synchsafe3ToUInt322(bytes);
+			return Id3Tag.Synchsafe3ToUInt32(bytes);
 		case 4:
-			return Id3Tag.Synchsafe4ToUInt322(bytes);
+			return Id3Tag.Synchsafe4ToUInt32(bytes);
 		}
 		return 0u;
 	}
 
-	public static uint Synchsafe4ToUInt322(byte[] bytes)
+	public static uint Synchsafe4ToUInt32(byte[] bytes)
 	{
 		if (bytes.Length != 4)
 		{
@@ -991,7 +982,7 @@ public class Id3Tag : IDisposable
 		return (((uint)bytes[0] << 7 | bytes[1]) << 7 | bytes[2]) << 7 | bytes[3];
 	}
 
-	public static uint Synchsafe3ToUInt322(byte[] bytes)
+	public static uint Synchsafe3ToUInt32(byte[] bytes)
 	{
 		if (bytes.Length != 3)
 		{
