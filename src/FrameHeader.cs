@@ -44,10 +44,9 @@ public class FrameHeader : IDisposable {
         if (reader != null) {
             if (reader.BaseStream.Length - reader.BaseStream.Position >= 8L) {
                 frameId = reader.ReadBytes(4);
-                byte[] sz = reader.ReadBytes(4);
-                uint tmpS = (((uint)sz[0] << 8 | sz[1]) << 8 | sz[2]) << 8 | sz[3];
-                this.size = tmpS;
-                this.size = ByteOrder.Reverse(tmpS);
+                byte[] sizeBytes = reader.ReadBytes(4);
+                uint packed = (((uint)sizeBytes[0] << 8 | sizeBytes[1]) << 8 | sizeBytes[2]) << 8 | sizeBytes[3];
+                this.size = ByteOrder.Reverse(packed);
                 if (4u <= this.size) {
                     lookaheadBytes = reader.ReadBytes(4);
                     reader.BaseStream.Position -= lookaheadBytes.Length;
@@ -60,9 +59,8 @@ public class FrameHeader : IDisposable {
             if (reader.BaseStream.Length - reader.BaseStream.Position >= 8L) {
                 this.ReadHeader(reader);
                 if (this.size != 0u) {
-                    uint sz = this.size;
-                    if (sz <= reader.BaseStream.Length - reader.BaseStream.Position) {
-                        data = reader.ReadBytes((int)sz);
+                    if (this.size <= reader.BaseStream.Length - reader.BaseStream.Position) {
+                        data = reader.ReadBytes((int)this.size);
                     }
                 }
             }

@@ -1005,21 +1005,21 @@ public class Id3Tag : IDisposable
 
 	private byte[] UInt32ToSynchsafe4(uint value)
 	{
-		byte[] array = new byte[4];
-		array[3] = (byte)((byte)value & 127u);
-		array[2] = (byte)(value >> 7 & 127u);
-		array[1] = (byte)(value >> 14 & 127u);
-		array[0] = (byte)(value >> 21 & 127u);
-		return array;
+		byte[] bytes = new byte[4];
+		bytes[3] = (byte)(value & 127u);
+		bytes[2] = (byte)(value >> 7 & 127u);
+		bytes[1] = (byte)(value >> 14 & 127u);
+		bytes[0] = (byte)(value >> 21 & 127u);
+		return bytes;
 	}
 
 	private byte[] UInt32ToSynchsafe3(uint value)
 	{
-		byte[] array = new byte[3];
-		array[2] = (byte)((byte)value & 127u);
-		array[1] = (byte)(value >> 7 & 127u);
-		array[0] = (byte)(value >> 14 & 127u);
-		return array;
+		byte[] bytes = new byte[3];
+		bytes[2] = (byte)(value & 127u);
+		bytes[1] = (byte)(value >> 7 & 127u);
+		bytes[0] = (byte)(value >> 14 & 127u);
+		return bytes;
 	}
 
 	private uint BytesToUInt32(byte[] bytes, int length)
