@@ -74,13 +74,12 @@ public class Id3Tag : IDisposable
 			return false;
 		}
 		byte[] marker = reader.ReadBytes(3);
-		byte first = marker[0];
-		if (first == 73 && marker[1] == 68 && marker[2] == 51)
+		if (marker[0] == 73 && marker[1] == 68 && marker[2] == 51)
 		{
 			this.ReadV2Header(reader);
 			return true;
 		}
-		if (first == 84 && marker[1] == 65 && marker[2] == 71)
+		if (marker[0] == 84 && marker[1] == 65 && marker[2] == 71)
 		{
 			this.ReadV1Body(reader);
 			return true;
@@ -131,31 +130,31 @@ public class Id3Tag : IDisposable
 				TagValue album = this.GetFrameText(TagKind.Album);
 				TagValue year = this.GetFrameText(TagKind.TrackNumber);
 				TagValue genre = this.GetFrameText(TagKind.Genre);
-				Array.Copy(title.d(), 0, bytes, offset + 3, Math.Min(title.b(), 30));
-				Array.Copy(artist.d(), 0, bytes, offset + 33, Math.Min(artist.b(), 30));
-				Array.Copy(album.d(), 0, bytes, offset + 63, Math.Min(album.b(), 30));
-				Array.Copy(year.d(), 0, bytes, offset + 93, Math.Min(year.b(), 4));
-				if (genre.b() == 0)
+				Array.Copy(title.GetBytes(), 0, bytes, offset + 3, Math.Min(title.GetLength(), 30));
+				Array.Copy(artist.GetBytes(), 0, bytes, offset + 33, Math.Min(artist.GetLength(), 30));
+				Array.Copy(album.GetBytes(), 0, bytes, offset + 63, Math.Min(album.GetLength(), 30));
+				Array.Copy(year.GetBytes(), 0, bytes, offset + 93, Math.Min(year.GetLength(), 4));
+				if (genre.GetLength() == 0)
 				{
 					bytes[offset + 127] = byte.MaxValue;
 				}
 				else
 				{
-					Array.Copy(genre.d(), 0, bytes, offset + 127, Math.Min(genre.b(), 1));
+					Array.Copy(genre.GetBytes(), 0, bytes, offset + 127, Math.Min(genre.GetLength(), 1));
 				}
-				for (int n = title.b(); n < 30; n++)
+				for (int n = title.GetLength(); n < 30; n++)
 				{
 					bytes[offset + 3 + n] = 0;
 				}
-				for (int n = artist.b(); n < 30; n++)
+				for (int n = artist.GetLength(); n < 30; n++)
 				{
 					bytes[offset + 33 + n] = 0;
 				}
-				for (int n = album.b(); n < 30; n++)
+				for (int n = album.GetLength(); n < 30; n++)
 				{
 					bytes[offset + 63 + n] = 0;
 				}
-				for (int n = year.b(); n < 4; n++)
+				for (int n = year.GetLength(); n < 4; n++)
 				{
 					bytes[offset + 93 + n] = 0;
 				}
@@ -171,19 +170,18 @@ public class Id3Tag : IDisposable
 		TagValue value = new TagValue();
 		if (encoding != null)
 		{
-			value.a(encoding);
+			value.SetEncoding(encoding);
 		}
-		FrameList list = this.frames;
-		if (list == null || list.Count == 0)
+		if (this.frames == null || this.frames.Count == 0)
 		{
 			return value;
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
-				value.d(frame.f);
+				value.SetBytes(frame.Data);
 				return value;
 			}
 		}
@@ -193,17 +191,16 @@ public class Id3Tag : IDisposable
 	public TagValue GetFrameByIndex(TagKind kind, int index)
 	{
 		TagValue value = new TagValue();
-		FrameList list = this.frames;
-		if (list == null || list.Count == 0)
+		if (this.frames == null || this.frames.Count == 0)
 		{
 			return value;
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind && frame.m == index)
+			if (frame.Kind == kind && frame.Index == index)
 			{
-				value.d(frame.f);
+				value.SetBytes(frame.Data);
 				return value;
 			}
 		}
@@ -213,17 +210,16 @@ public class Id3Tag : IDisposable
 	public TagValue GetFrameText(TagKind kind)
 	{
 		TagValue value = new TagValue();
-		FrameList list = this.frames;
-		if (list == null || list.Count == 0)
+		if (this.frames == null || this.frames.Count == 0)
 		{
 			return value;
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
-				value.d(frame.f);
+				value.SetBytes(frame.Data);
 				return value;
 			}
 		}
@@ -232,107 +228,104 @@ public class Id3Tag : IDisposable
 
 	public void SetFrameText(TagKind kind, TagValue value)
 	{
-		FrameList list = this.frames;
-		if (list == null)
+		if (this.frames == null)
 		{
 			return;
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
-			if (this.frames[i].cq == kind)
+			if (this.frames[i].Kind == kind)
 			{
-				this.frames[i].f = value.d();
+				this.frames[i].Data = value.GetBytes();
 				return;
 			}
 		}
-		byte[] frameId = this.frames.a(kind);
+		byte[] frameId = this.frames.GetFrameId(kind);
 		if (frameId != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, frameId, value.d());
-			frame.cr = (uint)this.frames.Count;
+			EncodingLookup frame = new EncodingLookup(kind, frameId, value.GetBytes());
+			frame.Order = (uint)this.frames.Count;
 			this.frames.Add(frame);
 		}
-		byte[] extra = this.frames.b(kind);
+		byte[] extra = this.frames.GetKindPrefix(kind);
 		if (extra != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.d());
-			frame.cr = (uint)this.frames.Count;
-			frame.e = extra;
+			EncodingLookup frame = new EncodingLookup(kind, this.frames.GetFrameId(TagKind.Lyrics), value.GetBytes());
+			frame.Order = (uint)this.frames.Count;
+			frame.Prefix = extra;
 			this.frames.Add(frame);
 		}
 	}
 
 	public void SetFrameTextByIndex(TagKind kind, int index, TagValue value)
 	{
-		FrameList list = this.frames;
-		if (list == null)
+		if (this.frames == null)
 		{
 			return;
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
-			if (this.frames[i].cq == kind && this.frames[i].m == index)
+			if (this.frames[i].Kind == kind && this.frames[i].Index == index)
 			{
-				this.frames[i].f = value.d();
+				this.frames[i].Data = value.GetBytes();
 				return;
 			}
 		}
-		byte[] frameId = this.frames.a(kind);
+		byte[] frameId = this.frames.GetFrameId(kind);
 		if (frameId != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, frameId, value.d());
-			frame.cr = (uint)this.frames.Count;
-			frame.m = index;
+			EncodingLookup frame = new EncodingLookup(kind, frameId, value.GetBytes());
+			frame.Order = (uint)this.frames.Count;
+			frame.Index = index;
 			this.frames.Add(frame);
 		}
-		byte[] extra = this.frames.a(kind, index);
+		byte[] extra = this.frames.GetIndexPrefix(kind, index);
 		if (extra != null)
 		{
-			EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), value.d());
-			frame.cr = (uint)this.frames.Count;
-			frame.m = index;
-			frame.e = extra;
+			EncodingLookup frame = new EncodingLookup(kind, this.frames.GetFrameId(TagKind.Lyrics), value.GetBytes());
+			frame.Order = (uint)this.frames.Count;
+			frame.Index = index;
+			frame.Prefix = extra;
 			this.frames.Add(frame);
 		}
 	}
 
 	public void SetFrameText(TagKind kind, string text)
 	{
-		FrameList list = this.frames;
-		if (list == null)
+		if (this.frames == null)
 		{
 			return;
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
-				Encoding encoding = EncodingLookup.b(frame);
+				Encoding encoding = EncodingLookup.GetFrameEncoding(frame);
 				if (text == "")
 				{
-					frame.f = null;
+					frame.Data = null;
 					return;
 				}
-				frame.f = encoding.GetBytes(text);
+				frame.Data = encoding.GetBytes(text);
 				return;
 			}
 		}
-		byte[] frameId = this.frames.a(kind);
+		byte[] frameId = this.frames.GetFrameId(kind);
 		if (frameId != null)
 		{
 			EncodingLookup frame = new EncodingLookup(kind, frameId, text);
-			frame.cr = (uint)this.frames.Count;
+			frame.Order = (uint)this.frames.Count;
 			this.frames.Add(frame);
 		}
 		else
 		{
-			byte[] extra = this.frames.b(kind);
+			byte[] extra = this.frames.GetKindPrefix(kind);
 			if (extra != null)
 			{
-				EncodingLookup frame = new EncodingLookup(kind, this.frames.a(TagKind.Lyrics), text);
-				frame.cr = (uint)this.frames.Count;
-				frame.e = extra;
+				EncodingLookup frame = new EncodingLookup(kind, this.frames.GetFrameId(TagKind.Lyrics), text);
+				frame.Order = (uint)this.frames.Count;
+				frame.Prefix = extra;
 				this.frames.Add(frame);
 			}
 		}
@@ -345,7 +338,7 @@ public class Id3Tag : IDisposable
 			return;
 		}
 		int count = values.Length;
-		if (count >= 0 && count <= 30 && this.frames != null && (uint)(this.frames.cu - 2) <= 2u)
+		if (count >= 0 && count <= 30 && this.frames != null && this.frames.Kind >= 2 && this.frames.Kind <= 4)
 		{
 			int size = 870;
 			for (int i = 0; i < values.Length; i++)
@@ -362,9 +355,9 @@ public class Id3Tag : IDisposable
 			{
 				padding[i] = 0;
 			}
-			EncodingLookup frame = new EncodingLookup(TagKind.Copyright, this.frames.a(TagKind.Lyrics), padding);
-			frame.cr = (uint)this.frames.Count;
-			frame.e = this.frames.b();
+			EncodingLookup frame = new EncodingLookup(TagKind.Copyright, this.frames.GetFrameId(TagKind.Lyrics), padding);
+			frame.Order = (uint)this.frames.Count;
+			frame.Prefix = this.frames.GetPaddingPrefix();
 			this.frames.Add(frame);
 		}
 	}
@@ -375,7 +368,7 @@ public class Id3Tag : IDisposable
 		tag[0] = 73;
 		tag[1] = 68;
 		tag[2] = 51;
-		tag[3] = (byte)this.frames.cv;
+		tag[3] = (byte)this.frames.Version;
 		tag[4] = 0;
 		tag[5] = 0;
 		tag[6] = 0;
@@ -384,7 +377,7 @@ public class Id3Tag : IDisposable
 		tag[9] = 0;
 		for (int i = 0; i < this.frames.Count; i++)
 		{
-			byte[] frameBytes = this.frames.b(i);
+			byte[] frameBytes = this.frames.GetFrameBytes(i);
 			if (frameBytes != null)
 			{
 				int oldLength = tag.Length;
@@ -403,9 +396,9 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
-				return frame.d;
+				return frame.TextEncoding;
 			}
 		}
 		return 255;
@@ -416,9 +409,9 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind && frame.m == index)
+			if (frame.Kind == kind && frame.Index == index)
 			{
-				frame.d = flags;
+				frame.TextEncoding = flags;
 				return;
 			}
 		}
@@ -429,9 +422,9 @@ public class Id3Tag : IDisposable
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
-			if (frame.cq == kind)
+			if (frame.Kind == kind)
 			{
-				frame.d = flags;
+				frame.TextEncoding = flags;
 				return;
 			}
 		}
@@ -439,29 +432,28 @@ public class Id3Tag : IDisposable
 
 	public int GetRevision()
 	{
-		return this.frames.cu;
+		return this.frames.Kind;
 	}
 
 	public int GetMajorVersion()
 	{
-		return this.frames.cv;
+		return this.frames.Version;
 	}
 
 	public int GetHeaderFlags()
 	{
-		return this.frames.c;
+		return this.frames.Revision;
 	}
 
 	public EncodingLookup GetFrame(TagKind kind)
 	{
-		FrameList list = this.frames;
-		if (list == null)
+		if (this.frames == null)
 		{
 			return null;
 		}
 		for (int i = 0; i < this.frames.Count; i++)
 		{
-			if (this.frames[i].cq == kind)
+			if (this.frames[i].Kind == kind)
 			{
 				return this.frames[i];
 			}
@@ -474,10 +466,9 @@ public class Id3Tag : IDisposable
 		this.modified = false;
 		this.writtenLength = 0;
 		this.majorVersion = (byte)version;
-		FrameList list = this.frames;
-		if (list != null)
+		if (this.frames != null)
 		{
-			list.Clear();
+			this.frames.Clear();
 		}
 		this.frames = new FrameList(kind, version, revision);
 	}
@@ -532,7 +523,7 @@ public class Id3Tag : IDisposable
 					break;
 				}
 				file.BaseStream.Position += 3L;
-				uint size = Id3Tag.Synchsafe4ToUInt322(file.ReadBytes(4));
+				uint size = Id3Tag.Synchsafe4ToUInt32(file.ReadBytes(4));
 				offset += size + 10u;
 				file.BaseStream.Position = offset;
 				found = true;
@@ -630,20 +621,19 @@ public class Id3Tag : IDisposable
 		if (data.Length != 0)
 		{
 			EncodingLookup frame = new EncodingLookup();
-			frame.cr = (uint)this.frames.Count;
-			frame.cs = frameId;
-			frame.i = 0;
-			frame.j = 0;
-			frame.k = 0;
-			frame.l = 0;
-			frame.d = 0;
+			frame.Order = (uint)this.frames.Count;
+			frame.Id = frameId;
+			frame.StatusFlags = 0;
+			frame.FormatFlags = 0;
+			frame.EncryptionMethod = 0;
+			frame.GroupId = 0;
+			frame.TextEncoding = 0;
 			byte[] buffer = new byte[data.Length + 1];
-			frame.f = buffer;
+			frame.Data = buffer;
 			Array.Copy(data, 0, buffer, 0, data.Length);
-			byte[] frameData = frame.f;
-			frameData[frameData.Length - 1] = 0;
-			frame.g = this.UInt32ToSynchsafe4((uint)(frame.f.Length + 1));
-			frame.cq = kind;
+			frame.Data[frame.Data.Length - 1] = 0;
+			frame.SizeBytes = this.UInt32ToSynchsafe4((uint)(frame.Data.Length + 1));
+			frame.Kind = kind;
 			this.frames.Add(frame);
 		}
 	}
@@ -664,15 +654,15 @@ public class Id3Tag : IDisposable
 		{
 			this.majorVersion = 4;
 		}
-		this.frames = new FrameList(2, (int)this.majorVersion, (int)revision);
+		this.frames = new FrameList(2, this.majorVersion, revision);
 		this.headerFlags = file.ReadByte();
-		uint size = Id3Tag.Synchsafe4ToUInt322(file.ReadBytes(4));
+		uint size = Id3Tag.Synchsafe4ToUInt32(file.ReadBytes(4));
 		long available = file.BaseStream.Length - file.BaseStream.Position;
 		if (available < 0L)
 		{
 			available = 0L;
 		}
-		this.ParseV2Frames(file.ReadBytes((int)Math.Min((long)size, available)));
+		this.ParseV2Frames(file.ReadBytes((int)Math.Min(size, available)));
 		this.deleteFlag = this.GetFrame(TagKind.Comment) != null;
 	}
 
@@ -756,56 +746,56 @@ public class Id3Tag : IDisposable
 			while (position < tagSize && bytes[position] != 0)
 			{
 				EncodingLookup frame = new EncodingLookup();
-				frame.cs = new byte[unit];
-				frame.g = new byte[unit];
-				frame.cr = (uint)this.frames.Count;
+				frame.Id = new byte[unit];
+				frame.SizeBytes = new byte[unit];
+				frame.Order = (uint)this.frames.Count;
 				for (uint n = 0u; n < unit; n++)
 				{
-					frame.cs[n] = bytes[position];
+					frame.Id[n] = bytes[position];
 					position++;
 				}
 				for (uint n = 0u; n < unit; n++)
 				{
-					frame.g[n] = bytes[position];
+					frame.SizeBytes[n] = bytes[position];
 					position++;
 				}
 				if (this.majorVersion > 2)
 				{
-					frame.i = bytes[position];
+					frame.StatusFlags = bytes[position];
 					position++;
-					frame.j = bytes[position];
+					frame.FormatFlags = bytes[position];
 					position++;
-					if ((frame.j & 128) != 0)
+					if ((frame.FormatFlags & 128) != 0)
 					{
-						frame.h = new byte[unit];
+						frame.DecompressedSize = new byte[unit];
 						for (uint n = 0u; n < unit; n++)
 						{
-							frame.h[n] = bytes[position];
+							frame.DecompressedSize[n] = bytes[position];
 							position++;
 						}
 					}
-					if ((frame.j & 64) != 0)
+					if ((frame.FormatFlags & 64) != 0)
 					{
-						frame.k = bytes[position];
+						frame.EncryptionMethod = bytes[position];
 						position++;
 					}
-					if ((frame.j & 32) != 0)
+					if ((frame.FormatFlags & 32) != 0)
 					{
-						frame.l = bytes[position];
+						frame.GroupId = bytes[position];
 						position++;
 					}
 				}
-				frame.d = bytes[position];
+				frame.TextEncoding = bytes[position];
 				position++;
 				errorCode = 12;
 				uint size;
 				if (this.majorVersion != 4)
 				{
-					size = this.BytesToUInt32(frame.g, (int)unit);
+					size = this.BytesToUInt32(frame.SizeBytes, (int)unit);
 				}
 				else
 				{
-					size = Id3Tag.DecodeSynchsafeSize(frame.g, (int)unit);
+					size = Id3Tag.DecodeSynchsafeSize(frame.SizeBytes, (int)unit);
 				}
 				dataSize = size;
 				if (size == 0u)
@@ -816,28 +806,28 @@ public class Id3Tag : IDisposable
 				{
 					throw new IndexOutOfRangeException();
 				}
-				frame.f = new byte[size - 1u];
+				frame.Data = new byte[size - 1u];
 				for (uint n = 0u; n < size - 1u; n++)
 				{
-					frame.f[n] = bytes[position];
+					frame.Data[n] = bytes[position];
 					position++;
 				}
 				errorCode = 13;
-				frame.cq = EncodingLookup.a(frame.cs);
-				if (EncodingLookup.a(frame.cs, userTextIds[this.majorVersion]))
+				frame.Kind = EncodingLookup.KindOfId(frame.Id);
+				if (EncodingLookup.IsId(frame.Id, userTextIds[this.majorVersion]))
 				{
-					if (this.frames.a(frame.f))
+					if (this.frames.IsPadding(frame.Data))
 					{
 						continue;
 					}
-					if (frame.f.Length < 8)
+					if (frame.Data.Length < 8)
 					{
 						continue;
 					}
 					byte[] prefix = new byte[8];
-					frame.e = prefix;
-					Array.Copy(frame.f, 0, prefix, 0, 8);
-					byte[] source = frame.f;
+					frame.Prefix = prefix;
+					Array.Copy(frame.Data, 0, prefix, 0, 8);
+					byte[] source = frame.Data;
 					int sourceLength = source.Length;
 					byte[] rest = new byte[sourceLength - 8];
 					int padding = 0;
@@ -846,8 +836,8 @@ public class Id3Tag : IDisposable
 						padding++;
 					}
 					Array.Copy(source, padding + 8, rest, 0, rest.Length - padding);
-					frame.f = rest;
-					frame.cq = EncodingLookup.a(frame);
+					frame.Data = rest;
+					frame.Kind = EncodingLookup.KindOfPrefix(frame);
 				}
 				this.frames.Add(frame);
 			}
@@ -906,21 +896,21 @@ public class Id3Tag : IDisposable
 		};
 		try
 		{
-			if (frame.f == null)
+			if (frame.Data == null)
 			{
 				return;
 			}
-			writer.Write(frame.cs);
+			writer.Write(frame.Id);
 			int extraLength;
-			if (frame.e != null)
+			if (frame.Prefix != null)
 			{
-				extraLength = frame.e.Length;
+				extraLength = frame.Prefix.Length;
 			}
 			else
 			{
 				extraLength = 0;
 			}
-			uint size = (uint)(extraLength + frame.f.GetLength(0) + 1);
+			uint size = (uint)(extraLength + frame.Data.GetLength(0) + 1);
 			byte version = this.majorVersion;
 			if (version > 2)
 			{
@@ -935,14 +925,14 @@ public class Id3Tag : IDisposable
 					sizeBytes = this.UInt32ToSynchsafe4(size);
 				}
 				writer.Write(sizeBytes);
-				writer.Write(frame.i);
-				writer.Write(frame.j);
-				writer.Write(frame.d);
-				if (frame.e != null)
+				writer.Write(frame.StatusFlags);
+				writer.Write(frame.FormatFlags);
+				writer.Write(frame.TextEncoding);
+				if (frame.Prefix != null)
 				{
-					writer.Write(frame.e);
+					writer.Write(frame.Prefix);
 				}
-				writer.Write(frame.f);
+				writer.Write(frame.Data);
 				this.writtenLength = (int)idLengths[this.majorVersion] * 2 + this.writtenLength + 2 + (int)size;
 			}
 			else
@@ -952,12 +942,12 @@ public class Id3Tag : IDisposable
 				sizeBytes[1] = (byte)(size >> 8);
 				sizeBytes[2] = (byte)size;
 				writer.Write(sizeBytes);
-				writer.Write(frame.d);
-				if (frame.e != null)
+				writer.Write(frame.TextEncoding);
+				if (frame.Prefix != null)
 				{
-					writer.Write(frame.e);
+					writer.Write(frame.Prefix);
 				}
-				writer.Write(frame.f);
+				writer.Write(frame.Data);
 				this.writtenLength = (int)idLengths[this.majorVersion] * 2 + this.writtenLength + (int)size;
 			}
 		}
@@ -976,14 +966,14 @@ public class Id3Tag : IDisposable
 		switch (length)
 		{
 		case 3:
-			return Id3Tag.Synchsafe3ToUInt322(bytes);
+			return Id3Tag.Synchsafe3ToUInt32(bytes);
 		case 4:
-			return Id3Tag.Synchsafe4ToUInt322(bytes);
+			return Id3Tag.Synchsafe4ToUInt32(bytes);
 		}
 		return 0u;
 	}
 
-	public static uint Synchsafe4ToUInt322(byte[] bytes)
+	public static uint Synchsafe4ToUInt32(byte[] bytes)
 	{
 		if (bytes.Length != 4)
 		{
@@ -992,7 +982,7 @@ public class Id3Tag : IDisposable
 		return (((uint)bytes[0] << 7 | bytes[1]) << 7 | bytes[2]) << 7 | bytes[3];
 	}
 
-	public static uint Synchsafe3ToUInt322(byte[] bytes)
+	public static uint Synchsafe3ToUInt32(byte[] bytes)
 	{
 		if (bytes.Length != 3)
 		{
@@ -1015,21 +1005,21 @@ public class Id3Tag : IDisposable
 
 	private byte[] UInt32ToSynchsafe4(uint value)
 	{
-		byte[] array = new byte[4];
-		array[3] = (byte)((byte)value & 127u);
-		array[2] = (byte)(value >> 7 & 127u);
-		array[1] = (byte)(value >> 14 & 127u);
-		array[0] = (byte)(value >> 21 & 127u);
-		return array;
+		byte[] bytes = new byte[4];
+		bytes[3] = (byte)(value & 127u);
+		bytes[2] = (byte)(value >> 7 & 127u);
+		bytes[1] = (byte)(value >> 14 & 127u);
+		bytes[0] = (byte)(value >> 21 & 127u);
+		return bytes;
 	}
 
 	private byte[] UInt32ToSynchsafe3(uint value)
 	{
-		byte[] array = new byte[3];
-		array[2] = (byte)((byte)value & 127u);
-		array[1] = (byte)(value >> 7 & 127u);
-		array[0] = (byte)(value >> 14 & 127u);
-		return array;
+		byte[] bytes = new byte[3];
+		bytes[2] = (byte)(value & 127u);
+		bytes[1] = (byte)(value >> 7 & 127u);
+		bytes[0] = (byte)(value >> 14 & 127u);
+		return bytes;
 	}
 
 	private uint BytesToUInt32(byte[] bytes, int length)
