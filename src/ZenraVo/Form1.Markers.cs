@@ -910,7 +910,7 @@ namespace ZenraVo
             }
 
             Brush b = new SolidBrush(Color.FromArgb(
-                (selected ? (int)-881097 : (int)-506812)));
+                (selected ? RGB_SELECTED_MARKER : RGB_MARKER)));
             _e.Graphics.FillRectangle(b, center, 0, 1, height);
             if (b != null)
             {
@@ -921,7 +921,7 @@ namespace ZenraVo
             int num = markerIdx + 1;
             string str = num.ToString();
             SizeF size = _e.Graphics.MeasureString(str, font_marker);
-            Brush b2 = new SolidBrush(Color.FromArgb(unchecked((int)0xFFFFFFFF)));
+            Brush b2 = new SolidBrush(Color.FromArgb(RGB_MARKER_TEXT));
             _e.Graphics.DrawString(
                 str,
                 font_marker,

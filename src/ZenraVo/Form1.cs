@@ -522,24 +522,24 @@ namespace ZenraVo
 			// Nullification mixedLR waveform bitmap
 			bitmap_mixedLR = null;
 
-			// color of mixedLR waveform range play bar
-			Color color_mixedLR_cursor = Color.FromArgb(unchecked((int)0xFFF28E37));
+			// color of the selected marks on the mixedLR waveform
+			Color color_mixedLR_selectedMarker = Color.FromArgb(RGB_SELECTED_MARKER);
 
-			// color of mixedLR waveform range expanding bar
-			Color color_mixedLR_expandingBar = Color.FromArgb(unchecked((int)0xFFF84444));
+			// color of the other marks on the mixedLR waveform
+			Color color_mixedLR_marker = Color.FromArgb(RGB_MARKER);
 
-			// color of mixedLR waveform range background
-			Color color_mixedLR_bg = Color.FromArgb(unchecked((int)0xFFD0D0D0));
+			// color of the play cursor on the mixedLR waveform
+			Color color_mixedLR_cursor = Color.FromArgb(RGB_CURSOR);
 
 			// Create SeekBar instance for mixedLR
-			seekBar_mixedLR = new BarOverlay(pictureBox_mixedLR, 1, bitmap_mixedLR, color_mixedLR_bg, null, color_mixedLR_expandingBar, null, color_mixedLR_cursor);
+			seekBar_mixedLR = new BarOverlay(pictureBox_mixedLR, 1, bitmap_mixedLR, color_mixedLR_cursor, null, color_mixedLR_marker, null, color_mixedLR_selectedMarker);
 			seekBar_mixedLR.SetPosition(0);
 
 			// magnification initialization
 			magnification = 1;
 
 			// color of mixedLR waveform range indicator bar
-			Color color_expandingBar = Color.FromArgb(unchecked((int)0xFFD5D9DD));
+			Color color_expandingBar = Color.FromArgb(RGB_EXPANDING_RANGE);
 
 			// color of mixedLR waveform range indicator bar background
 			Color color_expandingBarBg = label_expandingRange.BackColor;
@@ -558,7 +558,7 @@ namespace ZenraVo
 			bitmap_L = null;
 
 			// Create SeekBar instance for the WAVEDATA_L
-			Color color_L = Color.FromArgb(unchecked((int)0xFFD0D0D0));
+			Color color_L = Color.FromArgb(RGB_CURSOR);
 			seekBar_L = new OverlayBase(pictureBox_L, 1, bitmap_L, color_L);
 			seekBar_L.SetPosition(0);
 
@@ -568,7 +568,7 @@ namespace ZenraVo
 			bitmap_R = null;
 
 			// Create SeekBar instance for the WAVEDATA_R
-			Color color_R = Color.FromArgb(unchecked((int)0xFFD0D0D0));
+			Color color_R = Color.FromArgb(RGB_CURSOR);
 			seekBar_R = new OverlayBase(pictureBox_R, 1, bitmap_R, color_R);
 			seekBar_R.SetPosition(0);
 
