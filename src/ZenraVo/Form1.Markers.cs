@@ -37,11 +37,11 @@ namespace ZenraVo
             Array.Sort(sortedMarkPoint);
 
             // One piece more than there are split points. targetList holds at most one entry here,
-            // so maker has one or two rows, and the middle branch below never runs.
-            long[][] maker = new long[targetList.Count + 1][];
-            for (int i = 0; i < maker.Length; ++i)
+            // so pieceMarkPoints has one or two rows, and the middle branch below never runs.
+            long[][] pieceMarkPoints = new long[targetList.Count + 1][];
+            for (int i = 0; i < pieceMarkPoints.Length; ++i)
             {
-                List<long> l = new List<long>();
+                List<long> pieceMarks = new List<long>();
                 for (int j = 0; j < sortedMarkPoint.Length; ++j)
                 {
                     // A value of -1 marks a deleted slot in markPoint and is never passed on to
@@ -50,59 +50,48 @@ namespace ZenraVo
                     {
                         // Middle piece: marks from the previous split to the next one, both ends
                         // included, made relative to the previous split.
-                        if (i > 0 && i < maker.Length - 1)
+                        if (i > 0 && i < pieceMarkPoints.Length - 1)
                         {
                             if (sortedMarkPoint[j] >= targetList[i - 1] &&
                                 sortedMarkPoint[j] <= targetList[i])
                             {
-                                l.Add(sortedMarkPoint[j] - targetList[i - 1]);
+                                pieceMarks.Add(sortedMarkPoint[j] - targetList[i - 1]);
                             }
                         }
                         else if (i == 0)
                         {
                             if (targetList.Count > 0)
                             {
-                                long v = sortedMarkPoint[j];
+                                long mark = sortedMarkPoint[j];
                                 // Marks are sorted, so everything after the first one past the
                                 // cursor belongs to a later piece. A mark exactly at the cursor
                                 // stays in this piece.
-                                if (v > targetList[0])
+                                if (mark > targetList[0])
                                 {
                                     break;
                                 }
-                                l.Add(v);                                
+                                pieceMarks.Add(mark);                                
                             }
                             else
                             {
-                                l.Add(sortedMarkPoint[j]);
+                                pieceMarks.Add(sortedMarkPoint[j]);
                             }
                         }
-                        else if (i == maker.Length - 1)
+                        else if (i == pieceMarkPoints.Length - 1)
                         {
-                            long v = sortedMarkPoint[j];
-                            if (v >= targetList[i - 1] &&
-                                v <= player.GetDuration())
+                            long mark = sortedMarkPoint[j];
+                            if (mark >= targetList[i - 1] &&
+                                mark <= player.GetDuration())
                             {
-                                l.Add(sortedMarkPoint[j] - targetList[i - 1]);
+                                pieceMarks.Add(sortedMarkPoint[j] - targetList[i - 1]);
                             }
                         }
                     }
                 }
-                maker[i] = l.ToArray();
-                if (l is IDisposable)
-                {
-                    (l as IDisposable).Dispose();
-                }
+                pieceMarkPoints[i] = pieceMarks.ToArray();
             }
 
-            bool ret = Divide(targetList, maker);
-
-            if (targetList is IDisposable)
-            {
-                (targetList as IDisposable).Dispose();
-            }
-
-            return ret;
+            return Divide(targetList, pieceMarkPoints);
         }
         private void Exit()
         {
@@ -909,29 +898,28 @@ namespace ZenraVo
                 _e.Graphics.DrawImage(bitmap_marker, 0, height - 1, 17, 17);
             }
 
-            Brush b = new SolidBrush(Color.FromArgb(
+            Brush stemBrush = new SolidBrush(Color.FromArgb(
                 (selected ? RGB_SELECTED_MARKER : RGB_MARKER)));
-            _e.Graphics.FillRectangle(b, center, 0, 1, height);
-            if (b != null)
+            _e.Graphics.FillRectangle(stemBrush, center, 0, 1, height);
+            if (stemBrush != null)
             {
-                b.Dispose();
+                stemBrush.Dispose();
             }
 
             // The number shown is the index plus one, matching the grid's ID column.
-            int num = markerIdx + 1;
-            string str = num.ToString();
-            SizeF size = _e.Graphics.MeasureString(str, font_marker);
-            Brush b2 = new SolidBrush(Color.FromArgb(RGB_MARKER_TEXT));
+            string number = (markerIdx + 1).ToString();
+            SizeF size = _e.Graphics.MeasureString(number, font_marker);
+            Brush textBrush = new SolidBrush(Color.FromArgb(RGB_MARKER_TEXT));
             _e.Graphics.DrawString(
-                str,
+                number,
                 font_marker,
-                b2,
+                textBrush,
                 (float)((17.0 - size.Width) * 0.5f),
                 (float)((17.0 - size.Height) * 0.5f + height));
 
-            if (b2 != null)
+            if (textBrush != null)
             {
-                b2.Dispose();
+                textBrush.Dispose();
             }
             if (path != null)
             {
@@ -959,8 +947,7 @@ namespace ZenraVo
                 UpdateDataGridViewMarkPointSelected(true, markerIdx);
 
                 // The screen position is kept so MouseMove can tell a drag from a click.
-                Point mouseDownedPoint = Control.MousePosition;
-                marker_mouseDownedPoint = mouseDownedPoint;
+                marker_mouseDownedPoint = Control.MousePosition;
             }
         }
         private void marker_MouseMove(
