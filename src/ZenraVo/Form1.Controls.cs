@@ -355,7 +355,7 @@ namespace ZenraVo
 
                 // Volume is a fraction of the bar's maximum. Example: a maximum of 100 and Volume
                 // 0.5 set the bar to 50. The same value goes to the player and to oldVolume.
-                this.seekBar_volume.SetValueProc((int)((double)((OverlayBase)this.seekBar_volume).GetSeekMax() * (double)confData.Volume));
+                this.seekBar_volume.SetValueProc((int)((double)this.seekBar_volume.GetSeekMax() * (double)confData.Volume));
                 this.player.SetVolume(confData.Volume);
                 oldVolume = confData.Volume;
 
@@ -488,9 +488,9 @@ namespace ZenraVo
             // This is the part of container 3's Panel2 not used by container 4, plus both of
             // container 4's panel minimums. With the splitter width added, it keeps container 3
             // from squeezing container 4 below its minimums.
-            int p3pmsubp4ph = (splitContainer3.Panel2.Height - splitContainer4.Height)
+            int minHeightWithoutSplitter = (splitContainer3.Panel2.Height - splitContainer4.Height)
                             + splitContainer4.Panel1MinSize + splitContainer4.Panel2MinSize;
-            splitContainer3.Panel2MinSize = splitContainer4.SplitterWidth + p3pmsubp4ph;
+            splitContainer3.Panel2MinSize = splitContainer4.SplitterWidth + minHeightWithoutSplitter;
             splitContainer3.SplitterDistance = lastSplitterDistance2;
         }
 
@@ -522,19 +522,15 @@ namespace ZenraVo
                 currentSpan = currentSpan.Add(TimeSpan.FromMilliseconds(1000 - currentSpan.Milliseconds));
             }
 
-            int h1 = currentSpan.Days * 24;
-            int h2 = currentSpan.Hours + h1;
+            int hours = currentSpan.Hours + currentSpan.Days * 24;
 
-            label_currentTime_h.Text = h2.ToString("#000");
+            label_currentTime_h.Text = hours.ToString("#000");
 
-            int m = currentSpan.Minutes;
-            label_currentTime_m.Text = m.ToString("#00");
+            label_currentTime_m.Text = currentSpan.Minutes.ToString("#00");
 
-            int s = currentSpan.Seconds;
-            label_currentTime_s.Text = s.ToString("#00");
+            label_currentTime_s.Text = currentSpan.Seconds.ToString("#00");
 
-            long frm = MillisecondToFrame(currentSpan.Milliseconds);
-            label_currentTime_f.Text = frm.ToString("#00");
+            label_currentTime_f.Text = MillisecondToFrame(currentSpan.Milliseconds).ToString("#00");
 
             // The h/m/s labels are only invalidated and repaint later. The frame label is forced
             // to repaint at once with Update().
@@ -668,7 +664,7 @@ namespace ZenraVo
         {
             if (markPoint.Count > 0 && !player.IsBusy())
             {
-                long pos = (long)markPoint[_markerIdx];
+                long pos = markPoint[_markerIdx];
                 player.Seek(pos);
                 UpdateCursorUI(pos);
             }
@@ -783,9 +779,9 @@ namespace ZenraVo
                         long minDistance = Int64.MaxValue;
                         for (int i = 0; i < markPoint.Count; i++)
                         {
-                            if ((long)markPoint[i] >= 0)
+                            if (markPoint[i] >= 0)
                             {
-                                long pos = (long)markPoint[i];
+                                long pos = markPoint[i];
                                 if (pos < minDistance)
                                 {
                                     minDistance = pos;
@@ -799,9 +795,9 @@ namespace ZenraVo
                         long minDistance = Int64.MinValue;
                         for (int i = 0; i < markPoint.Count; i++)
                         {
-                            if ((long)markPoint[i] >= 0)
+                            if (markPoint[i] >= 0)
                             {
-                                long pos = (long)markPoint[i];
+                                long pos = markPoint[i];
                                 if (pos > minDistance)
                                 {
                                     minDistance = pos;
@@ -821,9 +817,9 @@ namespace ZenraVo
                         long currentPos = player.GetCurrentTime();
                         for (int i = 0; i < markPoint.Count; i++)
                         {
-                            if ((long)markPoint[i] >= 0)
+                            if (markPoint[i] >= 0)
                             {
-                                long pos = (long)markPoint[i];
+                                long pos = markPoint[i];
                                 long distance = pos - currentPos;
                                 // Only markers strictly after the current position count. A marker
                                 // exactly at the cursor is skipped, so repeated presses keep
@@ -844,14 +840,14 @@ namespace ZenraVo
                         long currentPos;
 
                         long minMarkerDistance = Int64.MinValue;
-                        int tc1 = System.Environment.TickCount;
+                        int tickCount = System.Environment.TickCount;
 
                         // A second backward press within 500 ms starts from the marker chosen last
                         // time, not from the live position. This stops playback, which has moved
                         // slightly past that marker, from selecting the same marker again. The int
                         // subtraction of TickCount values still gives the right difference when
                         // the counter wraps.
-                        if (tc1 - Module1.cycleTargetMarkerTickCount <= 500) // 直前にツールを押していた場合(誤操作対策) // _ascendingかどうかは関係ない。
+                        if (tickCount - Module1.cycleTargetMarkerTickCount <= 500) // 直前にツールを押していた場合(誤操作対策) // _ascendingかどうかは関係ない。
                         {
                             currentPos = Module1.cacheCyclePosition;
                         }
@@ -861,9 +857,9 @@ namespace ZenraVo
                         }
                         for (int i = 0; i < markPoint.Count; i++)
                         {
-                            if ((long)markPoint[i] >= 0)
+                            if (markPoint[i] >= 0)
                             {
-                                long pos = (long)markPoint[i];
+                                long pos = markPoint[i];
                                 long distance = pos - currentPos;
                                 if (distance < 0)
                                 {
@@ -879,8 +875,8 @@ namespace ZenraVo
                         // 500 ms window still refers to the earlier press.
                         if (targetMarkerIdx >= 0)
                         {
-                            Module1.cycleTargetMarkerTickCount = tc1;
-                            Module1.cacheCyclePosition = (long)markPoint[targetMarkerIdx];
+                            Module1.cycleTargetMarkerTickCount = tickCount;
+                            Module1.cacheCyclePosition = markPoint[targetMarkerIdx];
                         }
                     }
                 }
@@ -894,7 +890,7 @@ namespace ZenraVo
                     // seek.
                     if (magnification > 1)
                     {
-                        UpdateBitmap(UpdateBitmapOperationType.Center, (long)markPoint[targetMarkerIdx]);
+                        UpdateBitmap(UpdateBitmapOperationType.Center, markPoint[targetMarkerIdx]);
                     }
 
                     SeekCursorToMarkerPos(targetMarkerIdx);
@@ -998,8 +994,8 @@ namespace ZenraVo
         /// </summary>
         private void UpdateDeleteUIEnabledOnOtherThread()
         {
-            UpdateDeleteUIEnabledDelegate solo = new UpdateDeleteUIEnabledDelegate(UpdateDeleteUIEnabled);
-            menuStrip.Invoke(solo);
+            UpdateDeleteUIEnabledDelegate updateDeleteUIEnabled = new UpdateDeleteUIEnabledDelegate(UpdateDeleteUIEnabled);
+            menuStrip.Invoke(updateDeleteUIEnabled);
         }
         #endregion
 
@@ -1111,15 +1107,15 @@ namespace ZenraVo
         /// </summary>
         private bool VolumeUp(int _step)
         {
-            if(!((OverlayBase)this.seekBar_volume).IsSeekEnable()) {
+            if(!this.seekBar_volume.IsSeekEnable()) {
                 return false;
             }
 
             bool ret = player.SetVolumeStep(player.GetVolumeStep() + _step);
             if(ret) {
-                double fmax = ((OverlayBase)this.seekBar_volume).GetSeekMax();
-                seekBar_volume.SetValueProc((int)(player.GetVolume() * fmax));
-                ((OverlayBase)seekBar_volume).Redraw();
+                double seekMax = this.seekBar_volume.GetSeekMax();
+                seekBar_volume.SetValueProc((int)(player.GetVolume() * seekMax));
+                seekBar_volume.Redraw();
             }
             return ret;
         }
