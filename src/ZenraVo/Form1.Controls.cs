@@ -582,47 +582,41 @@ namespace ZenraVo
             // added after the loop makes each list Height + 1 long.
             for (y = 0; y < _bitmap.Height; y++)
             {
-                Point p = new Point(-1, -1);
-                Point pf = p;
+                Point front = new Point(-1, -1);
                 for (x = 0; x < _bitmap.Width; x++)
                 {
                     if (_bitmap.GetPixel(x, y) != _transColor
                         &&
-                        pf.X < 0)
+                        front.X < 0)
                     {
-                        pf.X = x;
-                        pf.Y = y;
+                        front.X = x;
+                        front.Y = y;
                         break;
                     }
                 }
-                Point pb = new Point(-1, -1);
-                Point pk = pb;
+                Point back = new Point(-1, -1);
                 for (x = _bitmap.Width - 1; x >= 0; x--)
                 {
                     if (_bitmap.GetPixel(x, y) != _transColor
                         &&
-                        pk.X < 0)
+                        back.X < 0)
                     {
-                        pk.X = (x + 1);
-                        pk.Y = y;
+                        back.X = (x + 1);
+                        back.Y = y;
                         break;
                     }
                 }
 
-                pointFront.Add(pf);
-                pointBack.Add(pk);
+                pointFront.Add(front);
+                pointBack.Add(back);
             }
             // Adds one closing point below the last row, at the same X, so the outline is closed
             // at the bottom. A bitmap with zero rows leaves the lists empty, and this index then
             // throws. If the last row had no pixel, its Y is -1, so the closing point gets Y 0.
-            Point t = pointFront[pointFront.Count - 1];
-            Point u = pointFront[pointFront.Count - 1];
-            Point pfe = new Point(u.X, t.Y + 1);
-            pointFront.Add(pfe);
-            Point s = pointBack[pointBack.Count - 1];
-            Point v = pointBack[pointBack.Count - 1];
-            Point pbe = new Point(v.X, s.Y + 1);
-            pointBack.Add(pbe);
+            Point lastFront = pointFront[pointFront.Count - 1];
+            pointFront.Add(new Point(lastFront.X, lastFront.Y + 1));
+            Point lastBack = pointBack[pointBack.Count - 1];
+            pointBack.Add(new Point(lastBack.X, lastBack.Y + 1));
 
             List<List<Point>> dataList = new List<List<Point>>();
             dataList.Add(pointFront);
