@@ -679,12 +679,12 @@ namespace ZenraVo
 
 			int type = form.progressCallbackOperationType;
 			// Bit 1 (open) takes precedence over bit 2 (open as), which passes autoOpenFilename.
-			if ((type & 1) != 0)	// if open
+			if ((type & (int)ProgressCallbackOperationType.OPEN) != 0)	// if open
 			{
 				Form1.OpenDelegate open = new Form1.OpenDelegate(form.Open);
 				form.BeginInvoke(open);
 			}
-			else if ((type & 2) != 0)	// if open as
+			else if ((type & (int)ProgressCallbackOperationType.OPENAS) != 0)	// if open as
 			{
 				Form1.OpenAsDelegate open = new Form1.OpenAsDelegate(form.Open);
 				object[] param = { form.autoOpenFilename };

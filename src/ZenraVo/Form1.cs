@@ -907,7 +907,7 @@ namespace ZenraVo
 						// Bits 1, 2, 4 and 64 mark an automatic open, close or exit that will
 						// follow; the file list is refreshed only when none of them is set, so the
 						// list is not rebuilt just before the follow-up step changes it again.
-						if ((operationType & 1) == 0 && (operationType & 2) == 0 && (operationType & 4) == 0 && (operationType & 64) == 0)
+						if ((operationType & (int)ProgressCallbackOperationType.OPEN) == 0 && (operationType & (int)ProgressCallbackOperationType.OPENAS) == 0 && (operationType & (int)ProgressCallbackOperationType.CLOSE) == 0 && (operationType & (int)ProgressCallbackOperationType.EXIT) == 0)
 						{
 							UpdateDataViewFileList(textBox_directoryName.Text, SearcherCallbackOperationType.NORMAL);
 						}
@@ -946,7 +946,7 @@ namespace ZenraVo
 						{				
 							//success
 							//Operation(operation of mark retaining is carried out .)
-							if((progressCallbackOperationType & 8) != 0)
+							if((progressCallbackOperationType & (int)ProgressCallbackOperationType.SAVE) != 0)
 							{
 								List<long> _markPointBackup;
 								_markPointBackup = new List<long>();
@@ -975,15 +975,15 @@ namespace ZenraVo
 							// Only one follow-up runs, in this order of priority: open (bit 1 or
 							// 2), then close (bit 4), then exit (bit 64). When none applies, the
 							// flags are reset to 0.
-							if ((operationType & 1) != 0 || (operationType & 2) != 0)
+							if ((operationType & (int)ProgressCallbackOperationType.OPEN) != 0 || (operationType & (int)ProgressCallbackOperationType.OPENAS) != 0)
 							{
 								AutoOpen();
 							}
-							else if ((operationType & 4) != 0)
+							else if ((operationType & (int)ProgressCallbackOperationType.CLOSE) != 0)
 							{
 								AutoClose();
 							}
-							else if ((operationType & 64) != 0)
+							else if ((operationType & (int)ProgressCallbackOperationType.EXIT) != 0)
 							{
 								AutoExit();
 							}
