@@ -281,7 +281,6 @@ namespace ZenraVo
 		private void UserAddMark()
 		{
 			// Backup the current selected idx.
-			int idx;
 			int removedIdx = this.GetRemovedMarkPointIdx();
 			int i;
 			long pos = this.player.PositionToBlock(this.player.GetPosition());
@@ -293,10 +292,10 @@ namespace ZenraVo
 					i < this.dataGridView_markPoint.SelectedRows.Count;
 					i++)
 			{
-				(indexes as List<int>).Add(
+				indexes.Add(
 						dataGridView_markPoint.SelectedRows[i].Index);
 			}
-			dgvSelectedMarkIdx = (indexes as List<int>).ToArray();
+			dgvSelectedMarkIdx = indexes.ToArray();
 			if (indexes is IDisposable)
 			{
 				(indexes as IDisposable).Dispose();
@@ -365,7 +364,7 @@ namespace ZenraVo
 			{
 				// Reselects exactly the rows that were selected before the rebind and clears every
 				// other row.
-				if (dgvSelectedWorkIdx < (int)dgvSelectedMarkIdx.Length)
+				if (dgvSelectedWorkIdx < dgvSelectedMarkIdx.Length)
 				{
 					if (rowIdx == dgvSelectedMarkIdx[dgvSelectedWorkIdx])
 					{
@@ -545,7 +544,7 @@ namespace ZenraVo
 				return false;
 			}
 
-			int oldMarkPointNum = (int)oldMarkPoint.Length;
+			int oldMarkPointNum = oldMarkPoint.Length;
 
 			// A count mismatch already proves a change, so the element loop below can index both
 			// arrays by the same length.
@@ -810,7 +809,7 @@ namespace ZenraVo
 						(per >= 5))
 				{
 					// More than two frame digits falls back to zero.
-					if ((int)((tempString.Length - per - 1)) > (int)2)
+					if ((tempString.Length - per - 1) > 2)
 					{
 						tempString = "00:00:00.00";
 					}
@@ -924,7 +923,7 @@ namespace ZenraVo
 			// A millisecond value that rounds to frame 75 is carried into the next second, so the
 			// frame field stays in 0–74.
 			if (this.MillisecondToFrame(_timeSpan.Milliseconds)
-					== (long)0x4b)
+					== 75)
 			{
 				// means 1 frame addition
 				additionTimeSpan = new TimeSpan(

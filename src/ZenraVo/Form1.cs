@@ -378,10 +378,9 @@ namespace ZenraVo
 			if (_disposing && !IsDisposed)
 			{
 				Term();
-				IContainer container = components;
-				if (container != null)
+				if (components != null)
 				{
-					container.Dispose();
+					components.Dispose();
 				}
 			}
 			base.Dispose(_disposing);
@@ -586,7 +585,7 @@ namespace ZenraVo
 			bitmap_peakLevelMeter = bitmap.Clone(rect, bitmap.PixelFormat);
 
 			//free memory 
-			if(peakLevelMeter != null)((IDisposable)peakLevelMeter).Dispose();
+			if(peakLevelMeter != null)peakLevelMeter.Dispose();
 
 			//------------Edit Marker-------------------------
 			markPoint = new List<long>();
@@ -715,14 +714,14 @@ namespace ZenraVo
 			// Dispose of the markImporter 
 			if (markImporter != null)
 			{
-				((IDisposable)markImporter).Dispose();
+				markImporter.Dispose();
 				markImporter = null;
 			}
 	
 			// Dispose of the progress dialog box
 			if (prgrsDlg != null)
 			{
-				((IDisposable)prgrsDlg).Dispose();
+				prgrsDlg.Dispose();
 				prgrsDlg = null;
 			}
 
