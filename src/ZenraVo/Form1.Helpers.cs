@@ -296,10 +296,6 @@ namespace ZenraVo
 						dataGridView_markPoint.SelectedRows[i].Index);
 			}
 			dgvSelectedMarkIdx = indexes.ToArray();
-			if (indexes is IDisposable)
-			{
-				(indexes as IDisposable).Dispose();
-			}
 
 			// Sorted ascending so the restore loop below can walk rows and selections together in
 			// a single pass.

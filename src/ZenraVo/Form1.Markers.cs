@@ -467,9 +467,8 @@ namespace ZenraVo
             label_pause.Enabled = false;
             label_play.Enabled = true;
 
-            long elapsed;
             bool ret = player.Pause();
-            elapsed = player.GetCurrentTime();
+            long elapsed = player.GetCurrentTime();
             DrawCurrentTimeText(elapsed);
             UpdatePictureBox();
             pictureBox_peakLevelMeter_L.Invalidate();
@@ -495,9 +494,8 @@ namespace ZenraVo
             label_pause.Enabled = false;
             label_play.Enabled = true;
 
-            long elapsed;
             bool ret = player.Stop();
-            elapsed = player.GetCurrentTime();
+            long elapsed = player.GetCurrentTime();
             DrawCurrentTimeText(elapsed);
             UpdatePictureBox();
             pictureBox_peakLevelMeter_L.Invalidate();
@@ -678,10 +676,6 @@ namespace ZenraVo
             for (int i = 0; i < rowIdxes.Count; ++i)
             {
                 dataGridView_markPoint.Rows[rowIdxes[i]].Selected = false;
-            }
-            if (rowIdxes is IDisposable)
-            {
-                (rowIdxes as IDisposable).Dispose();
             }
 
             // Scrolls the grid only when the selected row lies outside the rows currently visible.
