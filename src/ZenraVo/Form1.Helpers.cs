@@ -281,7 +281,6 @@ namespace ZenraVo
 		private void UserAddMark()
 		{
 			// Backup the current selected idx.
-			int idx;
 			int removedIdx = this.GetRemovedMarkPointIdx();
 			int i;
 			long pos = this.player.PositionToBlock(this.player.GetPosition());
@@ -293,14 +292,10 @@ namespace ZenraVo
 					i < this.dataGridView_markPoint.SelectedRows.Count;
 					i++)
 			{
-				(indexes as List<int>).Add(
+				indexes.Add(
 						dataGridView_markPoint.SelectedRows[i].Index);
 			}
-			dgvSelectedMarkIdx = (indexes as List<int>).ToArray();
-			if (indexes is IDisposable)
-			{
-				(indexes as IDisposable).Dispose();
-			}
+			dgvSelectedMarkIdx = indexes.ToArray();
 
 			// Sorted ascending so the restore loop below can walk rows and selections together in
 			// a single pass.
@@ -365,7 +360,7 @@ namespace ZenraVo
 			{
 				// Reselects exactly the rows that were selected before the rebind and clears every
 				// other row.
-				if (dgvSelectedWorkIdx < (int)dgvSelectedMarkIdx.Length)
+				if (dgvSelectedWorkIdx < dgvSelectedMarkIdx.Length)
 				{
 					if (rowIdx == dgvSelectedMarkIdx[dgvSelectedWorkIdx])
 					{
@@ -545,7 +540,7 @@ namespace ZenraVo
 				return false;
 			}
 
-			int oldMarkPointNum = (int)oldMarkPoint.Length;
+			int oldMarkPointNum = oldMarkPoint.Length;
 
 			// A count mismatch already proves a change, so the element loop below can index both
 			// arrays by the same length.
@@ -679,12 +674,12 @@ namespace ZenraVo
 
 			int type = form.progressCallbackOperationType;
 			// Bit 1 (open) takes precedence over bit 2 (open as), which passes autoOpenFilename.
-			if ((type & 1) != 0)	// if open
+			if ((type & (int)ProgressCallbackOperationType.OPEN) != 0)	// if open
 			{
 				Form1.OpenDelegate open = new Form1.OpenDelegate(form.Open);
 				form.BeginInvoke(open);
 			}
-			else if ((type & 2) != 0)	// if open as
+			else if ((type & (int)ProgressCallbackOperationType.OPENAS) != 0)	// if open as
 			{
 				Form1.OpenAsDelegate open = new Form1.OpenAsDelegate(form.Open);
 				object[] param = { form.autoOpenFilename };
@@ -810,7 +805,7 @@ namespace ZenraVo
 						(per >= 5))
 				{
 					// More than two frame digits falls back to zero.
-					if ((int)((tempString.Length - per - 1)) > (int)2)
+					if ((tempString.Length - per - 1) > 2)
 					{
 						tempString = "00:00:00.00";
 					}
@@ -924,7 +919,7 @@ namespace ZenraVo
 			// A millisecond value that rounds to frame 75 is carried into the next second, so the
 			// frame field stays in 0–74.
 			if (this.MillisecondToFrame(_timeSpan.Milliseconds)
-					== (long)0x4b)
+					== 75)
 			{
 				// means 1 frame addition
 				additionTimeSpan = new TimeSpan(

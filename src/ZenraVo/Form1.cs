@@ -378,10 +378,9 @@ namespace ZenraVo
 			if (_disposing && !IsDisposed)
 			{
 				Term();
-				IContainer container = components;
-				if (container != null)
+				if (components != null)
 				{
-					container.Dispose();
+					components.Dispose();
 				}
 			}
 			base.Dispose(_disposing);
@@ -522,24 +521,24 @@ namespace ZenraVo
 			// Nullification mixedLR waveform bitmap
 			bitmap_mixedLR = null;
 
-			// color of mixedLR waveform range play bar
-			Color color_mixedLR_cursor = Color.FromArgb(unchecked((int)0xFFF28E37));
+			// color of the selected marks on the mixedLR waveform
+			Color color_mixedLR_selectedMarker = Color.FromArgb(RGB_SELECTED_MARKER);
 
-			// color of mixedLR waveform range expanding bar
-			Color color_mixedLR_expandingBar = Color.FromArgb(unchecked((int)0xFFF84444));
+			// color of the other marks on the mixedLR waveform
+			Color color_mixedLR_marker = Color.FromArgb(RGB_MARKER);
 
-			// color of mixedLR waveform range background
-			Color color_mixedLR_bg = Color.FromArgb(unchecked((int)0xFFD0D0D0));
+			// color of the play cursor on the mixedLR waveform
+			Color color_mixedLR_cursor = Color.FromArgb(RGB_CURSOR);
 
 			// Create SeekBar instance for mixedLR
-			seekBar_mixedLR = new BarOverlay(pictureBox_mixedLR, 1, bitmap_mixedLR, color_mixedLR_bg, null, color_mixedLR_expandingBar, null, color_mixedLR_cursor);
+			seekBar_mixedLR = new BarOverlay(pictureBox_mixedLR, 1, bitmap_mixedLR, color_mixedLR_cursor, null, color_mixedLR_marker, null, color_mixedLR_selectedMarker);
 			seekBar_mixedLR.SetPosition(0);
 
 			// magnification initialization
 			magnification = 1;
 
 			// color of mixedLR waveform range indicator bar
-			Color color_expandingBar = Color.FromArgb(unchecked((int)0xFFD5D9DD));
+			Color color_expandingBar = Color.FromArgb(RGB_EXPANDING_RANGE);
 
 			// color of mixedLR waveform range indicator bar background
 			Color color_expandingBarBg = label_expandingRange.BackColor;
@@ -558,7 +557,7 @@ namespace ZenraVo
 			bitmap_L = null;
 
 			// Create SeekBar instance for the WAVEDATA_L
-			Color color_L = Color.FromArgb(unchecked((int)0xFFD0D0D0));
+			Color color_L = Color.FromArgb(RGB_CURSOR);
 			seekBar_L = new OverlayBase(pictureBox_L, 1, bitmap_L, color_L);
 			seekBar_L.SetPosition(0);
 
@@ -568,7 +567,7 @@ namespace ZenraVo
 			bitmap_R = null;
 
 			// Create SeekBar instance for the WAVEDATA_R
-			Color color_R = Color.FromArgb(unchecked((int)0xFFD0D0D0));
+			Color color_R = Color.FromArgb(RGB_CURSOR);
 			seekBar_R = new OverlayBase(pictureBox_R, 1, bitmap_R, color_R);
 			seekBar_R.SetPosition(0);
 
@@ -586,7 +585,7 @@ namespace ZenraVo
 			bitmap_peakLevelMeter = bitmap.Clone(rect, bitmap.PixelFormat);
 
 			//free memory 
-			if(peakLevelMeter != null)((IDisposable)peakLevelMeter).Dispose();
+			if(peakLevelMeter != null)peakLevelMeter.Dispose();
 
 			//------------Edit Marker-------------------------
 			markPoint = new List<long>();
@@ -715,14 +714,14 @@ namespace ZenraVo
 			// Dispose of the markImporter 
 			if (markImporter != null)
 			{
-				((IDisposable)markImporter).Dispose();
+				markImporter.Dispose();
 				markImporter = null;
 			}
 	
 			// Dispose of the progress dialog box
 			if (prgrsDlg != null)
 			{
-				((IDisposable)prgrsDlg).Dispose();
+				prgrsDlg.Dispose();
 				prgrsDlg = null;
 			}
 
@@ -907,7 +906,7 @@ namespace ZenraVo
 						// Bits 1, 2, 4 and 64 mark an automatic open, close or exit that will
 						// follow; the file list is refreshed only when none of them is set, so the
 						// list is not rebuilt just before the follow-up step changes it again.
-						if ((operationType & 1) == 0 && (operationType & 2) == 0 && (operationType & 4) == 0 && (operationType & 64) == 0)
+						if ((operationType & (int)ProgressCallbackOperationType.OPEN) == 0 && (operationType & (int)ProgressCallbackOperationType.OPENAS) == 0 && (operationType & (int)ProgressCallbackOperationType.CLOSE) == 0 && (operationType & (int)ProgressCallbackOperationType.EXIT) == 0)
 						{
 							UpdateDataViewFileList(textBox_directoryName.Text, SearcherCallbackOperationType.NORMAL);
 						}
@@ -946,7 +945,7 @@ namespace ZenraVo
 						{				
 							//success
 							//Operation(operation of mark retaining is carried out .)
-							if((progressCallbackOperationType & 8) != 0)
+							if((progressCallbackOperationType & (int)ProgressCallbackOperationType.SAVE) != 0)
 							{
 								List<long> _markPointBackup;
 								_markPointBackup = new List<long>();
@@ -975,15 +974,15 @@ namespace ZenraVo
 							// Only one follow-up runs, in this order of priority: open (bit 1 or
 							// 2), then close (bit 4), then exit (bit 64). When none applies, the
 							// flags are reset to 0.
-							if ((operationType & 1) != 0 || (operationType & 2) != 0)
+							if ((operationType & (int)ProgressCallbackOperationType.OPEN) != 0 || (operationType & (int)ProgressCallbackOperationType.OPENAS) != 0)
 							{
 								AutoOpen();
 							}
-							else if ((operationType & 4) != 0)
+							else if ((operationType & (int)ProgressCallbackOperationType.CLOSE) != 0)
 							{
 								AutoClose();
 							}
-							else if ((operationType & 64) != 0)
+							else if ((operationType & (int)ProgressCallbackOperationType.EXIT) != 0)
 							{
 								AutoExit();
 							}
