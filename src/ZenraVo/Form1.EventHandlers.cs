@@ -398,14 +398,14 @@ namespace ZenraVo
                          // 再生中は処理しない
                          player.IsPlaying() == false)
                 {
-                    Point Pos = Control.MousePosition;
+                    Point mousePos = Control.MousePosition;
                     // ドラッグ開始点から何刻みか
                     int steps =
                         System.Math.Abs(
-                            Pos.Y - pictureBox_L_mouseDownPoint.Y) / 20;
+                            mousePos.Y - pictureBox_L_mouseDownPoint.Y) / 20;
                     // 拡大するかどうか
                     bool zoomIn =
-                        (Pos.Y - pictureBox_L_mouseDownPoint.Y < 0);
+                        (mousePos.Y - pictureBox_L_mouseDownPoint.Y < 0);
                     /* (設計書参照) */
                     int tempMagnification = magnification;
                     if (zoomIn)
@@ -465,7 +465,7 @@ namespace ZenraVo
                             label_enlarge.Enabled = true;
                         }
                         // 次のイベント発生用位置を設定
-                        pictureBox_L_mouseDownPoint.Y = Pos.Y;
+                        pictureBox_L_mouseDownPoint.Y = mousePos.Y;
                         // 右クリックのメニュー表示をなくす
                         ((PictureBox)sender).ContextMenuStrip = null;
                     }
@@ -629,14 +629,14 @@ namespace ZenraVo
                          // 再生中は処理しない
                          player.IsPlaying() == false)
                 {
-                    Point Pos = Control.MousePosition;
+                    Point mousePos = Control.MousePosition;
                     // ドラッグ開始点から何刻みか
                     int steps =
                         System.Math.Abs(
-                            Pos.Y - pictureBox_R_mouseDownPoint.Y) / 20;
+                            mousePos.Y - pictureBox_R_mouseDownPoint.Y) / 20;
                     // 拡大するかどうか
                     bool zoomIn =
-                        (Pos.Y - pictureBox_R_mouseDownPoint.Y < 0);
+                        (mousePos.Y - pictureBox_R_mouseDownPoint.Y < 0);
                     /* (設計書参照) */
                     int tempMagnification = magnification;
                     if (zoomIn)
@@ -688,7 +688,7 @@ namespace ZenraVo
                             label_enlarge.Enabled = true;
                         }
                         // 次のイベント発生用位置を設定
-                        pictureBox_R_mouseDownPoint.Y = Pos.Y;
+                        pictureBox_R_mouseDownPoint.Y = mousePos.Y;
                         // 右クリックのメニュー表示をなくす
                         ((PictureBox)sender).ContextMenuStrip = null;
                     }
@@ -869,8 +869,8 @@ namespace ZenraVo
             Array.Sort(selectedIndexArray);
 
             // 列幅を保存してからバインドを解除
-            int mC = dataGridView_markPoint.Columns["ID"].Width;
-            int pC = dataGridView_markPoint.Columns["Time(H:M:S.F)"].Width;
+            int idWidth = dataGridView_markPoint.Columns["ID"].Width;
+            int timeWidth = dataGridView_markPoint.Columns["Time(H:M:S.F)"].Width;
             dataGridView_markPoint.DataSource = null;
 
             // マーク数検査
@@ -892,10 +892,10 @@ namespace ZenraVo
                 Point pointInPictureBox_L = new Point(posX, 0);
                 // The marker's pixel is turned into screen coordinates and then into Panel2 client
                 // coordinates, since markers are added to that panel.
-                Point pointInSplitPanel_R =
+                Point screenPoint =
                     seekBar_L.GetTruePos(pointInPictureBox_L);
                 Point truePoint =
-                    splitContainer3.Panel2.PointToClient(pointInSplitPanel_R);
+                    splitContainer3.Panel2.PointToClient(screenPoint);
                 AddMarkPoint(pos);
                 // The new mark is at the end of markPoint, so its index is Count - 1 after
                 // AddMarkPoint.
@@ -927,7 +927,7 @@ namespace ZenraVo
 
             // The grid is rebound before rows are reselected, because the rows only exist after
             // binding.
-            AttatchDataGridViewMarkPoint(mC, pC);
+            AttatchDataGridViewMarkPoint(idWidth, timeWidth);
 
             int j = 0;
             // Row i is selected only when it is the next saved index, so the earlier selection is
@@ -1084,20 +1084,20 @@ namespace ZenraVo
             // A negative row index is a header click, which has no mark.
             if(e.RowIndex >= 0)
             {
-                DataGridView d =
+                DataGridView dataGridView =
                     (DataGridView)sender;
                 // マーカーリストに選択状態にある行と、
                 // markPointとの対応が
                 // 次の検査で取れないと、再生位置が異なるので、検査を実行
-                if(d.SelectedRows.Count != 0 &&
-                   !d.SelectedRows[0].IsNewRow &&
-                   !d.CurrentCell.IsInEditMode
+                if(dataGridView.SelectedRows.Count != 0 &&
+                   !dataGridView.SelectedRows[0].IsNewRow &&
+                   !dataGridView.CurrentCell.IsInEditMode
                 )
                 {
                     // 選択状態になっている行のIDから
                     // マークポイントのインデックスを求める
                     int idx =
-                        (int)((DataRowView)d.SelectedRows[0].
+                        (int)((DataRowView)dataGridView.SelectedRows[0].
                               DataBoundItem).Row["ID"] - 1;
                     // When zoomed in, the waveform is recentred on the mark first so the cursor
                     // lands inside the visible span.
@@ -1138,7 +1138,7 @@ namespace ZenraVo
             Object sender,
             DataGridViewEditingControlShowingEventArgs e
         ) {
-            DataGridView d =
+            DataGridView dataGridView =
                 (DataGridView)sender;
             // 編集コントロールをDataGridViewTextBoxEditingControlにキャスト
             DataGridViewTextBoxEditingControl tb =
@@ -1147,7 +1147,7 @@ namespace ZenraVo
             // しないと、同じハンドラが重複して追加される
             tb.KeyPress -= dataGridViewTextBox_markPoint_KeyPress;
             // 編集中のセルに応じてハンドラを切り替える
-            if(d.CurrentCell.OwningColumn.Name == "Time(H:M:S.F)")
+            if(dataGridView.CurrentCell.OwningColumn.Name == "Time(H:M:S.F)")
             {
                 // キー入力に制限を設けるKeyPressイベントハンドラを追加
                 tb.KeyPress +=
@@ -1167,26 +1167,26 @@ namespace ZenraVo
             Object sender,
             DataGridViewCellFormattingEventArgs e
         ) {
-            DataGridView d =
+            DataGridView dataGridView =
                 (DataGridView)sender;
 
             // Time(H:M:S.F)列の場合、
             // 時分秒形式で表示する
             if(e.ColumnIndex >= 0 &&
                e.Value != null &&
-               d.Columns[e.ColumnIndex].Name == "Time(H:M:S.F)"
+               dataGridView.Columns[e.ColumnIndex].Name == "Time(H:M:S.F)"
             )
             {
-                string obj =
+                string text =
                     e.Value.ToString();
 
                 // An empty cell is left as it is instead of being parsed as a time.
-                if(obj != String.Empty)
+                if(text != String.Empty)
                 {
                     // `TimeSpan`に変換後、再度`String`に戻す。
-                    TimeSpan t = ImprovedTimeSpanParse(obj);
+                    TimeSpan time = ImprovedTimeSpanParse(text);
 
-                    e.Value = TimeSpanToHMSF(t);
+                    e.Value = TimeSpanToHMSF(time);
                     e.FormattingApplied = true;
                 }
             }
@@ -1204,18 +1204,18 @@ namespace ZenraVo
             Object sender,
             DataGridViewCellParsingEventArgs e
         ) {
-            DataGridView d =
+            DataGridView dataGridView =
                 (DataGridView)sender;
 
             // セル値切り替え
-            if(d.Columns[e.ColumnIndex].Name == "Time(H:M:S.F)" &&
-               d.CurrentCell.IsInEditMode
+            if(dataGridView.Columns[e.ColumnIndex].Name == "Time(H:M:S.F)" &&
+               dataGridView.CurrentCell.IsInEditMode
             )
             {
                 /**** 時刻に変更 ****/
-                TimeSpan t =
+                TimeSpan time =
                     ImprovedTimeSpanParse((string)e.Value);
-                e.Value = TimeSpanToHMSF(t);
+                e.Value = TimeSpanToHMSF(time);
 
                 // ParsingAppliedプロパティの値を
                 // trueに設定して、
@@ -1291,8 +1291,8 @@ namespace ZenraVo
             // container.
             if(player.GetFileType() == 1)
             {
-                SplitContainer s = (SplitContainer)sender;
-                s.SplitterDistance = s.Size.Height;
+                SplitContainer splitContainer = (SplitContainer)sender;
+                splitContainer.SplitterDistance = splitContainer.Size.Height;
             }
         }
         #endregion
@@ -1312,8 +1312,8 @@ namespace ZenraVo
             // shrink the top panel.
             if(player.GetFileType() == 1)
             {
-                SplitContainer s = (SplitContainer)sender;
-                s.SplitterDistance = s.Size.Height;
+                SplitContainer splitContainer = (SplitContainer)sender;
+                splitContainer.SplitterDistance = splitContainer.Size.Height;
             }
         }
         #endregion
@@ -1357,9 +1357,9 @@ namespace ZenraVo
             // window size; file type 1 is skipped since its split is forced to full height.
             if(player.GetFileType() != 1)
             {
-                SplitContainer s = (SplitContainer)sender;
+                SplitContainer splitContainer = (SplitContainer)sender;
                 lastSplitterDistance3 =
-                    (float)s.SplitterDistance / (float)s.Height;
+                    (float)splitContainer.SplitterDistance / splitContainer.Height;
             }
         }
         #endregion
