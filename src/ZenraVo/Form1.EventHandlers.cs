@@ -51,10 +51,10 @@ namespace ZenraVo
                 seekBar_volume.MouseDown(sender, e);
                 // シークバー(音量調整)
                 // 「左ボタンクリック」を適用
-                player.SetVolume((float)(
+                player.SetVolume(
                     (float)e.Location.X /
                     seekBar_volume.Width()
-                ));
+                );
             }
         }
         #endregion
@@ -68,10 +68,10 @@ namespace ZenraVo
                 seekBar_volume.MouseMove(sender, e);
                 // シークバー(音量調整)
                 // 「左ボタンドラッグ」を適用
-                player.SetVolume((float)(
+                player.SetVolume(
                     (float)e.Location.X /
                     seekBar_volume.Width()
-                ));
+                );
             }
         }
         #endregion
@@ -914,7 +914,7 @@ namespace ZenraVo
                 SetControlEnabled(
                     ControlType.AddMarker,
                     (GetRemovedMarkPointIdx() >= 0 ||
-                     marker.Count < 30
+                     marker.Count < MAX_NUM_MARKERS
                         ? true
                         : false)
                 );

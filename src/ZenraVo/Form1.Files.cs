@@ -144,7 +144,7 @@ namespace ZenraVo
 			seekBar_L_startPos = 0;
 			seekBar_L_endPos = 0;
 			seekBar_L_duration = 0;
-			magnification = 1;
+			magnification = MIN_MAGNIFICATION;
 			label_magnification.Text = "x" + magnification;
 
 			// file information
@@ -555,9 +555,9 @@ namespace ZenraVo
 					UpdateMarkPoint(pos, idx);
 				}
 				view.Row["ID"] = idx + 1;
-				SetControlEnabled(ControlType.AddMarker, (GetRemovedMarkPointIdx() >= 0) || (marker.Count < 30));
+				SetControlEnabled(ControlType.AddMarker, (GetRemovedMarkPointIdx() >= 0) || (marker.Count < MAX_NUM_MARKERS));
 				SetControlEnabled(ControlType.DivideOnMarkPoint, true);
-				dataGridView_markPoint.AllowUserToAddRows = dataViewMarkPoint.Table.Rows.Count < 30;
+				dataGridView_markPoint.AllowUserToAddRows = dataViewMarkPoint.Table.Rows.Count < MAX_NUM_MARKERS;
 			}
 			else
 			{
