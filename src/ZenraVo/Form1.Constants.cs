@@ -476,8 +476,7 @@ namespace ZenraVo
         }
 
         /// <summary>
-        /// These defaults are repeated as literals in the instance constructor (875, 596, 176, 192,
-        /// 67, -1), so change both places together.
+        /// The values a new ConfigData starts from.
         /// </summary>
         static ConfigData()
         {
@@ -504,17 +503,14 @@ namespace ZenraVo
         {
             mainWndState = System.Windows.Forms.FormWindowState.Normal;
 
-            mainWndLocation = new System.Drawing.Point(0, 0);
+            mainWndLocation = new System.Drawing.Point(DEFAULT_LOCATION_X, DEFAULT_LOCATION_Y);
 
-            // Same size as DEFAULT_SIZE_W by DEFAULT_SIZE_H.
-            mainWndSize = new System.Drawing.Size(875, 596);
+            mainWndSize = new System.Drawing.Size(DEFAULT_SIZE_W, DEFAULT_SIZE_H);
 
-            splitterDistance0 = 176;
-            splitterDistance1 = 192;
-            splitterDistance2 = 67;
+            splitterDistance0 = DEFAULT_SPLITTER_DISTANCE_0;
+            splitterDistance1 = DEFAULT_SPLITTER_DISTANCE_1;
+            splitterDistance2 = DEFAULT_SPLITTER_DISTANCE_2;
 
-            // This and volume take their start values from the static defaults rather than
-            // literals.
             splitterDistance3 = DEFAULT_SPLITTER_DISTANCE_3;
 
             // The directory starts empty rather than null.
@@ -522,12 +518,12 @@ namespace ZenraVo
 
             volume = DEFAULT_VOLUME;
 
-            markPointWidth0 = -1;
-            markPointWidth1 = -1;
+            markPointWidth0 = DEFAULT_MARKPOINT_WIDTH;
+            markPointWidth1 = DEFAULT_MARKPOINT_WIDTH;
 
-            fileListWidth0 = -1;
-            fileListWidth1 = -1;
-            fileListWidth2 = -1;
+            fileListWidth0 = DEFAULT_FILELIST_WIDTH;
+            fileListWidth1 = DEFAULT_FILELIST_WIDTH;
+            fileListWidth2 = DEFAULT_FILELIST_WIDTH;
         }
 
         /// <summary>
