@@ -248,14 +248,14 @@ namespace ZenraVo
                 }
                 else
                 {
-                    long widthRate =
+                    long startIndex =
                         seekBar_expandingRange.GetStartIndex();
                     // Multiplication comes first in long arithmetic so the integer division loses
-                    // only the remainder; 8,000,000 ms with widthRate 300 on a 1200 pixel
+                    // only the remainder; 8,000,000 ms with startIndex 300 on a 1200 pixel
                     // slider gives 2,000,000.
                     absoluteCursorPos =   
                         player.GetDuration() *
-                        widthRate /
+                        startIndex /
                         seekBar_expandingRange.Width();
                 }
                 // (設計書参照)

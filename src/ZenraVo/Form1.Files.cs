@@ -435,11 +435,11 @@ namespace ZenraVo
 		// opened again when that is done, so the marks show.
 		void ImportOldMark()
 		{
-			OpenFileDialog ofdlg = new OpenFileDialog();
-			ofdlg.InitialDirectory = textBox_directoryName.Text;
-			ofdlg.Filter = "Mark files (*.edl;*.txt)|*.edl;*.txt|All files (*.*)|*.*";
-			ofdlg.Title = "Import Old Mark";
-			if (ofdlg.ShowDialog() == DialogResult.OK)
+			OpenFileDialog dialog = new OpenFileDialog();
+			dialog.InitialDirectory = textBox_directoryName.Text;
+			dialog.Filter = "Mark files (*.edl;*.txt)|*.edl;*.txt|All files (*.*)|*.*";
+			dialog.Title = "Import Old Mark";
+			if (dialog.ShowDialog() == DialogResult.OK)
 			{
 				if (importPrgrsDlg != null)
 				{
@@ -448,9 +448,9 @@ namespace ZenraVo
 				importPrgrsDlg = new ProgressDlg("Import Old Mark", ImportProgressDlg_cancelBtn_Click);
 				importPrgrsDlg.Show(this);
 				acceptingWindowMessage = false;
-				markImporter.Import(ofdlg.FileName, player.GetSourcePath(), importProgressCallback + new ProgressCallback(ImportedMarksProc));
+				markImporter.Import(dialog.FileName, player.GetSourcePath(), importProgressCallback + new ProgressCallback(ImportedMarksProc));
 			}
-			ofdlg.Dispose();
+			dialog.Dispose();
 		}
 
 		void ImportedMarksProc(int _percentage, bool _isFinish)
@@ -546,8 +546,8 @@ namespace ZenraVo
 				{
 					AddMarkPoint(pos);
 					idx = markPoint.Count - 1;
-					Point p = splitContainer3.Panel2.PointToClient(seekBar_L.PointToScreen(new Point(0, 0)));
-					AddMarker(splitContainer3.Panel2, p);
+					Point markerPoint = splitContainer3.Panel2.PointToClient(seekBar_L.PointToScreen(new Point(0, 0)));
+					AddMarker(splitContainer3.Panel2, markerPoint);
 					AddMarkerSelected(false);
 				}
 				else
