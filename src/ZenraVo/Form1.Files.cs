@@ -144,7 +144,7 @@ namespace ZenraVo
 			seekBar_L_startPos = 0;
 			seekBar_L_endPos = 0;
 			seekBar_L_duration = 0;
-			magnification = 1;
+			magnification = MIN_MAGNIFICATION;
 			label_magnification.Text = "x" + magnification;
 
 			// file information
@@ -435,11 +435,11 @@ namespace ZenraVo
 		// opened again when that is done, so the marks show.
 		void ImportOldMark()
 		{
-			OpenFileDialog ofdlg = new OpenFileDialog();
-			ofdlg.InitialDirectory = textBox_directoryName.Text;
-			ofdlg.Filter = "Mark files (*.edl;*.txt)|*.edl;*.txt|All files (*.*)|*.*";
-			ofdlg.Title = "Import Old Mark";
-			if (ofdlg.ShowDialog() == DialogResult.OK)
+			OpenFileDialog dialog = new OpenFileDialog();
+			dialog.InitialDirectory = textBox_directoryName.Text;
+			dialog.Filter = "Mark files (*.edl;*.txt)|*.edl;*.txt|All files (*.*)|*.*";
+			dialog.Title = "Import Old Mark";
+			if (dialog.ShowDialog() == DialogResult.OK)
 			{
 				if (importPrgrsDlg != null)
 				{
@@ -448,9 +448,9 @@ namespace ZenraVo
 				importPrgrsDlg = new ProgressDlg("Import Old Mark", ImportProgressDlg_cancelBtn_Click);
 				importPrgrsDlg.Show(this);
 				acceptingWindowMessage = false;
-				markImporter.Import(ofdlg.FileName, player.GetSourcePath(), importProgressCallback + new ProgressCallback(ImportedMarksProc));
+				markImporter.Import(dialog.FileName, player.GetSourcePath(), importProgressCallback + new ProgressCallback(ImportedMarksProc));
 			}
-			ofdlg.Dispose();
+			dialog.Dispose();
 		}
 
 		void ImportedMarksProc(int _percentage, bool _isFinish)
@@ -546,8 +546,8 @@ namespace ZenraVo
 				{
 					AddMarkPoint(pos);
 					idx = markPoint.Count - 1;
-					Point p = splitContainer3.Panel2.PointToClient(seekBar_L.PointToScreen(new Point(0, 0)));
-					AddMarker(splitContainer3.Panel2, p);
+					Point markerPoint = splitContainer3.Panel2.PointToClient(seekBar_L.PointToScreen(new Point(0, 0)));
+					AddMarker(splitContainer3.Panel2, markerPoint);
 					AddMarkerSelected(false);
 				}
 				else
@@ -555,9 +555,9 @@ namespace ZenraVo
 					UpdateMarkPoint(pos, idx);
 				}
 				view.Row["ID"] = idx + 1;
-				SetControlEnabled(ControlType.AddMarker, (GetRemovedMarkPointIdx() >= 0) || (marker.Count < 30));
+				SetControlEnabled(ControlType.AddMarker, (GetRemovedMarkPointIdx() >= 0) || (marker.Count < MAX_NUM_MARKERS));
 				SetControlEnabled(ControlType.DivideOnMarkPoint, true);
-				dataGridView_markPoint.AllowUserToAddRows = dataViewMarkPoint.Table.Rows.Count < 30;
+				dataGridView_markPoint.AllowUserToAddRows = dataViewMarkPoint.Table.Rows.Count < MAX_NUM_MARKERS;
 			}
 			else
 			{
