@@ -36,8 +36,8 @@ public partial class BarOverlay : OverlayBase
 		{
 			if (!initialized)
 			{
-				// Only the base teardown runs here, not this class's Dispose2 override.
-				base.Dispose2(true);
+				// Only the base teardown runs here, not this class's Dispose override.
+				base.Dispose(true);
 			}
 		}
 	}
@@ -189,7 +189,7 @@ public partial class BarOverlay : OverlayBase
 		Monitor.Exit(SyncRoot);
 	}
 
-	protected override void Dispose2(bool disposing)
+	protected override void Dispose(bool disposing)
 	{
 		// The finally block lets the base teardown run even if releasing SyncRoot throws.
 		if (disposing)
@@ -200,10 +200,10 @@ public partial class BarOverlay : OverlayBase
 			}
 			finally
 			{
-				base.Dispose2(true);
+				base.Dispose(true);
 			}
 			return;
 		}
-		base.Dispose2(false);
+		base.Dispose(false);
 	}
 }

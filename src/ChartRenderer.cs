@@ -490,7 +490,7 @@ public class ChartRenderer : IDisposable
     /// <summary>
     /// Managed resources are released only when called with true.
     /// </summary>
-    protected virtual void Dispose2([MarshalAs(UnmanagedType.U1)] bool disposing)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
         if (disposing)
         {
@@ -500,7 +500,7 @@ public class ChartRenderer : IDisposable
 
     public void Dispose()
     {
-        Dispose2(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
     }
 }

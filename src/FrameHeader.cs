@@ -14,10 +14,10 @@ public class FrameHeader : IDisposable {
     public FrameHeader() {
     }
 
-    protected virtual void Dispose4([MarshalAs(UnmanagedType.U1)] bool disposing) {
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
     }
     public void Dispose() {
-        this.Dispose4(true);
+        this.Dispose(true);
         GC.SuppressFinalize(this);
     }
 

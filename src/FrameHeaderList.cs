@@ -5,10 +5,10 @@ public class FrameHeaderList : List<FrameHeader>, System.IDisposable {
     public FrameHeaderList() {
     }
 
-    protected virtual void Dispose3([MarshalAs(UnmanagedType.U1)] bool disposing) {
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
     }
     public void Dispose() {
-        this.Dispose3(true);
+        this.Dispose(true);
         System.GC.SuppressFinalize(this);
     }
 }

@@ -1056,13 +1056,13 @@ public class Id3Tag : IDisposable
 		return ((uint)bytes[0] << 8 | bytes[1]) << 8 | bytes[2];
 	}
 
-	protected virtual void Dispose2([MarshalAs(UnmanagedType.U1)] bool disposing)
+	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
 	}
 
 	public void Dispose()
 	{
-		this.Dispose2(true);
+		this.Dispose(true);
 		GC.SuppressFinalize(this);
 	}
 }

@@ -126,7 +126,7 @@ public class MarkerOverlay : ZoomBase
 		}
 	}
 
-	protected override void Dispose3(bool disposing)
+	protected override void Dispose(bool disposing)
 	{
 		if (disposing)
 		{
@@ -135,10 +135,10 @@ public class MarkerOverlay : ZoomBase
 			}
 			finally
 			{
-				base.Dispose3(true);
+				base.Dispose(true);
 			}
 			return;
 		}
-		base.Dispose3(false);
+		base.Dispose(false);
 	}
 }

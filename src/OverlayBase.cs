@@ -248,7 +248,7 @@ public class OverlayBase : IDisposable
 		DrawCursor();
 	}
 
-	protected virtual void Dispose2(bool disposing)
+	protected virtual void Dispose(bool disposing)
 	{
 		if (disposing)
 		{
@@ -258,7 +258,7 @@ public class OverlayBase : IDisposable
 
 	public void Dispose()
 	{
-		Dispose2(true);
+		Dispose(true);
 		GC.SuppressFinalize(this);
 	}
 }

@@ -89,7 +89,7 @@ public abstract class ZoomBase : IDisposable
 		HostControl.Refresh();
 	}
 
-	protected virtual void Dispose3(bool disposing)
+	protected virtual void Dispose(bool disposing)
 	{
 		if (disposing)
 		{
@@ -100,7 +100,7 @@ public abstract class ZoomBase : IDisposable
 
 	public void Dispose()
 	{
-		Dispose3(true);
+		Dispose(true);
 		GC.SuppressFinalize(this);
 	}
 }
