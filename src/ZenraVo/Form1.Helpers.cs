@@ -338,7 +338,7 @@ namespace ZenraVo
 				// Add stays enabled unless no slot is free and the 30-marker limit is reached.
 				this.SetControlEnabled(
 						ControlType.AddMarker,
-						(this.GetRemovedMarkPointIdx() < 0) && (this.marker.Count >= 30)
+						(this.GetRemovedMarkPointIdx() < 0) && (this.marker.Count >= MAX_NUM_MARKERS)
 								? false
 								: true);
 
@@ -487,7 +487,7 @@ namespace ZenraVo
 
 						this.SetControlEnabled(
 								ControlType.AddMarker,
-								(this.GetRemovedMarkPointIdx() < 0) && (this.marker.Count >= 30)
+								(this.GetRemovedMarkPointIdx() < 0) && (this.marker.Count >= MAX_NUM_MARKERS)
 										? false
 										: true);
 

@@ -518,7 +518,7 @@ namespace ZenraVo
             object[] row = { _idx + 1, TimeSpanToHMSF(TimeSpan.FromMilliseconds(_pos)) };
             dataViewMarkPoint.Table.Rows.Add(row);
             dataGridView_markPoint.AllowUserToAddRows
-                = (dataViewMarkPoint.Table.Rows.Count < 30) ? true : false;
+                = (dataViewMarkPoint.Table.Rows.Count < MAX_NUM_MARKERS) ? true : false;
 
             return true;
         }
@@ -533,7 +533,7 @@ namespace ZenraVo
             _control.Controls.Add(marker[locIdx]);
             marker[locIdx].Name = "Marker" + locIdx.ToString();
 
-            marker[locIdx].Size = new Size(17, 17);
+            marker[locIdx].Size = new Size(WIDTH_MARKER_TAG, HEIGHT_MARKER_TAG);
             int width = marker[locIdx].Width / 2;
             // Offset by half the width (8 px for the 17 px label) so the stem sits on _point.X.
             marker[locIdx].Location = new Point(_point.X - width, _point.Y);
@@ -552,7 +552,7 @@ namespace ZenraVo
 
             // At most 30 markers can be added. Dividing on mark points needs at least one.
             SetControlEnabled(ControlType.AddMarker,
-                (marker.Count < 30) ? true : false);
+                (marker.Count < MAX_NUM_MARKERS) ? true : false);
             SetControlEnabled(ControlType.DivideOnMarkPoint,
                 (marker.Count > 0) ? true : false);
 
@@ -717,7 +717,7 @@ namespace ZenraVo
                     }
                 }
                 dataGridView_markPoint.AllowUserToAddRows
-                    = (dataViewMarkPoint.Table.Rows.Count < 30) ? true : false;
+                    = (dataViewMarkPoint.Table.Rows.Count < MAX_NUM_MARKERS) ? true : false;
 
                 return true;
             }
@@ -733,7 +733,7 @@ namespace ZenraVo
                 marker.RemoveAt(_idx);
 
                 SetControlEnabled(ControlType.AddMarker,
-                    (marker.Count < 30) ? true : false);
+                    (marker.Count < MAX_NUM_MARKERS) ? true : false);
                 SetControlEnabled(ControlType.DivideOnMarkPoint,
                     (marker.Count > 0) ? true : false);
                 return true;
@@ -830,7 +830,7 @@ namespace ZenraVo
 
             int height = btmPoint.Y + dropDistance;
             int width = control.Width;
-            control.Height = height + 17;
+            control.Height = height + HEIGHT_MARKER_TAG;
             List<Point> point = new List<Point>();
             int center = width / 2;
             point.Add(new Point(center, height - 1));
@@ -885,11 +885,11 @@ namespace ZenraVo
 
             if (selected)
             {
-                _e.Graphics.DrawImage(bitmap_selectedMarker, 0, height - 1, 17, 17);
+                _e.Graphics.DrawImage(bitmap_selectedMarker, 0, height - 1, WIDTH_MARKER_TAG, HEIGHT_MARKER_TAG);
             }
             else
             {
-                _e.Graphics.DrawImage(bitmap_marker, 0, height - 1, 17, 17);
+                _e.Graphics.DrawImage(bitmap_marker, 0, height - 1, WIDTH_MARKER_TAG, HEIGHT_MARKER_TAG);
             }
 
             Brush stemBrush = new SolidBrush(Color.FromArgb(

@@ -535,7 +535,7 @@ namespace ZenraVo
 			seekBar_mixedLR.SetPosition(0);
 
 			// magnification initialization
-			magnification = 1;
+			magnification = MIN_MAGNIFICATION;
 
 			// color of mixedLR waveform range indicator bar
 			Color color_expandingBar = Color.FromArgb(RGB_EXPANDING_RANGE);
