@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
-using System.Runtime.InteropServices;
 
 /// <summary>
 /// Keeps one transparent bitmap per selected layer and draws level outlines onto them around a
@@ -50,7 +49,6 @@ public class ChartRenderer : IDisposable
         Reset();
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool Configure(long length, int blockLength, int width, int height, int layerMask)
     {
         try
@@ -107,7 +105,6 @@ public class ChartRenderer : IDisposable
         }
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool Reset()
     {
         pendingIndex = 0;
@@ -171,7 +168,6 @@ public class ChartRenderer : IDisposable
         return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool ConfigureRange(long start, long end, int width, int layerMask)
     {
         // Maps recording positions onto level indices in proportion. Multiplying before dividing
@@ -187,7 +183,6 @@ public class ChartRenderer : IDisposable
     /// fractional steps reach 1: length 44100 over 512 entries gives 86 samples with 68 entries
     /// of 87. Without a secondary channel the primary feeds both. Any exception yields false.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool AddBlock(float[] primary, float[] secondary, int count)
     {
         try
@@ -275,8 +270,7 @@ public class ChartRenderer : IDisposable
     /// available entries. It then draws each requested layer as a single polyline. Any exception
     /// yields false.
     /// </summary>
-    [return: MarshalAs(UnmanagedType.U1)]
-    private bool Render(int first, int last, int width, int layerMask, [MarshalAs(UnmanagedType.U1)] bool clear)
+    private bool Render(int first, int last, int width, int layerMask, bool clear)
     {
         bool result = false;
         try
@@ -490,7 +484,7 @@ public class ChartRenderer : IDisposable
     /// <summary>
     /// Managed resources are released only when called with true.
     /// </summary>
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+    protected virtual void Dispose(bool disposing)
     {
         if (disposing)
         {

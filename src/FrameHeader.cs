@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 
 public class FrameHeader : IDisposable {
     public byte[]	frameId = new byte[4];
@@ -14,7 +13,7 @@ public class FrameHeader : IDisposable {
     public FrameHeader() {
     }
 
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+    protected virtual void Dispose(bool disposing) {
     }
     public void Dispose() {
         this.Dispose(true);

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 
 public class FrameHeaderList : List<FrameHeader>, System.IDisposable {
     public FrameHeaderList() {
     }
 
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+    protected virtual void Dispose(bool disposing) {
     }
     public void Dispose() {
         this.Dispose(true);
