@@ -169,7 +169,7 @@ public partial class AudioTrack
 	private TagValue ReadFrame(TagKind kind, bool isV1)
 	{
 		Id3Tag tag = this.GetTag();
-		return tag.GetFrameText(kind, isV1 ? Encoding.Default : EncodingLookup.GetEncoding(tag.GetFrameFlags(kind)));
+		return tag.GetFrameText(kind, isV1 ? Encoding.Default : EncodingLookup.GetEncoding(tag.GetFrameEncoding(kind)));
 	}
 
 	/// <summary>

@@ -18,27 +18,24 @@ public class RiffReader : IDisposable
 
 	public RiffReader()
 	{
-		this.Content = default(Id3Tag);
+		this.Content = null;
 		this.Loaded = false;
 	}
 
 	public bool LoadFile(string path)
 	{
 		FileStream fileStream = File.OpenRead(path);
-		bool result;
 		try
 		{
 			BinaryReader binaryReader = new BinaryReader(fileStream);
 			try
 			{
-				result = this.ReadChunks(binaryReader);
-				return result;
+				return this.ReadChunks(binaryReader);
 			}
 			catch (Exception ex)
 			{
 				Module1.LogError(ex, "BELVELIOContets.dll [RiffTag::Load]");
-				result = false;
-				return result;
+				return false;
 			}
 		}
 		finally
@@ -46,7 +43,6 @@ public class RiffReader : IDisposable
 			// The stream is closed on every path, including when ReadChunks throws.
 			fileStream.Close();
 		}
-		return result;
 	}
 
 	public bool ReadChunks(BinaryReader reader)
@@ -521,7 +517,7 @@ public partial class AudioTrack : IDisposable
 			{
 				// For an ID3 source the text encoding follows the frame flags of that tag kind;
 				// otherwise the system default encoding is used.
-				encoding = EncodingLookup.GetEncoding(tag.GetFrameFlags(kind));
+				encoding = EncodingLookup.GetEncoding(tag.GetFrameEncoding(kind));
 			}
 		}
 		value.SetEncoding(encoding);
@@ -678,7 +674,7 @@ public partial class AudioTrack : IDisposable
 		{
 			return;
 		}
-		bool isV1 = tag.GetRevision() == 1;
+		bool isV1 = tag.GetKind() == 1;
 		this.ReadTitle(isV1);
 		this.ReadArtist(isV1);
 		this.ReadAlbum(isV1);
@@ -692,7 +688,7 @@ public partial class AudioTrack : IDisposable
 		{
 			// Only a revision 2 tag falls back to the revision 1 block at the end of the same
 			// file.
-			if (this.id3Tag.GetRevision() == 2 && this.useV1Fallback)
+			if (this.id3Tag.GetKind() == 2 && this.useV1Fallback)
 			{
 				FileInfo fileInfo = new FileInfo(path);
 				if (fileInfo.Exists)
@@ -750,7 +746,7 @@ public partial class AudioTrack : IDisposable
 		// No tag was found in the container when Content is null, and then no fields are applied.
 		if (riff.Content != null)
 		{
-			bool isV1 = riff.Content.GetRevision() == 1;
+			bool isV1 = riff.Content.GetKind() == 1;
 			this.ReadTitle(isV1);
 			this.ReadArtist(isV1);
 			this.ReadAlbum(isV1);
@@ -784,7 +780,7 @@ public partial class AudioTrack : IDisposable
 		}
 		// A revision 1 tag is raised to a newer revision with InitializeV2Tag(3, 0) before the fields are
 		// written.
-		if (this.id3Tag.GetRevision() == 1)
+		if (this.id3Tag.GetKind() == 1)
 		{
 			this.InitializeV2Tag(3, 0);
 		}
@@ -807,7 +803,7 @@ public partial class AudioTrack : IDisposable
 			this.riffReader.Content.Initialize(2, 3, 0);
 			this.Source = SourceType.Riff;
 		}
-		if (this.riffReader.Content.GetRevision() == 1)
+		if (this.riffReader.Content.GetKind() == 1)
 		{
 			this.InitializeV2Tag(3, 0);
 		}

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Runtime.InteropServices;
 
 public class Id3Tag : IDisposable
 {
@@ -43,7 +42,6 @@ public class Id3Tag : IDisposable
 
 	public bool IsDeleted
 	{
-		[return: MarshalAs(UnmanagedType.U1)]
 		get
 		{
 			return this.deleteFlag;
@@ -62,7 +60,6 @@ public class Id3Tag : IDisposable
 	{
 	}
 
-	[return: MarshalAs(UnmanagedType.U1)]
 	public bool LoadFromStream(BinaryReader reader)
 	{
 		if (reader == null)
@@ -97,7 +94,6 @@ public class Id3Tag : IDisposable
 		return false;
 	}
 
-	[return: MarshalAs(UnmanagedType.U1)]
 	public bool LoadFile(string fileName)
 	{
 		bool result;
@@ -112,7 +108,6 @@ public class Id3Tag : IDisposable
 		return result;
 	}
 
-	[return: MarshalAs(UnmanagedType.U1)]
 	public bool WriteTagToStream(FileStream stream, byte[] bytes)
 	{
 		BufferedStream bufferedStream = new BufferedStream(stream);
@@ -391,7 +386,7 @@ public class Id3Tag : IDisposable
 		return tag;
 	}
 
-	public byte GetFrameFlags(TagKind kind)
+	public byte GetFrameEncoding(TagKind kind)
 	{
 		for (int i = 0; i < this.frames.Count; i++)
 		{
@@ -404,33 +399,33 @@ public class Id3Tag : IDisposable
 		return 255;
 	}
 
-	public void SetFrameFlagsByIndex(TagKind kind, int index, byte flags)
+	public void SetFrameEncodingByIndex(TagKind kind, int index, byte encoding)
 	{
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
 			if (frame.Kind == kind && frame.Index == index)
 			{
-				frame.TextEncoding = flags;
+				frame.TextEncoding = encoding;
 				return;
 			}
 		}
 	}
 
-	public void SetFrameFlags(TagKind kind, byte flags)
+	public void SetFrameEncoding(TagKind kind, byte encoding)
 	{
 		for (int i = 0; i < this.frames.Count; i++)
 		{
 			EncodingLookup frame = this.frames[i];
 			if (frame.Kind == kind)
 			{
-				frame.TextEncoding = flags;
+				frame.TextEncoding = encoding;
 				return;
 			}
 		}
 	}
 
-	public int GetRevision()
+	public int GetKind()
 	{
 		return this.frames.Kind;
 	}
@@ -440,7 +435,7 @@ public class Id3Tag : IDisposable
 		return this.frames.Version;
 	}
 
-	public int GetHeaderFlags()
+	public int GetRevision()
 	{
 		return this.frames.Revision;
 	}
@@ -473,7 +468,6 @@ public class Id3Tag : IDisposable
 		this.frames = new FrameList(kind, version, revision);
 	}
 
-	[return: MarshalAs(UnmanagedType.U1)]
 	public static bool HasV1Tag(BinaryReader reader)
 	{
 		if (reader == null)
@@ -500,7 +494,6 @@ public class Id3Tag : IDisposable
 		return false;
 	}
 
-	[return: MarshalAs(UnmanagedType.U1)]
 	public static bool TryGetTagSize(BinaryReader file, ref long offset)
 	{
 		if (file == null)
@@ -575,7 +568,6 @@ public class Id3Tag : IDisposable
 		this.AddV1Frame(Encoding.ASCII.GetBytes("GENRE"), TagKind.Genre, file.ReadBytes(1));
 	}
 
-	[return: MarshalAs(UnmanagedType.U1)]
 	public bool LoadV1Tag(string fileName)
 	{
 		using (FileStream fileStream = File.OpenRead(fileName))
@@ -666,7 +658,6 @@ public class Id3Tag : IDisposable
 		this.deleteFlag = this.GetFrame(TagKind.Comment) != null;
 	}
 
-	[return: MarshalAs(UnmanagedType.U1)]
 	private bool LoadV2Tag(string fileName)
 	{
 		using (FileStream fileStream = File.OpenRead(fileName))
@@ -1056,7 +1047,7 @@ public class Id3Tag : IDisposable
 		return ((uint)bytes[0] << 8 | bytes[1]) << 8 | bytes[2];
 	}
 
-	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+	protected virtual void Dispose(bool disposing)
 	{
 	}
 
