@@ -686,8 +686,7 @@ public partial class AudioTrack : IDisposable
 		// track number counts only if the year is also unset.
 		if (this.title.IsEmpty() || this.artist.IsEmpty() || this.album.IsEmpty() || this.genre.IsEmpty() || (this.trackNumber.IsEmpty() && this.year == -1))
 		{
-			// Only a revision 2 tag falls back to the revision 1 block at the end of the same
-			// file.
+			// Only a v2 tag falls back to the v1 block at the end of the same file.
 			if (this.id3Tag.GetKind() == 2 && this.useV1Fallback)
 			{
 				FileInfo fileInfo = new FileInfo(path);
@@ -773,13 +772,12 @@ public partial class AudioTrack : IDisposable
 		{
 			Id3Tag tag = new Id3Tag();
 			this.id3Tag = tag;
-			// A new tag starts at revision 2 with arguments 3 and 0, and the source is marked as
+			// A new tag starts as a v2 tag of version 3 and revision 0, and the source is marked as
 			// ID3.
 			tag.Initialize(2, 3, 0);
 			this.Source = SourceType.Id3;
 		}
-		// A revision 1 tag is raised to a newer revision with InitializeV2Tag(3, 0) before the fields are
-		// written.
+		// A v1 tag is raised to a v2 tag with InitializeV2Tag(3, 0) before the fields are written.
 		if (this.id3Tag.GetKind() == 1)
 		{
 			this.InitializeV2Tag(3, 0);
